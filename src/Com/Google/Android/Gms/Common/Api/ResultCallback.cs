@@ -1,0 +1,15 @@
+/*
+ * Callback receiving a finished result; the constraint limits R to Result types, so getStatus is
+ * always available.
+ */
+using Com.Google.Android.Gms.Common.Api;
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+	public interface ResultCallback<R> where R : Result
+	{
+
+		void onResult (R arg_Result_1);
+
+	}
+}

@@ -1,0 +1,15 @@
+using LanvaNix.GameManagement.Money;
+using UnityCustom.UI.MenuUI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace LanvaNix.UI.Common.MoneyUI
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class TicketsUI : MonoBehaviour
+	{
+
+	}
+}

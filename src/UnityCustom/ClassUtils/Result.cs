@@ -1,0 +1,7 @@
+namespace UnityCustom.ClassUtils
+{
+	public class Result<T>
+	{
+		public T val;
+	}
+}

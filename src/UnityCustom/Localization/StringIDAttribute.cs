@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace UnityCustom.Localization
+{
+	/// <summary>
+	/// Marks int fields that hold localization string ids.
+	/// </summary>
+	public class StringIDAttribute : PropertyAttribute
+	{
+	}
+}

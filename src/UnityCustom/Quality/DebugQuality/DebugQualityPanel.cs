@@ -1,0 +1,14 @@
+/*
+ * Debug canvas for quality settings with no members of its own, so all of its behavior comes from
+ * BaseCanvas.
+ */
+using UnityCustom.AppOutput;
+using UnityCustom.CustomUI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UnityCustom.Quality.DebugQuality
+{
+    public class DebugQualityPanel : BaseCanvas {
+	}
+}
