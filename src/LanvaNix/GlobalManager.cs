@@ -50,7 +50,6 @@ using UnityCustom.Saves.SocialSaves;
 using LanvaNix.MetaGame.Shopping;
 using UnityCustom.Social.VideoSharing;
 using LanvaNix.MetaGame.GameRatings;
-using UnityCustom.CustomUI.GenericCanvas.ScreenFadePopup;
 using UnityCustom.Social.SocialNetworks.FacebookNetwork.NetworkTasks;
 using UnityCustom.Framework.ChainableTasks;
 using LanvaNix.UI.Common;

@@ -57,7 +57,7 @@ namespace UnityCustom
     public override void LoadResource(int resourceID)
     {
       int idx = m_idToIdxDictionnary[resourceID];
-      LoadComponentResource<T>(idx);
+      LoadComponentResourceByIdx<T>(idx);
     }
 
     public override void LoadResourceAsyncByIdx(int resourceIdx)
@@ -69,7 +69,7 @@ namespace UnityCustom
     public override void LoadResourceAsync(int resourceID)
     {
       int idx = m_idToIdxDictionnary[resourceID];
-      LoadComponentResourceAsync<T>(idx);
+      LoadComponentResourceAsyncByIdx<T>(idx);
     }
   }
 

@@ -233,12 +233,12 @@ namespace LanvaNix.DatabaseManagement
         public bool IsFree { get { return m_characterData.IsFree(); } }
 
         /// <summary>
-        /// Licences gained or lost since OnStartPlaying, e.g. 5 now and 3 at kickoff gives 2; it is
-        /// only meaningful after OnStartPlaying has run.
+        /// Licences used since OnStartPlaying, e.g. 5 at kickoff and 3 now gives 2; it is only
+        /// meaningful after OnStartPlaying has run.
         /// </summary>
         public int GetCurrentMatchPlayingLicensesUsed ()
         {
-            return m_currentPlayingLicenses - m_matchStartPlayingLicences;
+            return m_matchStartPlayingLicences - m_currentPlayingLicenses;
         }
 
         public string GetShortFullName (System.Text.StringBuilder stringBuilder)

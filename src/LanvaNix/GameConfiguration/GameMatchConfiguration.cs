@@ -7,10 +7,8 @@ using LanvaNix.ResourcesManagement.Teams;
 using LanvaNix.Saves.TeamSaves;
 using System.Collections.Generic;
 using UnityEngine;
-using static LanvaNix.Gameplay.Characters.CharacterData;
 using LanvaNix.Saves.MatchSaves;
 using LanvaNix.Gameplay.Characters.Characteristics;
-using LanvaNix.Gameplay.Settings.Difficulties;
 
 namespace LanvaNix.GameConfiguration
 {
@@ -30,6 +28,24 @@ namespace LanvaNix.GameConfiguration
         private int[] m_score;
 
         private int m_currentPeriodIdx;
+
+        /// <summary>
+        /// Team match ids: the team that the game modes prepare for the player, then the other one.
+        /// </summary>
+        public enum TeamMatchIdx
+        {
+            PlayerTeam = LanvaNixConstants.TEAM_A_INDEX,
+            OtherTeam = LanvaNixConstants.TEAM_B_INDEX
+        }
+
+        /// <summary>
+        /// Values of CurrentPeriodIdx for the regular periods.
+        /// </summary>
+        public enum GamePeriodId
+        {
+            FIRST_PERIOD = 0,
+            SECOND_PERIOD = 1
+        }
 
         #region CONSTRUCTOR
         public GameMatchConfiguration()

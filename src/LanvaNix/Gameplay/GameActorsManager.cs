@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityCustom.MetaGame.GameStatistics;
 using UnityCustom.Saves;
 using LanvaNix.Gameplay.Characters;
-using LanvaNix.Gameplay.Controller;
 using LanvaNix.Gameplay.GameFields;
 using LanvaNix.Gameplay.Stats;
 using LanvaNix.Gameplay.Settings;

@@ -17,6 +17,7 @@ using LanvaNix.MetaGame.GameStatistics;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.Saves;
 using LanvaNix.UI.InGame;
+using LanvaNix.UI.InGame.InGameCanvas;
 using LanvaNix.UI.Menu;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,8 @@
-using LanvaNix.Gameplay.UI;
 using UnityEngine;
 using UnityCustom.Sounds;
 using LanvaNix.GameConfiguration;
 using LanvaNix.Gameplay.Characters;
 using LanvaNix.Gameplay.Helpers;
-using AI.BehaviorTree;
 
 namespace LanvaNix.Gameplay
 {

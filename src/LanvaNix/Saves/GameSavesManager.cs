@@ -8,7 +8,6 @@ using UnityEngine.Serialization;
 using UnityCustom.BackendServices.PlayfabServices;
 using UnityCustom.MetaGame.GameStatistics;
 using UnityCustom.Saves;
-using UnityCustom.Saves.SaveUtils;
 using UnityCustom.Saves.SocialSaves;
 using UnityCustom.Social.SocialNetworks;
 using LanvaNix.CustomAnalytics;
@@ -509,7 +508,7 @@ namespace LanvaNix.Saves
             }
 
             MoneySaveObject moneySaveObject = GetMoneySaveObject();
-            if (strongMoney <= moneySaveObject.GetMoney((int)MoneyType.STRONG_MONEY) && weakMoney <= moneySaveObject.GetMoney()) return true;
+            if (strongMoney <= moneySaveObject.GetMoney((int)MoneyType.STRONG_MONEY) && weakMoney <= moneySaveObject.GetMoney((int)MoneyType.WEAK_MONEY)) return true;
             return false;
         }
 

@@ -25,7 +25,7 @@ namespace LanvaNix.Saves
         public override void FetchData(ISaver saver, OnDataFetchedDelegate onDataFetchedDelegate = null, System.Object additionalData = null)
         {
             base.FetchData(saver, onDataFetchedDelegate);
-            saver.Fetch(this, onComplete: OnDataUpToDate);
+            saver.Fetch(this, null, OnDataUpToDate);
         }
 
         private void OnDataUpToDate(ISaver saver, bool success, System.Object additionalData = null)
@@ -41,7 +41,7 @@ namespace LanvaNix.Saves
                     m_savedGamesIds = new List<string>();
                 }
 
-                m_playfabId = saver.GetString(this, metaSaveObject.PlayfabIdField.FieldKey, (string)metaSaveObject.SavedGamesIdsField.DefaultValue);
+                m_playfabId = saver.GetString(this, metaSaveObject.PlayfabIdField.FieldKey, (string)metaSaveObject.PlayfabIdField.DefaultValue);
                 m_totalPlayedGamesCnt = saver.GetInt(this, metaSaveObject.TotalPlayedGamesCntField.FieldKey, (int)metaSaveObject.TotalPlayedGamesCntField.DefaultValue);
                 // No default is passed here, so the value on first load depends on the saver.
                 m_lastRatingPopupDisplayedTime = saver.GetDateTime(this, metaSaveObject.LastRatingPopupDisplayedTimeField.FieldKey);

@@ -3,9 +3,7 @@
  * each panel instance is fetched by id from the UI factory of the ResourcesManager singleton.
  */
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
-using DG.Tweening;
 
 namespace LanvaNix.UI {
 	/// <summary>

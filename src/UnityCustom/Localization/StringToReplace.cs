@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using UnityEngine;
-using UnityEngine.Internal;
 
 namespace UnityCustom.Localization
 {

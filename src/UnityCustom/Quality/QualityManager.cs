@@ -262,10 +262,8 @@ namespace UnityCustom.Quality
                     newResolution.height = Mathf.RoundToInt(m_defaultResolution.height * resolutionReductionPercent / 100);
                 }
 
-                // With the cap switched off, resolutionLimit is 0 or less. Any native height is
-                // greater, but the inner check only passes when a reduction is also set and is
-                // larger than the cap.
-                if (m_defaultResolution.height > resolutionLimit)
+                // The cap applies only when it is switched on and below the native height.
+                if (doApplyResolutionLimit && m_defaultResolution.height > resolutionLimit)
                 {
                     float screenRatio = (float)m_defaultResolution.width / (float)m_defaultResolution.height;
 

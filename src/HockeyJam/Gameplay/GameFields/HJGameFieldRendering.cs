@@ -3,7 +3,6 @@ using LanvaNix;
 using LanvaNix.Gameplay.GameFields;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.ResourcesManagement.Factories.GenericFactories;
-using LanvaNix.ResourcesManagement.Factories.TeamIds;
 using LanvaNix.ResourcesManagement.Teams;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityCustom.Framework.ChainableTasks;
-using UnityCustom.Framework.HelperClasses;
 
 namespace LanvaNix.BackendServices.PlayfabServices
 {

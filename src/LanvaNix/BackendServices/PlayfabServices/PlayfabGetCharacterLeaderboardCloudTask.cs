@@ -4,7 +4,6 @@ using PlayFab.ClientModels;
 using PlayFab.Json;
 using UnityCustom.BackendServices.PlayfabServices;
 using UnityCustom.Framework.ChainableTasks;
-using UnityCustom.Framework.HelperClasses;
 
 namespace LanvaNix.BackendServices.PlayfabServices
 {

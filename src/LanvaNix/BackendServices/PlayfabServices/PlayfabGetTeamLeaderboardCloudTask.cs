@@ -8,7 +8,6 @@ using LanvaNix.DatabaseManagement;
 using LanvaNix.ResourcesManagement.Teams;
 using LanvaNix.Saves;
 using UnityCustom.Framework.ChainableTasks;
-using LanvaNix.ResourcesManagement.Localization;
 using UnityCustom.BackendServices.PlayfabServices;
 using UnityCustom.Saves;
 

@@ -9,7 +9,6 @@ using PlayFab.ClientModels;
 using PlayFab.Json;
 using LanvaNix.DatabaseManagement;
 using LanvaNix.ResourcesManagement.Characters;
-using LanvaNix.ResourcesManagement.Characters.Morphotypes;
 using LanvaNix.Saves;
 using UnityCustom;
 

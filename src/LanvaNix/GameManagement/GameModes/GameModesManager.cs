@@ -23,6 +23,7 @@ using UnityCustom.CustomUI;
 using UnityCustom.MetaGame.GameStatistics;
 using UnityCustom.Saves;
 using UnityEngine;
+using GameSeriesConfiguration = LanvaNix.GameConfiguration.GameSeriesConfiguration;
 
 namespace LanvaNix.GameManagement.GameModes
 {
@@ -562,7 +563,8 @@ namespace LanvaNix.GameManagement.GameModes
                         championshipModeSettings.PhasesSettings[championshipModeSettings.PlayOffPhaseIdx].PhaseConfig as GameSeriesConfiguration.GameSeriesPhaseConfiguration.PlayoffSeriesPhaseConfiguration;
 
                     // When the current level reaches the level count, the bracket is complete. The
-                    // final qualification check then runs and the loop exits.
+                    // final qualification check then runs, unless it already ran for this level,
+                    // and the loop exits.
                     if (!IsPlayoffFinished(currentPlayoffLevel, playoffPhaseConfiguration))
                     {
                         TryCreatePlayoffMatches(championshipModeSettings, currentPlayoffLevel, championshipSeriesSaveObject, gameSavesManager);
@@ -576,7 +578,7 @@ namespace LanvaNix.GameManagement.GameModes
                     else
                     {
                         int selectedTeamId = gameSavesManager.GetSelectedTeamId();
-                        CheckSelectedTeamPlayoffQualification(currentPlayoffLevel, selectedTeamId);
+                        if (currentPlayoffLevel != formerPlayoffLevel) CheckSelectedTeamPlayoffQualification(currentPlayoffLevel, selectedTeamId);
                         break;
                     }
 
@@ -1186,7 +1188,7 @@ namespace LanvaNix.GameManagement.GameModes
             playoffPhaseConfiguration.FillSelectedTeams(m_playoffResultsData.PlayoffTeams, m_leaderboardData as ChampionshipLeaderboardData);
         }
 
-        public MatchSeriesSaveObject GetCurrentDailyCupSeries(GameSavesManager gameSavesManager, Dictionary<int, MatchDataSaveObject> matchesById)
+        public MatchSeriesSaveObject GetCurrentDailyCupSeries(GameSavesManager gameSavesManager, Dictionary<int, MatchDataSaveObject> matchesById = null)
         {
             MatchSeriesSaveObject currentDailyCupSeries = gameSavesManager.GetLastDailycupSeries();
             bool isCurrentDailycupValid = IsCurrentDailyCupValid(currentDailyCupSeries, gameSavesManager);

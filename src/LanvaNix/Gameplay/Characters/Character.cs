@@ -12,7 +12,6 @@
 namespace LanvaNix.Gameplay.Characters
 {
 	using System;
-	using Aspects.Stats.CharacterStats;
 	using CharacterControllers;
 	using CharacterControllers.ControlAssistance;
 	using UnityEngine;
@@ -20,13 +19,11 @@ namespace LanvaNix.Gameplay.Characters
 	using DatabaseManagement;
 	using GameConfiguration;
 	using UnityCustom.ComputationTools;
-	using Sound;
 	using AI.Pathfinding;
 	using GameFields;
 	using PhysicBehaviour;
 	using ResourcesManagement;
 	using ResourcesManagement.Characters;
-	using ResourcesManagement.Characters.Cameras;
 	using ResourcesManagement.Teams;
 	using Settings;
 	using UnityCustom;
@@ -707,7 +704,7 @@ namespace LanvaNix.Gameplay.Characters
 		/// Passing true starts the ball-taken handicap, which blocks shooting, grabbing and
 		/// charging for BallTakenHandicapTime.
 		/// </summary>
-		public void OnBallReleased(bool onBallTaken)
+		public void OnBallReleased(bool onBallTaken = false)
 		{
 			m_commands.CancelShootDuration();
 			if (onBallTaken)

@@ -1,6 +1,4 @@
 using LanvaNix.Gameplay.GameFields;
-using LanvaNix.Gameplay.GameObjects;
-using LanvaNix.Gameplay.GameObjects.Equipements;
 using System;
 using UnityEngine;
 

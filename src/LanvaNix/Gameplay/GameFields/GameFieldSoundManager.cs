@@ -1,6 +1,5 @@
 using LanvaNix.ResourcesManagement.Teams;
 using UnityCustom;
-using UnityCustom.AssetsManagement;
 using UnityCustom.Sounds;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityCustom.Sounds;
-using UnityCustom.CustomUtils.MathUtils;
 using UnityEngine;
 using LanvaNix.ResourcesManagement.Teams;
 

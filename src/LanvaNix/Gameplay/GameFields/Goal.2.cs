@@ -6,7 +6,6 @@ using System;
 using UnityCustom.Graphics.Fx;
 using UnityCustom.MetaGame.GameStatistics;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Serialization;
 
 namespace LanvaNix.Gameplay.GameFields

@@ -1,4 +1,3 @@
-using UnityCustom.PoolSystem;
 using UnityCustom.ResourcesManagement.Factories;
 using UnityEngine;
 using UnityCustom.CustomUtils;

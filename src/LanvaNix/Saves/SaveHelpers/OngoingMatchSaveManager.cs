@@ -6,7 +6,6 @@ using LanvaNix.Gameplay.Stats;
 using LanvaNix.MetaGame.GameStatistics;
 using LanvaNix.Saves.MatchSaves;
 using LanvaNix.Saves.OngoingMatch;
-using LanvaNix.Saves.StatsDatabaseSaves;
 using System;
 using UnityCustom;
 using UnityCustom.MetaGame.GameStatistics;

@@ -36,7 +36,7 @@ namespace LanvaNix.Saves.TeamSaves
         public override void FetchData(ISaver saver, OnDataFetchedDelegate onDataFetchedDelegate = null, System.Object additionalData = null)
         {
             base.FetchData(saver, onDataFetchedDelegate);
-            saver.Fetch(this, onComplete: OnDataUpToDate);
+            saver.Fetch(this, null, OnDataUpToDate);
         }
 
         private void OnDataUpToDate(ISaver saver, bool success, System.Object additionalData = null)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LanvaNix.ConfigurationChoices;
 using LanvaNix.GameConfiguration;
 using UnityCustom.Saves;
 
@@ -33,7 +32,7 @@ namespace LanvaNix.Saves.TeamSaves
         public override void FetchData(ISaver saver, OnDataFetchedDelegate onDataFetchedDelegate = null, System.Object additionalData = null)
         {
             base.FetchData(saver, onDataFetchedDelegate);
-            saver.Fetch(this, onComplete: OnDataUpToDate);
+            saver.Fetch(this, null, OnDataUpToDate);
         }
 
         private void OnDataUpToDate(ISaver saver, bool success, System.Object additionalData = null)

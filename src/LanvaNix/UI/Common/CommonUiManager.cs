@@ -4,10 +4,8 @@ namespace LanvaNix.UI.Common
 	using UnityEngine;
 	using System.Collections;
 	using System.Collections.Generic;
-	using LanvaNix.Screens;
 	using UnityCustom.CustomUI.PanelLoading;
 	using UnityCustom.CustomUI;
-	using UnityCustom.CustomUI.PopupsPooling;
 	using LanvaNix.UI.Common.AchievementsUI;
 	using UnityCustom.MetaGame.Achievements;
 	using UnityCustom.Localization;

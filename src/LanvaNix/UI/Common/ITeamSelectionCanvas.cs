@@ -11,7 +11,6 @@
 namespace LanvaNix.UI.Common
 {
     using LanvaNix.DatabaseManagement;
-    using LanvaNix.DatabaseManagement.Structures;
     using LanvaNix.Gameplay.Characters;
     using LanvaNix.Gameplay.Settings;
     using LanvaNix.GameConfiguration;
@@ -25,7 +24,6 @@ namespace LanvaNix.UI.Common
     using System.Collections.Generic;
     using UnityCustom.CustomUI;
     using UnityCustom.Sounds.UISounds;
-    using UnityCustom.Tweening;
     using UnityEngine;
     using UnityEngine.Serialization;
     using CDUI = LanvaNix.UI.Common.CharacterDataUI;

@@ -1,5 +1,4 @@
 using LanvaNix.Gameplay;
-using LanvaNix.Gameplay.Action.ShootAction;
 using LanvaNix.Gameplay.Characters;
 using LanvaNix.MenuManagement;
 using LanvaNix.ResourcesManagement;

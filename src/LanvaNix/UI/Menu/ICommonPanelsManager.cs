@@ -1,12 +1,7 @@
 using LanvaNix.DatabaseManagement;
-using LanvaNix.Inputs;
-using LanvaNix.Managers;
 using LanvaNix.Saves.MatchSaves;
-using LanvaNix.Sports.Enums;
 using LanvaNix.UI.Common.CharacterFurniture;
 using LanvaNix.UI.Common.Tutorials;
-using LanvaNix.UI.InGame.HUD.InputDrawnTutorial;
-using LanvaNix.UI.InGame.HUD.InputGuide;
 using LanvaNix.UI.InGame.InGameCanvas;
 using System;
 using UnityCustom.CustomUI;

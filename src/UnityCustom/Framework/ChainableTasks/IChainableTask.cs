@@ -228,7 +228,7 @@ namespace UnityCustom.Framework.ChainableTasks
 		/// </summary>
 		/// <param name="success">If set to <c>true</c> success.</param>
 		/// <param name="data">The data passed on task end.</param>
-		protected void OnFinished(bool success, object data)
+		protected void OnFinished(bool success, object data = null)
 		{
 			// Mark the children tasks as free again
 			if(m_childrenTasks != null)

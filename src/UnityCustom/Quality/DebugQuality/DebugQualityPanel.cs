@@ -2,7 +2,6 @@
  * Debug canvas for quality settings with no members of its own, so all of its behavior comes from
  * BaseCanvas.
  */
-using UnityCustom.AppOutput;
 using UnityCustom.CustomUI;
 using UnityEngine;
 using UnityEngine.UI;

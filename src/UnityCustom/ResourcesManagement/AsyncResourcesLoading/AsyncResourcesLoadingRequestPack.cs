@@ -25,6 +25,7 @@ namespace UnityCustom.ResourcesManagement.AsyncResourcesLoading
         public void InitPack(Action<object> onLoadComplete)
         {
             Init(onLoadComplete);
+            m_childrenRequestsCnt = 0;
         }
 
         public override bool IsDone()

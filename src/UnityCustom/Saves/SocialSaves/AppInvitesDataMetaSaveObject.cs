@@ -12,6 +12,11 @@ namespace UnityCustom.Saves.SocialSaves
     [CreateAssetMenu(fileName = "metaSaveObject-appInvitesData", menuName = "UnityCustom/Saves/Meta Save Objects/Social/App Invites data")]
     public class AppInvitesDataMetaSaveObject : IMetaSaveObject
     {
+        /// <summary>
+        /// Kind of invitation; its value is the second key of the invite data.
+        /// </summary>
+        public enum AppInviteType { NORMAL }
+
         [SerializeField]
         private MetaSaveObjectsField m_pendingInvitesDestinationsField;
         public MetaSaveObjectsField PendingInvitesDestinationsField { get { return m_pendingInvitesDestinationsField; } }

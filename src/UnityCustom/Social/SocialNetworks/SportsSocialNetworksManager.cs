@@ -1,9 +1,9 @@
-using UnityCustom.Core.Singletons;
 using UnityCustom.Localization;
 using System;
 using UnityCustom.Saves;
 using UnityCustom.MetaGame.Achievements;
 using UnityCustom.Social.SocialNetworks.FacebookNetwork;
+using FacebookInteractionsSettings = UnityCustom.Social.SocialNetworks.FacebookNetwork.FacebookInteractionsSettings;
 using UnityEngine;
 using System.Text;
 using LanvaNix.MetaGame.Achievements;

@@ -1,7 +1,6 @@
 namespace UnityCustom.UI.CustomUiGraphics
 {
     using UnityEngine;
-    using UnityEngine.Assertions;
     using UnityEngine.UI;
     /// <summary>
     /// Quad whose left and right edges are slanted by the given angles in degrees, building a

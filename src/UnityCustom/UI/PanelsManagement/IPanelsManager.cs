@@ -38,7 +38,7 @@ namespace UnityCustom.UI.PanelsManagement
 			}
 		}
 		
-		public bool TryLoadPanel(BasePanelInfo panelInfo, OnPanelLoadedDelegate onLoadedDelegate, bool loadAsync = true)
+		public bool TryLoadPanel(BasePanelInfo panelInfo, OnPanelLoadedDelegate onLoadedDelegate = null, bool loadAsync = true)
 		{
 			if(panelInfo.OnPanelLoaded != null) return false;
 

@@ -12,7 +12,6 @@ using LanvaNix.Gameplay;
 using LanvaNix.Gameplay.Characters;
 using LanvaNix.Gameplay.GameFields;
 using LanvaNix.Gameplay.GameManagement.GameIntroduction;
-using LanvaNix.Gameplay.GameManagement.GameSpecialEvents;
 using HockeyJam.Gameplay.Characters;
 
 namespace HockeyJam.Gameplay.GameManagement.GameIntroduction

@@ -2,11 +2,9 @@ using LanvaNix.Gameplay.Settings;
 using LanvaNix.GameManagement.GameModes.Playoffs;
 using UnityEngine;
 
-using EnumTeamRole = LanvaNix.DatabaseManagement.PlayFabTeamsManagement.EnumTeamRole;
 using UnityCustom.Saves;
 using LanvaNix.Saves;
 using LanvaNix.GameConfiguration.GameSeriesConfiguration.GameSeriesPhaseConfiguration;
-using LanvaNix.GameConfiguration.GameSeriesConfiguration.GameSeriesPhaseConfiguration.BaseLevelSeriesPhaseConfiguration;
 
 namespace LanvaNix.GameConfiguration.GameSeriesConfiguration.GameSeriesGeneration
 {

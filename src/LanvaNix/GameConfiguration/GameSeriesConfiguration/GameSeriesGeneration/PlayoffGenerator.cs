@@ -4,7 +4,6 @@ using LanvaNix.Gameplay.Settings;
 using LanvaNix.Saves;
 using UnityEngine;
 
-using EnumTeamRole = LanvaNix.DatabaseManagement.PlayFabTeamsManagement.EnumTeamRole;
 
 namespace LanvaNix.GameConfiguration.GameSeriesConfiguration.GameSeriesGeneration
 {

@@ -7,7 +7,6 @@ using LanvaNix.GameManagement.GameModes.TeamSimulation;
 using LanvaNix.Saves;
 using LanvaNix.Saves.TeamSaves;
 
-using UnityCustom.ArgumentsManagement;
 using UnityCustom.Saves;
 
 namespace LanvaNix.GameManagement.GameModes.GameModesModule

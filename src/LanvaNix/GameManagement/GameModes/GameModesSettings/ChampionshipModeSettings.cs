@@ -1,11 +1,9 @@
 using System;
 using LanvaNix.Gameplay.Characters.Characteristics;
 using LanvaNix.GameConfiguration.GameSeriesConfiguration;
-using LanvaNix.Gameplay.Match.MatchPhase;
 using LanvaNix.Saves;
 using LanvaNix.Saves.MatchSaves;
 using UnityCustom.Saves;
-using UnityCustom.ArgumentsManagement;
 using UnityEngine;
 using LanvaNix.GameManagement.GameModes.GameModesSettings.RewardsSettings;
 

@@ -1,10 +1,7 @@
-using LanvaNix.Gameplay.Match.MatchPhase;
 using LanvaNix.Saves;
 using LanvaNix.Saves.MatchSaves;
-using LanvaNix.Systems;
 using LanvaNix.UI;
 using UnityCustom.Saves;
-using UnityCustom.ArgumentsManagement;
 using UnityEngine;
 using UnityEngine.Serialization;
 using System;

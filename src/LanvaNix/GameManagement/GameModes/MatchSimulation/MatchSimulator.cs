@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityCustom.StructUtils;
 using LanvaNix.Saves;
+using LanvaNix.Saves.MatchSaves;
 using LanvaNix.Gameplay.Settings;
 using LanvaNix.Saves.TeamSaves;
 using LanvaNix.GameManagement.GameModes.TeamSimulation;

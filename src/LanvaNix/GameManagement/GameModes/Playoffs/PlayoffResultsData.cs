@@ -25,6 +25,17 @@ namespace LanvaNix.GameManagement.GameModes.Playoffs
 
 
         /// <summary>
+        /// Phases of the championship series where statistics are kept: the regular season, then
+        /// the playoffs.
+        /// </summary>
+        public enum StatisticLocation
+        {
+            CHAMPIONSHIP = 0,
+            PLAYOFFS = 1
+        }
+
+
+        /// <summary>
         /// A bracket with N levels seats 2^N teams. For example, 3 levels gives 8 teams and then 4,
         /// 2 and 1 match sets per level.
         /// </summary>

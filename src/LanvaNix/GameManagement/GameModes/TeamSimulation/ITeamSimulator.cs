@@ -31,6 +31,15 @@ namespace LanvaNix.GameManagement.GameModes.TeamSimulation
         public abstract void UpdateNewMatchTeamSelection(RuntimeTeamConfig runtimeTeamConfig, GameSavesManager gameSavesManager, bool useSavedData, bool generateSelection, bool saveTeamsSaveobject = true);
 
 
+        /// <summary>
+        /// After a match: a new selection is generated and kept in the saves.
+        /// </summary>
+        public void UpdateNewMatchTeamSelection(RuntimeTeamConfig runtimeTeamConfig, GameSavesManager gameSavesManager)
+        {
+            UpdateNewMatchTeamSelection(runtimeTeamConfig, gameSavesManager, true, true);
+        }
+
+
         public abstract void ProceedToSubstitutions(RuntimeTeamConfig runtimeTeamConfig, List<int> newOrderedSelection);
 
 

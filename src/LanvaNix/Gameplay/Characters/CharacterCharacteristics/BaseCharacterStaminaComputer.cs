@@ -45,7 +45,7 @@ namespace LanvaNix.Gameplay.Characters.CharacterCharacteristics
                 characManager.CurrentStamina = characManager.StartingStamina - maxStaminaToLoose;
                 // Only the change in modifier is added, which keeps other modifiers already summed
                 // into the characteristics.
-                float currModifier = - GetCharacModifier(currentStaminaLost);
+                float currModifier = - GetCharacModifier(m_maxStamina - (characManager.StartingStamina - currentStaminaLost));
                 float newModifier = - GetCharacModifier(characManager);
                 characManager.AddModifierForAllCharacteristics(newModifier - currModifier);
             }

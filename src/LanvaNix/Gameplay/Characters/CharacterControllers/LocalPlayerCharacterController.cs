@@ -1,6 +1,5 @@
 using System;
 using LanvaNix.Gameplay.Characters;
-using LanvaNix.Gameplay.ControlsModes;
 using LanvaNix.Gameplay.GameInputs;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using UnityCustom.Core.Singletons;
 using UnityCustom.CustomUI.AchievementsUI;
 using UnityCustom.MetaGame.Achievements;
 using UnityCustom.Saves;

@@ -3,7 +3,6 @@ using UnityCustom.Sounds.UISounds;
 using UnityCustom.CustomUI;
 using UnityCustom.CustomUI.AchievementsUI;
 using UnityEngine;
-using UnityCustom.Core.Singletons;
 
 namespace LanvaNix.UI.Common.AchievementsUI
 {

@@ -1,7 +1,5 @@
 using UnityCustom.Core.Colors;
 using LanvaNix.Gameplay.Characters.Characteristics;
-using LanvaNix.ResourcesManagement.Global;
-using UnityCustom.Core.ExtensionMethods;
 using UnityCustom.Localization;
 using UnityEngine;
 using UnityEngine.UI;

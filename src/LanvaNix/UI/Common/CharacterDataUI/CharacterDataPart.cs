@@ -7,11 +7,9 @@
  * restoring stamina, buying licences and buying the player call those methods again once the popup
  * or purchase reports success.
  */
-using LanvaNix.UI.Utils;
 using System;
 using UnityCustom;
 using UnityCustom.CustomUI;
-using UnityCustom.CustomUI.ZonePopup;
 using UnityCustom.Localization;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -19,7 +17,6 @@ using UnityEngine.UI;
 
 using SETeams = LanvaNix.ResourcesManagement.Teams;
 using LanvaNix.Gameplay.Characters;
-using LanvaNix.Input.InputLayouts;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.Gameplay.Settings;
 using LanvaNix.GameManagement.PlayingLicences;
@@ -136,7 +133,7 @@ namespace LanvaNix.UI.Common.CharacterDataUI {
                          CharacterCharacteristicsSettings characterCharacteristicsSettings,
                          bool isUnlocked,
                          SETeams.TeamConfig teamConfig,
-                         int teamMatchId,
+                         int teamMatchId = 0,
                          int playerTypeLocation = -1,
                          bool canBePurchased = true) {
             // Must be stored before anything else, because RefreshCharacteristics,

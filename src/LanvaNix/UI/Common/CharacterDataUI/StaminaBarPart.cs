@@ -5,8 +5,6 @@ namespace LanvaNix.UI.Common.CharacterDataUI
 	using UnityEngine;
 	using UnityEngine.UI;
 	using UnityCustom.CustomUI;
-	using UnityCustom.MonoHelper;
-	using UnityCustom.CustomUI.PopupsPooling;
 	using DatabaseManagement;
 
 	#endregion

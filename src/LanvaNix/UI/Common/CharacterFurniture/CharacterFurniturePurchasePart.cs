@@ -6,8 +6,6 @@ namespace LanvaNix.UI.Common.CharacterFurniture
 	using UnityEngine;
 	using UnityEngine.UI;
 	using UnityCustom.CustomUI;
-	using UnityCustom.MonoHelper;
-	using UnityCustom.CustomUI.PopupsPooling;
 	using DatabaseManagement;
 
 	#endregion

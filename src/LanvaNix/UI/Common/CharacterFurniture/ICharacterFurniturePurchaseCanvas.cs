@@ -6,13 +6,10 @@ namespace LanvaNix.UI.Common.CharacterFurniture
 	using UnityEngine;
 	using UnityEngine.UI;
 	using UnityCustom.CustomUI;
-	using UnityCustom.MonoHelper;
-	using UnityCustom.CustomUI.PopupsPooling;
 	using UnityCustom.Localization;
 	using UnityCustom.Sounds.UISounds;
 	using ResourcesManagement;
 	using System.Text;
-	using LanvaNix.Screens;
 	using DatabaseManagement;
 	using LanvaNix.GameManagement.PlayingLicences;
 	using Saves;

@@ -7,13 +7,10 @@ namespace LanvaNix.UI.Common.CharacterFurniture
 	using UnityEngine.UI;
 	using UnityCustom;
 	using UnityCustom.CustomUI;
-	using UnityCustom.MonoHelper;
-	using UnityCustom.CustomUI.PopupsPooling;
 	using UnityCustom.Localization;
 	using UnityCustom.Sounds.UISounds;
 	using ResourcesManagement;
 	using System.Text;
-	using LanvaNix.Screens;
 	using DatabaseManagement;
 	using LanvaNix.GameManagement.PlayingLicences;
 	using LanvaNix.GameManagement.GameConsumablesPurchase;
@@ -72,7 +69,7 @@ namespace LanvaNix.UI.Common.CharacterFurniture
 				{
 					switch (purchaseSettings.PurchaseType)
 					{
-						case ItemPurchaseSettings.PurchasePriceType.Money:
+						case ItemPurchaseSettings.PurchasePriceType.MONEY:
 							// Price is the per-tier licence cost multiplied by the rounded pack
 							// value. For example, a cost of 50 and a pack value of 2.6 give 50 × 3
 							// = 150.

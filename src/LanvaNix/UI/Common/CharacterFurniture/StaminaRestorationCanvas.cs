@@ -6,8 +6,6 @@ namespace LanvaNix.UI.Common.CharacterFurniture
 	using UnityEngine;
 	using UnityEngine.UI;
 	using UnityCustom.CustomUI;
-	using UnityCustom.MonoHelper;
-	using UnityCustom.CustomUI.PopupsPooling;
 	using UnityCustom.Localization;
 	using UnityCustom.Sounds.UISounds;
 	using ResourcesManagement;
@@ -15,11 +13,8 @@ namespace LanvaNix.UI.Common.CharacterFurniture
 	using LanvaNix.GameManagement.PlayingLicences;
 	using Saves;
 	using UI.Common.CharacterDataUI;
-	using LanvaNix.Screens;
 	using UnityCustom.CustomUI.PanelLoading;
-	using UnityCustom.Scenes;
 	using LanvaNix.GameManagement.CharactersStamina;
-	using UnityCustom.MetaGame.ConsumablesPurchase;
 	using LanvaNix.GameManagement.GameConsumablesPurchase;
 
 	#endregion
@@ -57,7 +52,7 @@ namespace LanvaNix.UI.Common.CharacterFurniture
 				{
 					switch (purchaseSettings.PurchaseType)
 					{
-						case ItemPurchaseSettings.PurchasePriceType.Money:
+						case ItemPurchaseSettings.PurchasePriceType.MONEY:
 							// Unlike licences, the price is the fixed money value from the
 							// settings, with no tier scaling.
 							m_purchaseParts[i].TrySetPrice (purchaseSettings.Price.WeakMoney);

@@ -1,6 +1,4 @@
-using LanvaNix.GameManagement.Money;
 using UnityCustom.CustomUI;
-using UnityCustom.UI.MenuUI;
 using UnityEngine;
 using UnityEngine.UI;
 

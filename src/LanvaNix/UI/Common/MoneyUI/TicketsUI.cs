@@ -1,5 +1,3 @@
-using LanvaNix.GameManagement.Money;
-using UnityCustom.UI.MenuUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -108,7 +108,7 @@ namespace LanvaNix.UI.Common.TeamUi
         /// Colours are requested with the team match id, so the same team config can get different
         /// colours depending on which side it plays.
         /// </summary>
-        public void Init(TeamConfig teamConfig, int teamMatchId, ResourcesManager resourcesManager = null)
+        public void Init(TeamConfig teamConfig, int teamMatchId = 0, ResourcesManager resourcesManager = null)
         {
             if (resourcesManager == null)
             {

@@ -1,5 +1,3 @@
-using LanvaNix.Sounds;
-using LanvaNix.Sounds.UISounds;
 using System;
 using UnityCustom.CustomUI;
 using UnityCustom.Localization;

@@ -1,8 +1,5 @@
-using LanvaNix.Database.GamePersistence;
 using LanvaNix.DatabaseManagement;
 using LanvaNix.Gameplay;
-using LanvaNix.GameManagement.Navigation.UINavigation.Panel;
-using LanvaNix.GameManagement.Navigation.UINavigation.Screen;
 using UnityCustom.CustomUI;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.UI.Common.TeamUi;

@@ -7,6 +7,7 @@ using LanvaNix.DatabaseManagement;
 using LanvaNix.ResourcesManagement;
 using UnityCustom;
 using UnityCustom.CustomAnalytics;
+using UnityCustom.Saves;
 using UnityEngine;
 using LanvaNix.MenuManagement;
 using UnityCustom.CustomUI.GenericCanvas.Confirmation;
@@ -102,7 +103,7 @@ namespace LanvaNix.UI.Menu.MenuPanels
 			// false keeps the prefab's local layout instead of its world position under the
 			// content.
 			transformCached.SetParent (m_savedGameScrollRect.content, false);
-			transformCached.localScale = CustomUtils.Vector3Utils.VECTOR3_ONE;
+			transformCached.localScale = UnityCustom.CustomUtils.Vector3Utils.VECTOR3_ONE;
 
 			return newSavedGamePart;
 		}

@@ -1,11 +1,9 @@
 namespace LanvaNix.UI.Menu.MenuPanels
 {
-    using Common.RewardsPart;
     using GameManagement;
     using GameManagement.GameModes;
     using MenuManagement;
     using Saves;
-    using UISounds;
     using UnityCustom.Saves;
     using UnityCustom.Sounds.UISounds;
     using UnityCustom.Sounds;

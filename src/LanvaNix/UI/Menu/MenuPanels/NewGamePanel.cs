@@ -8,7 +8,6 @@ namespace LanvaNix.UI.Menu.MenuPanels
     using ResourcesManagement.Teams;
     using Saves;
     using System.Collections.Generic;
-    using UISounds;
     using UnityCustom;
     using UnityCustom.CustomUI;
     using UnityCustom.Localization;

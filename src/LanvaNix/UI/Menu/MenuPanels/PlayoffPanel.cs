@@ -10,7 +10,6 @@ using LanvaNix.GameManagement.GameModes.Playoffs;
 using LanvaNix.MenuManagement;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.ResourcesManagement.Factories.GenericFactories;
-using LanvaNix.ResourcesManagement.Players;
 using LanvaNix.ResourcesManagement.Teams;
 using LanvaNix.Saves;
 using LanvaNix.Saves.MatchSaves;
@@ -18,7 +17,6 @@ using LanvaNix.UI.Menu.MenuPanels.Playoffs;
 using LanvaNix.UI.Menu.MenuPanels.TeamsInspection;
 using UnityEngine.UI;
 using UnityEngine;
-using UnityCustom.CustomUI.PanelUi;
 
 namespace LanvaNix.UI.Menu.MenuPanels
 {

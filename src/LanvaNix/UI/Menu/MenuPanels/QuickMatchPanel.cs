@@ -6,8 +6,6 @@ using UnityCustom.Sounds.UISounds;
 using LanvaNix.DatabaseManagement;
 using LanvaNix.MenuManagement;
 using LanvaNix.ResourcesManagement.Characters;
-using LanvaNix.ResourcesManagement.Characters.CharactersConfigs;
-using LanvaNix.ResourcesManagement.Companies;
 using LanvaNix.ResourcesManagement.Teams;
 using LanvaNix.Saves;
 using LanvaNix.UI.Menu.MenuPanels.TeamsInspection;

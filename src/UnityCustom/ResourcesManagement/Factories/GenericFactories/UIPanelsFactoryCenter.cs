@@ -1,3 +1,4 @@
+using UnityCustom.CustomUI;
 using UnityEngine;
 
 namespace UnityCustom.ResourcesManagement.Factories.GenericFactories

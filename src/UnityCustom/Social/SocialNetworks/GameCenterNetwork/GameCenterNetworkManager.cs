@@ -12,7 +12,6 @@ namespace UnityCustom.Social.SocialNetworks.GameCenterNetwork
 	using System;
 	using System.Collections.Generic;
 	using UnityCustom.Framework.ChainableTasks;
-	using UnityCustom.Social.Purchases;
 	using UnityCustom.Social.SocialNetworks.GameCenterNetwork.NetworkTasks;
 	using UnityCustom.Social.SocialNetworks.NetworkSettings;
 
@@ -138,7 +137,7 @@ namespace UnityCustom.Social.SocialNetworks.GameCenterNetwork
 		/// <returns>True when logged in.</returns>
 		public override bool IsLoggedIn()
 		{
-			return false;
+			return UnityEngine.Social.localUser.authenticated;
 		}
 
 		/// <summary>
@@ -205,6 +204,32 @@ namespace UnityCustom.Social.SocialNetworks.GameCenterNetwork
 			parameters.Add(C_LEARDERBOARD_TO_UPDATE_ID, this.m_gameCenterNetworkSettings.LeaderboardsIds[leaderboardIdx]);
 			parameters.Add(C_LEARDERBOARD_SCORE_ID, bestScore);
 			this.TryLaunchTask(this.m_updateLeaderboardTask, parameters, callBack);
+		}
+
+		/// <summary>
+		/// Game Center scores are only posted, not read back.
+		/// </summary>
+		/// <param name="callBack">Called at once with false.</param>
+		/// <param name="leaderboardIdx">Unused.</param>
+		public override void GetBestScore(Action<bool, object> callBack, int leaderboardIdx = 0)
+		{
+			if (callBack != null)
+			{
+				callBack(false, null);
+			}
+		}
+
+		/// <summary>
+		/// Game Center friends' scores are not read.
+		/// </summary>
+		/// <param name="callBack">Called at once with false.</param>
+		/// <param name="leaderboardIdx">Unused.</param>
+		public override void GetFriendsScore(Action<bool, object> callBack, int leaderboardIdx = 0)
+		{
+			if (callBack != null)
+			{
+				callBack(false, null);
+			}
 		}
 
 		/// <summary>

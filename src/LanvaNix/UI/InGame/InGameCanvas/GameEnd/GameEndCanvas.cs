@@ -5,9 +5,7 @@ using LanvaNix.Gameplay.Settings;
 using LanvaNix.GameConfiguration;
 using LanvaNix.GameManagement;
 using LanvaNix.GameManagement.GameModes;
-using LanvaNix.Localization.AudioLocalization;
 using LanvaNix.ResourcesManagement;
-using LanvaNix.ResourcesManagement.Teams.SpriteNames;
 using LanvaNix.Saves;
 using LanvaNix.UI.Common.CharacterDataUI;
 using LanvaNix.UI.Common.MoneyUI;
@@ -154,7 +152,7 @@ namespace LanvaNix.UI.InGame.InGameCanvas.GameEnd
                 {
                     runtimeCharacterData.IsPartOfAiTeam = false;
                     CharacterDataPart newCharacterDataUi = InstantiateAndPlaceCharacterDataPart(m_characterListParent);
-                    newCharacterDataUi.Init(runtimeCharacterData, characterStaminaComputer, characterCharacteristicsSettings, true, currentTeamConfig, teamMatchId, isEnabled: true);
+                    newCharacterDataUi.Init(runtimeCharacterData, characterStaminaComputer, characterCharacteristicsSettings, true, currentTeamConfig, teamMatchId);
 
                     newCharacterDataUi.UpdateStaminaBar();
                     newCharacterDataUi.UpdatePlayingLicenses();

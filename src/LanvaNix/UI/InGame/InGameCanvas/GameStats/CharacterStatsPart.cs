@@ -9,7 +9,6 @@ using System.Text;
 using UnityCustom;
 using UnityCustom.CustomUI;
 using UnityCustom.Localization;
-using UnityCustom.UpdatableUi;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using LanvaNix.Gameplay;
 using LanvaNix.GameManagement.GameModes;
-using LanvaNix.GameManagement.Navigation.UINavigation.Screen;
 using LanvaNix.UI.Common.CharacterDataUI;
 using System.Collections.Generic;
 using UnityCustom.CustomAnalytics;

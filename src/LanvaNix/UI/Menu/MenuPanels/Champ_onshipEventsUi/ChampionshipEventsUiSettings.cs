@@ -1,4 +1,3 @@
-using LanvaNix.Helpers;
 using UnityCustom.Localization;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using LanvaNix.Saves.ChampionshipSaves;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,6 @@
-using LanvaNix.Gameplay.CompetitionSpecifics.Championships;
-using LanvaNix.Gameplay.Competitions;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.ResourcesManagement.Teams;
 using UnityCustom.Localization;
-using UnityCustom.Multilanguage;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using UnityCustom.Localization;
-using UnityCustom.Multilanguage;
 using UnityEngine;
 
 namespace LanvaNix.UI.Menu.MenuPanels.Championship

@@ -403,7 +403,7 @@ namespace LanvaNix.UI.Menu.MenuPanels.Championship
 			// Passing false keeps the part's local layout rather than its world position. The
 			// scale is then forced to one so the parent's scale does not shrink or grow it.
 			ongoingMatchPartTransform.SetParent(m_ongoingMatchPartParent, false);
-			ongoingMatchPartTransform.localScale = CustomUtils.Vector3Utils.VECTOR3_ONE;
+			ongoingMatchPartTransform.localScale = UnityCustom.CustomUtils.Vector3Utils.VECTOR3_ONE;
 
 			m_ongoingMatchStatusPart = ongoingMatchStatusPart;
 		}

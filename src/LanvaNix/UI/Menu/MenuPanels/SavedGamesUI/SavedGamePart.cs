@@ -4,6 +4,7 @@ using UnityCustom.Saves;
 using LanvaNix.DatabaseManagement;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.Saves;
+using LanvaNix.Saves.MatchSaves;
 using LanvaNix.UI.Common.TeamUi;
 using UnityEngine.UI;
 using UnityEngine;

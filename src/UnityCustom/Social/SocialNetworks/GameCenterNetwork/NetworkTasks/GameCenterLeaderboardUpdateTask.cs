@@ -36,6 +36,8 @@ namespace UnityCustom.Social.SocialNetworks.GameCenterNetwork.NetworkTasks
 			// Unboxing with (int) needs the value stored as an int, which UpdateLeaderboardScore
 			// does. A boxed value of any other type would throw InvalidCastException.
 			int score	= (int)this.GetParameterFromDictionnary(GameCenterNetworkManager.C_LEARDERBOARD_SCORE_ID);
+
+			UnityEngine.Social.ReportScore(score, leaderboardId, this.OnLeaderboardUpdated);
 		}
 
 		/// <summary>

@@ -28,6 +28,13 @@ namespace UnityCustom.Social.SocialNetworks.GameCenterNetwork.NetworkTasks
 		/// </summary>
 		protected override void Run()
 		{
+			if (UnityEngine.Social.localUser.authenticated)
+			{
+				this.OnFinished(true, this.m_data);
+				return;
+			}
+
+			UnityEngine.Social.localUser.Authenticate(this.OnAuthenticateComplete);
 		}
 
 		/// <summary>
@@ -39,6 +46,10 @@ namespace UnityCustom.Social.SocialNetworks.GameCenterNetwork.NetworkTasks
 			// Unlike the other Game Center tasks, this one hands the task's m_data onward rather
 			// than null.
 			this.OnFinished(success, this.m_data);
+			if (success)
+			{
+				(this.m_parentManager as GameCenterNetworkManager).OnLoginSuccess(UnityEngine.Social.localUser.id);
+			}
 		}
 		#endregion
 	}

@@ -30,6 +30,8 @@ namespace UnityCustom.Social.SocialNetworks.GameCenterNetwork.NetworkTasks
 		protected override void Run()
 		{
 			string unlockedAchievement = (string)this.GetParameterFromDictionnary(GameCenterNetworkManager.C_UNLOCKED_ACHIEVEMENT_ID);
+
+			UnityEngine.Social.ReportProgress(unlockedAchievement, 100.0, this.OnAchievementUnlocked);
 		}
 
 		/// <summary>

@@ -11,7 +11,6 @@ namespace UnityCustom.Social.SocialNetworks.GooglePlayGamesNetwork.NetworkTasks
 	using UnityEngine;
 
 	using UnityCustom.Framework.ChainableTasks;
-	using UnityCustom.Social.Purchases;
 
 	/// <summary>
 	/// Update Google Play Games leaderboard task.

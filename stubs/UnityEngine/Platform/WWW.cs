@@ -1,0 +1,36 @@
+// Stand-in for UnityEngine.WWW (the engine's download helper): no network. A bundle asked for by
+// LoadFromCacheOrDownload is made at once from its file name, as a view on the Resources
+// stand-in (see AssetBundle).
+using System.IO;
+
+namespace UnityEngine
+{
+	public partial class WWW : CustomYieldInstruction
+	{
+		private readonly string m_url;
+		private readonly AssetBundle m_assetBundle;
+
+		private WWW(string url, AssetBundle bundle)
+		{
+			m_url = url;
+			m_assetBundle = bundle;
+		}
+
+		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
+		{
+			string file = Path.GetFileNameWithoutExtension((url ?? "").Replace('\\', '/'));
+			return new WWW(url, new AssetBundle(file));
+		}
+
+		public string url { get { return m_url; } }
+
+		public bool isDone { get { return true; } }
+
+		/// <summary>Null: the stand-in's loads do not fail.</summary>
+		public string error { get { return null; } }
+
+		public AssetBundle assetBundle { get { return m_assetBundle; } }
+
+		public override bool keepWaiting { get { return false; } }
+	}
+}
