@@ -53,20 +53,15 @@ using LanvaNix.MetaGame.GameRatings;
 using UnityCustom.Social.SocialNetworks.FacebookNetwork.NetworkTasks;
 using UnityCustom.Framework.ChainableTasks;
 using LanvaNix.UI.Common;
-using LanvaNix.UI.Menu.HomePanel;
 using UnityCustom.CustomUI.GenericCanvas.Confirmation;
 using LanvaNix.Gameplay.Settings;
 using UnityCustom.CustomUI;
 
-using LanvaNix.CharactersLicences;
-using LanvaNix.UI.Licences;
 using LanvaNix.UI.Menu;
 
 using LanvaNix.Gameplay;
 using UnityCustom.Sounds;
 using LanvaNix.Gameplay.Characters;
-using LanvaNix.UI.Gameplay;
-using LanvaNix.UI.Licences.StaminaRestoration;
 
 namespace LanvaNix
 {

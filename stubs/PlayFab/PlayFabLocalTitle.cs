@@ -1,10 +1,10 @@
-// Stand-in only (no SDK type): the server side of the PlayFab title, kept in memory for the
-// process. It holds the players signed in on this machine, their characters with one score each
-// (the statistic the game's cloud script updates), and the title's cloud scripts, run locally by
-// name. The scripts are the ones src/ calls under the default names of its settings assets
-// (createCharacter, updateStrongMoney, getSharedGoupsPoints, getCharactersLeaderboard,
-// checkDeletedCharacters); RegisterCloudScript adds or replaces one. Tests read the stored
-// leaderboard through GetLeaderboard and start over with Reset.
+// Stand-in for the PlayFab title's server side (no SDK type; the SDK reaches it over the network),
+// kept in memory for the process: the players signed in on this machine, their characters with
+// one score each (the statistic the game's cloud script updates), and the title's cloud scripts,
+// run locally by name. The scripts are the ones src/ calls under the default names of its
+// settings assets (createCharacter, updateStrongMoney, getSharedGoupsPoints,
+// getCharactersLeaderboard, checkDeletedCharacters); RegisterCloudScript adds or replaces one.
+// Tests read the stored leaderboard through GetLeaderboard and start over with Reset.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;

@@ -14,5 +14,9 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static void Quit() { Engine.Quit(); }
+
+		/// <summary>The last link the game asked to open (nothing is opened).</summary>
+		public static string LastOpenedURL { get; private set; }
+		public static void OpenURL(string url) { LastOpenedURL = url; }
 	}
 }

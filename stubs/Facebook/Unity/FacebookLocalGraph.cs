@@ -1,6 +1,7 @@
-// Stand-in only (no SDK type): the Facebook side of the stand-in, kept in memory for the process.
-// The local user (an id made on this machine), the friends a test gives it, the scores posted
-// through the Graph API, and the posts, photos and app requests made. FB answers from it.
+// Stand-in for Facebook's servers (no SDK type; the SDK reaches them over the network), kept in
+// memory for the process: the local user (an id made on this machine), the friends a test gives
+// it, the scores posted through the Graph API, and the posts, photos and app requests made. FB
+// answers from it.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;

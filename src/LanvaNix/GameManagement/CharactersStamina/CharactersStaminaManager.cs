@@ -73,7 +73,7 @@ namespace LanvaNix.GameManagement.CharactersStamina
 					{
 						// The save is not forced here, so the deduction is persisted by whatever
 						// save happens next.
-						gameSavesManager.SubstractAllMoneys(purchaseSettings.Price, forceSave:false);
+						gameSavesManager.SubstractAllMoneys(purchaseSettings.Price, forcePersistent:false);
 						OnRestorationComplete(true, gameSavesManager, purchaseSettings.Price.WeakMoney);
 						return true;
 					}

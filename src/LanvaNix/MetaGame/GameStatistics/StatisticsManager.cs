@@ -19,7 +19,7 @@ namespace LanvaNix.MetaGame.GameStatistics
 			UnityCustom.Social.SocialNetworks.SocialNetworksManager snManager = Singleton<UnityCustom.Social.SocialNetworks.SocialNetworksManager>.Instance;
 			if ( snManager != null )
 			{
-				snManager.TryRegisterOnAppValitedEvent(OnFacebookInvitesValided);
+				snManager.TryRegisterOnAppValitedEvent(OnFacebookInvitesValided, true);
 			}
 		}
 
@@ -33,7 +33,7 @@ namespace LanvaNix.MetaGame.GameStatistics
 			UnityCustom.Social.SocialNetworks.SocialNetworksManager snManager = Singleton<UnityCustom.Social.SocialNetworks.SocialNetworksManager>.Instance;
 			if ( snManager != null )
 			{
-				snManager.TryRegisterOnAppValitedEvent(OnFacebookInvitesValided);
+				snManager.TryRegisterOnAppValitedEvent(OnFacebookInvitesValided, false);
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace LanvaNix.MetaGame.GameStatistics
 			}
 		}
 		
-		protected override void IncrementStatsValue(int statId, float valueToAdd, bool saveChanges = true, object data = null)
+		protected override void IncrementStatsValue(int statId, float valueToAdd = 1f, bool saveChanges = true, object data = null)
 		{
 			BaseStatsItemsContainer.StatsItemData statsItemData = m_statsContainer.GetStatsItemDataWithSavedData(statId, Singleton<IGameSavesManager>.Instance, this);
 			if ( statsItemData != null )

@@ -1,5 +1,4 @@
 using UnityCustom.Quality.DebugQuality;
-using UnityCustom.Quality.UiQuality;
 
 namespace LanvaNix.Quality.DebugQuality
 {

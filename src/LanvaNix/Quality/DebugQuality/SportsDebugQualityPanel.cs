@@ -1,4 +1,3 @@
-using UnityCustom.InputSystem.DebugCommand;
 using UnityCustom.Localization;
 using UnityCustom.Quality;
 using UnityCustom.Quality.DebugQuality;

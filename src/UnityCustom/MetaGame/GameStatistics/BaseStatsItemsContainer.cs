@@ -5,7 +5,6 @@
  * SaveAllStats then saves only the entries whose save object has already been fetched.
  */
 using System;
-using UnityCustom.AppData;
 using UnityCustom.Saves;
 using UnityEngine;
 

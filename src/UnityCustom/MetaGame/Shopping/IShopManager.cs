@@ -3,7 +3,6 @@
  * start a purchase that reports back through a callback with a PurchaseResult. Error codes travel
  * as plain ints, so values outside BasePurchaseErrors can also be carried.
  */
-using UnityCustom.AppData;
 
 namespace UnityCustom.MetaGame.Shopping
 {

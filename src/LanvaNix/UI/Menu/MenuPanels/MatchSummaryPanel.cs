@@ -10,7 +10,6 @@ namespace LanvaNix.UI.Menu.MenuPanels
     using Saves.MatchSaves;
     using System.Collections.Generic;
     using System.Text;
-    using UISounds;
     using UnityCustom;
     using UnityCustom.CustomUI;
     using UnityCustom.CustomUtils;
@@ -195,7 +194,7 @@ namespace LanvaNix.UI.Menu.MenuPanels
             // Passing false keeps the prefab's local layout values rather than its world position.
             // The scale is then reset to one.
             partTransform.SetParent(m_goalPartsParents[teamMatchId], false);
-            partTransform.localScale = CustomUtils.Vector3Utils.VECTOR3_ONE;
+            partTransform.localScale = Vector3Utils.VECTOR3_ONE;
 
             // Prepare sets the part's character; GetOrAddPart matches on CharacterId on later
             // goals.

@@ -9,7 +9,6 @@ using LanvaNix.MenuManagement;
 using UnityEngine.UI;
 using UnityEngine;
 using System;
-using UnityCustom.CustomAudio;
 
 namespace LanvaNix.UI.Menu.MenuPanels 
 {

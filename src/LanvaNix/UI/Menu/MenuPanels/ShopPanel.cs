@@ -4,7 +4,6 @@ using UnityCustom.MetaGame;
 using UnityCustom.MetaGame.Shopping;
 using UnityCustom.Saves;
 using UnityCustom.Sounds.UISounds;
-using LanvaNix.DatabaseManagement.ShopDatabaseManagement;
 using LanvaNix.MenuManagement;
 using UnityEngine.UI;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using LanvaNix.DatabaseManagement;
 using LanvaNix.GameManagement.GameModes;
-using LanvaNix.Gameplay.MatchwonCupsGameMode;
 using LanvaNix.MenuManagement;
 using LanvaNix.ResourcesManagement.Teams;
 using LanvaNix.Saves;
