@@ -157,6 +157,10 @@ namespace Example
 			Set(globalManager, "m_characteristicsSettings", Asset<CharacterCharacteristicsSettings>("Gameplay/Settings/characteristicsSettings"));
 			Set(globalManager, "m_charactersPlayerTypesSettings", Asset<CharacterPlayerTypesSettings>("Gameplay/Settings/playerTypesSettings"));
 
+			System.Text.StringBuilder children = new System.Text.StringBuilder();
+			foreach (Transform child in root.transform)
+				children.Append(children.Length == 0 ? "" : ", ").Append(child.name);
+			Debug.Log("Boot: GlobalManager wakes with its child managers: " + children);
 			root.SetActive(true);
 			return globalManager;
 		}
@@ -165,10 +169,12 @@ namespace Example
 		private static GameSavesManager CreateGameSavesManager(GameObject root)
 		{
 			GameSavesManager saves = Child<GameSavesManager>(root, "GameSavesManager");
-			Set(saves, "m_metaSaveObjects", MetaSaveObjects("gameOptions", "achievement", "savedGameMoney"));
+			Set(saves, "m_metaSaveObjects", MetaSaveObjects("gameOptions", "achievement", "savedGameMoney", "gameStats", "appInvites"));
 			Set(saves, "m_gameOptionsMetaSaveObjectIdx", 0);
 			Set(saves, "m_achievementsMetaSaveObjectIdx", 1);
 			Set(saves, "m_moneyMetaSaveObjectIdx", 2);
+			Set(saves, "m_gameStatsMetaSaveObjectIdx", 3);
+			Set(saves, "m_appInvitesMetaSaveObjectIdx", 4);
 			Set(saves, "m_savedGamesMetaSaveObjects", MetaSaveObjects("userData", "savedGame"));
 			Set(saves, "m_userDataMetaSaveObjectIdx", 0);
 			Set(saves, "m_savedGameMetaSaveObjectIdx", 1);
@@ -227,10 +233,11 @@ namespace Example
 			T component = SpawnObject(parent, prefabPath).GetComponent<T>();
 			if (component == null)
 				throw new InvalidOperationException("The prefab Resources/" + prefabPath + " holds no " + typeof(T).Name);
+			component.gameObject.name = typeof(T).Name;
 			return component;
 		}
 
-		internal static GameObject SpawnObject(GameObject parent, string prefabPath)
+		public static GameObject SpawnObject(GameObject parent, string prefabPath)
 		{
 			GameObject prefab = Asset<GameObject>(prefabPath);
 			bool prefabActive = prefab.activeSelf;

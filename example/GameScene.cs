@@ -54,7 +54,7 @@ namespace Example
 		public const int PlayingLicensesPurchasePopupId = 120;
 		public const int StaminaRestorationPopupId = 121;
 		public const int MatchReplayPopupId = 122;
-		public const int TutorialPanelId = 123;
+		public const int TutorialPanelId = 112;
 
 		/// <summary>Goals stand on the x axis, goal 0 on the left facing right, goal 1 mirrored.</summary>
 		private const float GoalLineX = 18f;
@@ -158,18 +158,18 @@ namespace Example
 			goalObject.transform.localPosition = new Vector3(x, 0f, 0f);
 			goalObject.transform.localEulerAngles = new Vector3(0f, yaw, 0f);
 
+			// The goal's own object holds its colliders, so that it gets their trigger and
+			// collision messages: the posts and the detector just inside the mouth.
 			GameObject structure = Child(goalObject, "Structure");
 			MeshRenderer frameRenderer = Renderer(structure, "Frame");
 			MeshRenderer postsRenderer = Renderer(structure, "Posts");
-			BoxCollider leftPost = structure.AddComponent<BoxCollider>();
+			BoxCollider leftPost = goalObject.AddComponent<BoxCollider>();
 			leftPost.center = new Vector3(-0.95f, 0.6f, 0f);
 			leftPost.size = new Vector3(0.1f, 1.2f, 0.1f);
-			BoxCollider rightPost = structure.AddComponent<BoxCollider>();
+			BoxCollider rightPost = goalObject.AddComponent<BoxCollider>();
 			rightPost.center = new Vector3(0.95f, 0.6f, 0f);
 			rightPost.size = new Vector3(0.1f, 1.2f, 0.1f);
-
-			GameObject detectorObject = Child(goalObject, "GoalDetector");
-			BoxCollider detector = detectorObject.AddComponent<BoxCollider>();
+			BoxCollider detector = goalObject.AddComponent<BoxCollider>();
 			detector.isTrigger = true;
 			detector.center = new Vector3(0f, 0.5f, -0.6f);
 			detector.size = new Vector3(1.8f, 1f, 1f);
@@ -381,7 +381,8 @@ namespace Example
 			Set(canvas, "m_pauseButton", pauseButton);
 			Set(canvas, "m_changeCameraButton", cameraButton);
 			Set(canvas, "m_faceoffPart", faceoff);
-			Set(canvas, "m_gameInfoCanvasPart", BuildGameInfo(Child(canvasObject, "GameInfo")));
+			// The team boost button of the controls is the indicator that the info band refreshes.
+			Set(canvas, "m_gameInfoCanvasPart", BuildGameInfo(Child(canvasObject, "GameInfo"), SerializedFields.Get<TeamBoostIndicator>(touchInputs, "m_teamBoostIndicator")));
 			Set(canvas, "m_characterPositionIndicatorPrefabId", 1010);
 			return canvas;
 		}
@@ -429,7 +430,7 @@ namespace Example
 		/// The band at the top of the HUD: the clock, the score and the shots of both teams with
 		/// their logos, the period icons, and the stamina and action bars of the four skaters.
 		/// </summary>
-		private static HJGameInfoCanvasPart BuildGameInfo(GameObject partObject)
+		private static HJGameInfoCanvasPart BuildGameInfo(GameObject partObject, TeamBoostIndicator teamBoostIndicator)
 		{
 			HJGameInfoCanvasPart info = partObject.AddComponent<HJGameInfoCanvasPart>();
 			Set(info, "m_canvasGroup", partObject.AddComponent<CanvasGroup>());
@@ -448,7 +449,7 @@ namespace Example
 			}
 			Set(info, "m_actionBars", actionBars);
 			Set(info, "m_staminaBars", staminaBars);
-			Set(info, "m_teamBoostIndicators", new TeamBoostIndicator[] { TeamBoostIndicator(Child(partObject, "TeamBoostIndicator")) });
+			Set(info, "m_teamBoostIndicators", new TeamBoostIndicator[] { teamBoostIndicator });
 
 			Set(info, "m_teamsLogo", new Image[] { Child(partObject, "LogoA").AddComponent<Image>(), Child(partObject, "LogoB").AddComponent<Image>() });
 			Set(info, "m_inactivePeriodColor", new Color(1f, 1f, 1f, 0.3f));

@@ -37,11 +37,11 @@ namespace Example
 					LoadFirstSavedGame(UnityEngine.Object.FindObjectOfType<LoadGamePanel>());
 				home = Engine.RunUntil(MenuScene.IsHomePanelDisplayed, maxFrames, FrameTime);
 			}
-			// A few seconds on the home panel: the background movie starts, the sounds options apply.
+			Debug.Log(home ? "Menu: home panel displayed at frame " + Time.frameCount : "Menu: the home panel was not displayed");
+			// A few seconds on the home panel: the background movie starts, the daily cup time shows.
 			Engine.Run(90, FrameTime);
 
 			int faults = Engine.Log.FindAll(line => line.StartsWith("Exception:") || line.StartsWith("Error:")).Count;
-			Console.WriteLine(home ? "Home panel displayed after " + Time.frameCount + " frames." : "The home panel was not displayed.");
 			Console.WriteLine(faults + " fault(s) in the log.");
 			return home && faults == 0 ? 0 : 1;
 		}
@@ -55,7 +55,7 @@ namespace Example
 		/// <summary>The player types a name and creates a saved game with the first team.</summary>
 		private static void CreateSavedGame(NewGamePanel panel)
 		{
-			Console.WriteLine("New game: player \"Player\"");
+			Debug.Log("Player: new game \"Player\" with the first team");
 			InputField name = Child(panel.transform, "Username").GetComponent<InputField>();
 			name.text = "Player";
 			name.onEndEdit.Invoke(name.text);
@@ -66,7 +66,7 @@ namespace Example
 		private static void LoadFirstSavedGame(LoadGamePanel panel)
 		{
 			GameSavesManager saves = Singleton<IGameSavesManager>.Instance as GameSavesManager;
-			Console.WriteLine("Load game: " + saves.GetUserDataSaveObject().SavedGamesIds[0]);
+			Debug.Log("Player: loads the saved game " + saves.GetUserDataSaveObject().SavedGamesIds[0]);
 			Child(panel.transform, "SavedGames/Content").GetChild(0).GetComponent<Button>().onClick.Invoke();
 			Child(panel.transform, "LoadGameButton").GetComponent<Button>().onClick.Invoke();
 		}

@@ -966,7 +966,7 @@ namespace LanvaNix
 			}
 			if(validatedStep.IsLinkedToGameCenterAchievement())
 			{
-				m_socialNetworksManager.UnlockGamecenterAchievement(validatedStep.GoogleAchievementId, null, true);
+				m_socialNetworksManager.UnlockGamecenterAchievement(validatedStep.GamecenterAchievementId, null, true);
 			}
 		}
 		#endregion

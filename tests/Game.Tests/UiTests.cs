@@ -32,6 +32,7 @@ namespace Game.Tests
 	{
 		private const int ConfirmationPopupId = 100;
 		private const int InformationPopupId = 101;
+		private const int LoadingPopupId = 110;
 		private const int SceneLoadingPanelId = 111;
 
 		/// <summary>The saves manager of the framework alone, for the game options.</summary>
@@ -88,6 +89,20 @@ namespace Game.Tests
 			SerializedFields.Set(manager, "m_confirmationSettingsContainer", Resources.Load<ConfirmationCanvasSettingsContainer>("UI/confirmationCanvasSettings"));
 			((ICommonPanelsManager)manager).Init();
 			return manager;
+		}
+
+		/// <summary>The common UI manager of the boot object (which outlives the scene loads), its panels not loaded yet.</summary>
+		private static CommonUiManager StartCommonUiManager()
+		{
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject("AchievementsManager").AddComponent<AchievementsManager>().gameObject);
+			CommonUiManager commonUi = new GameObject("CommonUiManager").AddComponent<CommonUiManager>();
+			UnityEngine.Object.DontDestroyOnLoad(commonUi.gameObject);
+			SerializedFields.Set(commonUi, "m_sceneLoadingPanel", PanelInfo(SceneLoadingPanelId));
+			SerializedFields.Set(commonUi, "m_loadingPopup", PanelInfo(LoadingPopupId));
+			SerializedFields.Set(commonUi, "m_achievementPopup", PanelInfo(130));
+			SerializedFields.Set(commonUi, "m_autoLoadAchievementPopup", false);
+			commonUi.Init();
+			return commonUi;
 		}
 
 		private static Transform Child(Transform parent, string path)
@@ -177,15 +192,7 @@ namespace Game.Tests
 			NewPlayer();
 			StartLocalization();
 			StartResources();
-			// The managers belong to the boot object, which outlives the scene loads.
-			UnityEngine.Object.DontDestroyOnLoad(new GameObject("AchievementsManager").AddComponent<AchievementsManager>().gameObject);
-			CommonUiManager commonUi = new GameObject("CommonUiManager").AddComponent<CommonUiManager>();
-			UnityEngine.Object.DontDestroyOnLoad(commonUi.gameObject);
-			SerializedFields.Set(commonUi, "m_sceneLoadingPanel", PanelInfo(SceneLoadingPanelId));
-			SerializedFields.Set(commonUi, "m_loadingPopup", PanelInfo(110));
-			SerializedFields.Set(commonUi, "m_achievementPopup", PanelInfo(130));
-			SerializedFields.Set(commonUi, "m_autoLoadAchievementPopup", false);
-			commonUi.Init();
+			CommonUiManager commonUi = StartCommonUiManager();
 			bool built = false;
 			Engine.RegisterScene("LoadingTestScene", () => built = true);
 
@@ -220,6 +227,29 @@ namespace Game.Tests
 			Assert.True(panel != null);
 			Engine.Run(30);
 			Assert.True(panel == null);
+		}
+
+		[Fact]
+		public void LoadingPopup_SpinsOnlyWhileShown_AndIsReused()
+		{
+			NewPlayer();
+			StartResources();
+			CommonUiManager commonUi = StartCommonUiManager();
+
+			Assert.True(commonUi.TryDisplayLoadingPopup());
+			Assert.False(commonUi.TryDisplayLoadingPopup());
+			LoadingCanvas popup = UnityEngine.Object.FindObjectOfType<LoadingCanvas>();
+			RotatingImageUI spinner = Child(popup.transform, "Spinner").GetComponent<RotatingImageUI>();
+			Assert.True(popup.IsDisplayed);
+			Assert.True(spinner.enabled);
+
+			Assert.True(commonUi.TryHideLoadingPopup());
+			Assert.False(commonUi.TryHideLoadingPopup());
+			Assert.False(spinner.enabled);
+			// Shown again, the same popup is used.
+			Assert.True(commonUi.TryDisplayLoadingPopup());
+			Assert.Same(popup, UnityEngine.Object.FindObjectOfType<LoadingCanvas>());
+			Assert.True(spinner.enabled);
 		}
 
 		// ---- Sounds (job 19) -----------------------------------------------------------------

@@ -73,8 +73,6 @@ namespace LanvaNix.Gameplay
                 Character character = CreateCharacter(resourcesManager, teamDatabaseManager, teamData, teamConfig, selectedTeamConfig.OrderedCharactersIdx[i], i, selectedTeamConfig.PlayersIds[i]);
             }
 
-            teamData.IsAiTeam = selectedTeamConfig.IsAiTeam;
-
             // Substitutes shown are the characters ordered after the playing ones, capped by
             // m_maxDisplayedSubstitutesPerTeam; with 14 ordered, 11 playing and a cap of 3, this
             // gives min(3, 3) = 3.
@@ -97,6 +95,9 @@ namespace LanvaNix.Gameplay
 
                 teamData.Substitutes[i] = character;
             }
+
+            // Set once the substitutes exist: the flag is copied to every starter and substitute.
+            teamData.IsAiTeam = selectedTeamConfig.IsAiTeam;
         }
 
         Character CreateCharacter(ResourcesManager resourcesManager, TeamsDatabaseManager teamDatabaseManager, TeamData teamData, TeamConfig teamConfig, int characterIdxInTeam, int teamMateIdx, int playerId, bool isSubstitute = false)

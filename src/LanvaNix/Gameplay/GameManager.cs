@@ -303,6 +303,8 @@ public class GameManager : Singleton<GameManager>
 
                     if(m_gameMatchConfig.MatchSettings.UseExtratimeIfDraw)
                         OnGamePeriodEnd();
+                    else
+                        OnGameMatchEnd();
                 }
                 else
                     OnGameMatchEnd();

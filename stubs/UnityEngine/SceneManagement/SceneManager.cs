@@ -41,8 +41,12 @@ namespace UnityEngine.SceneManagement
 			Engine.UnloadScene();
 			s_active = scene;
 			Engine.BuildScene(buildIndex);
-			if (sceneLoaded != null)
-				sceneLoaded(scene, LoadSceneMode.Single);
+			if (sceneLoaded == null) return;
+			foreach (Action<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+			{
+				try { handler(scene, LoadSceneMode.Single); }
+				catch (Exception e) { Debug.LogException(e); }
+			}
 		}
 
 		internal static void Reset() { s_active = new Scene("", -1); }

@@ -53,7 +53,7 @@ namespace LanvaNix.Saves.MatchSaves
 				if (m_groupedData == null)
 				{
 					m_groupedData = new List<int>(5);
-					m_groupedData.Add((int)matchDataMetaSaveObject.TeamIdBField.DefaultValue);
+					m_groupedData.Add((int)matchDataMetaSaveObject.TeamIdAField.DefaultValue);
 					m_groupedData.Add((int)matchDataMetaSaveObject.TeamIdBField.DefaultValue);
 					m_groupedData.Add((int)matchDataMetaSaveObject.TeamAScoreField.DefaultValue);
 					m_groupedData.Add((int)matchDataMetaSaveObject.TeamBScoreField.DefaultValue);

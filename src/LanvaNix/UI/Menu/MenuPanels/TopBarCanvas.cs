@@ -74,7 +74,7 @@ namespace LanvaNix.UI.Menu.MenuPanels
                 int teamId = gameSavesMgr.GetSelectedTeamId();
                 TeamConfig teamConfig = Singleton<GlobalManager>.Instance.TeamDatabaseManager.GetTeamConfig(teamId);
 
-                m_playersLeaderboardByTeamIcon.sprite = Singleton<ResourcesManager>.Instance.UiFactoryCenter.GetTeamLogo(teamConfig.TeamId);
+                m_playersLeaderboardByTeamIcon.sprite = Singleton<ResourcesManager>.Instance.UiFactoryCenter.GetTeamLogo(teamConfig.LogoSpriteId);
             }
         }
 
