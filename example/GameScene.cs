@@ -324,6 +324,7 @@ namespace Example
 			GameObject uiCameraObject = Child(root, "UICamera");
 			Camera uiCamera = uiCameraObject.AddComponent<Camera>();
 			uiCamera.orthographic = true;
+			Child(root, "EventSystem").AddComponent<EventSystem>();
 
 			GameCanvas gameCanvas = BuildGameCanvas(Child(root, "GameCanvas"));
 			PauseCanvas pauseCanvas = BuildPauseCanvas(Child(root, "PauseCanvas"));
@@ -553,6 +554,8 @@ namespace Example
 			Set(canvas, "m_defaultStatColor", Color.white);
 			Set(canvas, "m_bestStatColor", Color.green);
 			Set(canvas, "m_worstStatColor", Color.red);
+			Button(Child(canvasObject, "BackButton"), canvas.OnBackButtonClicked);
+			Button(Child(canvasObject, "PlayButton"), canvas.OnPlayButtonClicked);
 			return canvas;
 		}
 

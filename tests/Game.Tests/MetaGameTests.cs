@@ -219,7 +219,10 @@ namespace Game.Tests
 			Assert.Equal(602, moose2Data.CharacterId);
 			Assert.Equal("5", TextOf(moose2, "Characteristics/ShootPower/Value"));
 			Assert.Equal(moose2Data.CurrentPlayingLicenses.ToString(), TextOf(moose2, "Licences/Count"));
-			Assert.True(Child(moose2, "Stamina/Title").gameObject.activeSelf);
+			// Full stamina (10): every bar of ten is lit.
+			Color unlit = SerializedFields.Get<Color>(Child(moose2, "Stamina/Bar").GetComponent<HockeyJam.UI.Common.CharacterDataUI.HJStaminaBar>(), "m_inactiveColor");
+			Assert.Equal(10f, moose2Data.CurrentStamina);
+			Assert.NotEqual(unlit, Child(moose2, "Stamina/Bar/Bar9").GetComponent<Image>().color);
 
 			// The sixth, locked, costs 300: refused with no money, bought once the money is there.
 			Transform locked = players.GetChild(5);
@@ -366,9 +369,9 @@ namespace Game.Tests
 			Assert.Equal(2, saved.PlayingLicenceses);
 
 			// A licence (50 for a tier 0 player) is refused without the money, bought with it.
-			// (The match and its achievements paid 200: it is spent first.)
-			Assert.Equal(200, Saves.GetWeakMoney());
-			Saves.AddAllMoneys(-200, 0);
+			// (The match paid 100: it is spent first.)
+			Assert.Equal(100, Saves.GetWeakMoney());
+			Saves.AddAllMoneys(-100, 0);
 			List<bool> results = new List<bool>();
 			PlayingLicensesManager licences = Global.LicensesManager;
 			licences.TryPurchaseLicense(player, 0, results.Add);
@@ -397,6 +400,93 @@ namespace Game.Tests
 			AssertNoFaultLogged();
 		}
 
+		[Fact]
+		public void Licences_AreCappedAtTheStock_AndAdsPayOnlyWhenWatched_StaminaOnlyWhenNotFull()
+		{
+			StartWithNewGame(Wolves);
+			CharacterRuntimeData player = Global.TeamDatabaseManager.GetCharacterRuntimeData(103);
+			PlayingLicensesManager licences = Global.LicensesManager;
+			CharactersStaminaManager stamina = Global.StaminaManager;
+			List<bool> results = new List<bool>();
+			Saves.AddAllMoneys(1000, 0);
+
+			// A pack of three at 9 licences fills the stock of 10 and is paid in full (3 x 50).
+			player.CurrentPlayingLicenses = 9;
+			licences.TryPurchaseLicense(player, 1, results.Add);
+			Assert.Equal(10, player.CurrentPlayingLicenses);
+			Assert.Equal(850, Saves.GetWeakMoney());
+			// A full stock takes no more; an unknown pack is refused.
+			licences.TryPurchaseLicense(player, 0, results.Add);
+			player.CurrentPlayingLicenses = 4;
+			licences.TryPurchaseLicense(player, 7, results.Add);
+			Assert.Equal(new List<bool> { true, false, false }, results);
+
+			// The video pack: no ad to show, then a skipped ad, then a watched one.
+			results.Clear();
+			Assert.False(licences.TryPurchaseLicense(player, 2, results.Add));
+			HZIncentivizedAd.Available = true;
+			Assert.True(licences.TryPurchaseLicense(player, 2, results.Add));
+			HZIncentivizedAd.WatchedToTheEnd = true;
+			Assert.True(licences.TryPurchaseLicense(player, 2, results.Add));
+			Assert.Equal(new List<bool> { false, false, true }, results);
+			Assert.Equal(5, player.CurrentPlayingLicenses);
+			Assert.Equal(850, Saves.GetWeakMoney());
+
+			// Stamina: a full player is refused; the video restores 3 points, capped at the max.
+			results.Clear();
+			stamina.TryRestoreStamina(player, 1, results.Add);
+			player.UpdateStamina(8.5f);
+			stamina.TryRestoreStamina(player, 1, results.Add);
+			Assert.Equal(new List<bool> { false, true }, results);
+			Assert.Equal(10f, player.CurrentStamina);
+			Assert.Equal(10f, Saves.GetPlayingCharacterSaveObject(103).Stamina);
+			AssertNoFaultLogged();
+		}
+
+		// ---- Statistics and achievements rules ---------------------------------------------------
+
+		[Fact]
+		public void LeaderboardPositions_KeepTheBest_AndCountOnlyOnBigEnoughBoards()
+		{
+			StartWithNewGame(Wolves);
+			HJStatisticsManager statistics = Singleton<IStatisticsManager>.Instance as HJStatisticsManager;
+			float start = statistics.GetStatStartValue((int)Stat.TEAM_LEADERBOARDS);
+			Assert.Equal(start, StatValue(Stat.TEAM_LEADERBOARDS));
+
+			// Fewer than 200 players on the board: not counted.
+			statistics.OnTeamLeaderboardUpdated(1, 199);
+			Assert.Equal(start, StatValue(Stat.TEAM_LEADERBOARDS));
+			// The best (lowest) position is kept.
+			statistics.OnTeamLeaderboardUpdated(12, 500);
+			statistics.OnTeamLeaderboardUpdated(30, 500);
+			Assert.Equal(12f, StatValue(Stat.TEAM_LEADERBOARDS));
+			statistics.OnTeamLeaderboardUpdated(4, 200);
+			Assert.Equal(4f, StatValue(Stat.TEAM_LEADERBOARDS));
+			AssertNoFaultLogged();
+		}
+
+		[Fact]
+		public void Achievement_PassingSeveralStepsAtOnce_ValidatesEachInOrder_AndPaysEach()
+		{
+			StartWithNewGame(Moose);
+			const int charactersPurchased = 2;
+			List<int> steps = new List<int>();
+			IAchievementsManager.Instance.OnAchievementValidatedEvent += (id, step) => { if (id == charactersPurchased) steps.Add(step); };
+
+			// The count of bought characters jumps from 0 to 5: steps 1 and 5 are both passed.
+			(Singleton<IStatisticsManager>.Instance as HJStatisticsManager).UpdatePurchasedCharactersCnt(5);
+			Assert.Equal(new List<int> { 0, 1 }, steps);
+			Assert.Equal(1, IAchievementsManager.Instance.GetLastValidatedStep(charactersPurchased));
+			Assert.Equal(100 + 500, Saves.GetWeakMoney());
+			Assert.Equal(2, Saves.GetStrongMoney());
+
+			// Going down does not take a step back.
+			(Singleton<IStatisticsManager>.Instance as HJStatisticsManager).UpdatePurchasedCharactersCnt(0);
+			Assert.Equal(1, IAchievementsManager.Instance.GetLastValidatedStep(charactersPurchased));
+			Assert.Equal(2, steps.Count);
+			AssertNoFaultLogged();
+		}
+
 		// ---- Job 14: achievements ----------------------------------------------------------------
 
 		[Fact]
@@ -408,13 +498,14 @@ namespace Game.Tests
 			List<int> unlocked = new List<int>();
 			IAchievementsManager.Instance.OnAchievementValidatedEvent += (id, step) => unlocked.Add(id * 10 + step);
 
-			// A lost first match: "matches played" reaches its first step (1 match), its reward
-			// (50) comes with the match's own reward (20 for a defeat).
+			// A lost first match: "matches played" reaches its first step (1 match); its reward
+			// (1 strong money) comes with the match's own reward (20 weak money for a defeat).
 			PlayQuickMatch(0, 1);
 			Assert.Equal(new List<int> { MatchesPlayedAchievement * 10 }, unlocked);
 			Assert.Equal(0, IAchievementsManager.Instance.GetLastValidatedStep(MatchesPlayedAchievement));
 			Assert.Equal(-1, IAchievementsManager.Instance.GetLastValidatedStep(MatchesWonAchievement));
-			Assert.Equal(70, Saves.GetWeakMoney());
+			Assert.Equal(20, Saves.GetWeakMoney());
+			Assert.Equal(1, Saves.GetStrongMoney());
 			Assert.Equal(new Dictionary<string, double> { { "CgkI_matches_played_1", 100.0 } }, google);
 
 			// The popup shows the achievement with its first step marked as validated.
@@ -427,7 +518,8 @@ namespace Game.Tests
 			// A second match won: "matches won" unlocks; "matches played" is not unlocked again.
 			PlayQuickMatch(2, 0);
 			Assert.Equal(new List<int> { MatchesPlayedAchievement * 10, MatchesWonAchievement * 10 }, unlocked);
-			Assert.Equal(70 + 100 + 50, Saves.GetWeakMoney());
+			Assert.Equal(20 + 100, Saves.GetWeakMoney());
+			Assert.Equal(2, Saves.GetStrongMoney());
 			Assert.Equal(2, google.Count);
 			Assert.Equal(100.0, google["CgkI_matches_won_1"]);
 

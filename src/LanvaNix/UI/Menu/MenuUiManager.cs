@@ -294,8 +294,16 @@ namespace LanvaNix.UI.Menu
 			return true;
 		}
 
+		/// <summary>
+		/// A saved game without a season yet gets one first: the generation shows its popup, then
+		/// opens this panel itself once the season is made.
+		/// </summary>
 		public bool TryDisplayChampionshipCanvas()
 		{
+			if(Singleton<GlobalManager>.Instance.TryGenerateNewChampionship())
+			{
+				return true;
+			}
 			return TryDisplayMatchSeriesPanel(m_championshipPanel);
 		}
 
