@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.Serialization;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
@@ -79,7 +78,9 @@ namespace UnityEngine
 			if (type.IsArray) return type.GetArrayRank() == 1 && IsSerializableType(type.GetElementType());
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(type.GetGenericArguments()[0]);
 			if (typeof(Delegate).IsAssignableFrom(type) || type.IsInterface || type.IsAbstract) return false;
-			return type.IsValueType || type.IsSerializable;
+			// The engine saves no framework collection but List (a Dictionary field is not saved).
+			if (type.Assembly == typeof(object).Assembly && !type.IsPrimitive) return false;
+			return type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		/// <summary>The engine never leaves a serialized field of a serializable class, array or list
@@ -141,7 +142,7 @@ namespace UnityEngine
 				return copy;
 			}
 			if (IsEngineType(type) && type.IsValueType) return value;
-			if (type.IsValueType || type.IsSerializable)
+			if (type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false))
 			{
 				object copy = NewInstance(type);
 				CopyFields(value, copy, remap);
@@ -154,7 +155,7 @@ namespace UnityEngine
 		{
 			if (type.IsValueType) return Activator.CreateInstance(type);
 			ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			return ctor != null ? ctor.Invoke(null) : FormatterServices.GetUninitializedObject(type);
+			return ctor != null ? ctor.Invoke(null) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 		}
 
 		// ---- Load from the JSON form of the Resources assets -----------------------------------

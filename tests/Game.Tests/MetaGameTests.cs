@@ -17,6 +17,7 @@ using LanvaNix.MetaGame.Shopping;
 using LanvaNix.Saves;
 using LanvaNix.Saves.TeamSaves;
 using LanvaNix.UI.Common.AchievementsUI;
+using LanvaNix.UI.Common.CharacterFurniture;
 using LanvaNix.UI.Common.CharacterDataUI;
 using LanvaNix.UI.Common.TeamUi;
 using LanvaNix.UI.Menu.MenuPanels;
@@ -440,6 +441,48 @@ namespace Game.Tests
 			Assert.Equal(new List<bool> { false, true }, results);
 			Assert.Equal(10f, player.CurrentStamina);
 			Assert.Equal(10f, Saves.GetPlayingCharacterSaveObject(103).Stamina);
+			AssertNoFaultLogged();
+		}
+
+		[Fact]
+		public void PlayerCard_OpensTheLicenceAndStaminaPopups_WhichSellForMoney()
+		{
+			StartWithNewGame(Wolves);
+			// Player 102 comes back tired (4 stamina points) from a match.
+			Saves.GetPlayingCharacterSaveObject(102).UpdateStamina(4f);
+			TapTopBar("TeamsButton");
+			Transform card = null;
+			foreach (Transform part in Child(RunUntilDisplayed<TeamsInspectorPanel>(), "Players/List/Content"))
+				if (part.GetComponent<CharacterDataPart>().CharacterRuntimeData.CharacterId == 102) card = part;
+
+			// The licence popup prices a pack of one at 50 and of three at 150 (tier 0).
+			Tap(card, "Licences/BuyButton");
+			PlayingLicensePurchaseCanvas licences = RunUntilDisplayed<PlayingLicensePurchaseCanvas>();
+			Assert.Equal("50", TextOf(licences, "Purchases/PackOne/Price"));
+			Assert.Equal("150", TextOf(licences, "Purchases/PackThree/Price"));
+			Assert.EndsWith(" can play.", TextOf(licences, "Status/Text"));
+			// Without the money it stays open; with it the licence is added and the popup closes.
+			Tap(licences, "Purchases/PackOne");
+			Assert.True(licences.IsDisplayed);
+			Saves.AddAllMoneys(80, 0);
+			Tap(licences, "Purchases/PackOne");
+			Assert.False(licences.IsDisplayed);
+			Assert.Equal(4, Saves.GetPlayingCharacterSaveObject(102).PlayingLicenceses);
+			Assert.Equal("4", TextOf(card, "Licences/Count"));
+			Assert.Equal(30, Saves.GetWeakMoney());
+
+			// The tired player's stamina is restored in full for 150.
+			Assert.True(Child(card, "Stamina/RestoreButton").GetComponent<Button>().enabled);
+			Tap(card, "Stamina/RestoreButton");
+			StaminaRestorationCanvas stamina = RunUntilDisplayed<StaminaRestorationCanvas>();
+			Assert.Equal("150", TextOf(stamina, "Purchases/Full/Price"));
+			Saves.AddAllMoneys(150, 0);
+			Tap(stamina, "Purchases/Full");
+			Assert.False(stamina.IsDisplayed);
+			Assert.Equal(10f, Saves.GetPlayingCharacterSaveObject(102).Stamina);
+			Assert.Equal(30, Saves.GetWeakMoney());
+			Assert.NotEqual(SerializedFields.Get<Color>(Child(card, "Stamina/Bar").GetComponent<HockeyJam.UI.Common.CharacterDataUI.HJStaminaBar>(), "m_inactiveColor"),
+				Child(card, "Stamina/Bar/Bar9").GetComponent<Image>().color);
 			AssertNoFaultLogged();
 		}
 
