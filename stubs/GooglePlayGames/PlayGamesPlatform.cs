@@ -16,29 +16,25 @@ namespace GooglePlayGames
 	{
 		private static PlayGamesPlatform s_instance;
 
-		private readonly PlayGamesClientConfiguration m_configuration;
 		private bool m_authenticated;
 		private readonly Dictionary<string, long> m_scores = new Dictionary<string, long>();
 		private readonly Dictionary<string, double> m_achievements = new Dictionary<string, double>();
 
-		private PlayGamesPlatform(PlayGamesClientConfiguration configuration)
-		{
-			m_configuration = configuration;
-		}
+		private PlayGamesPlatform() { }
 
 		public static PlayGamesPlatform Instance
 		{
 			get
 			{
 				if (s_instance == null)
-					s_instance = new PlayGamesPlatform(new PlayGamesClientConfiguration.Builder().Build());
+					s_instance = new PlayGamesPlatform();
 				return s_instance;
 			}
 		}
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
-			s_instance = new PlayGamesPlatform(configuration);
+			s_instance = new PlayGamesPlatform();
 		}
 
 		public static PlayGamesPlatform Activate()
@@ -51,8 +47,6 @@ namespace GooglePlayGames
 		{
 			s_instance = null;
 		}
-
-		public PlayGamesClientConfiguration Configuration { get { return m_configuration; } }
 
 		/// <summary>The best score reported to each leaderboard, by leaderboard id.</summary>
 		public IDictionary<string, long> ReportedScores { get { return m_scores; } }

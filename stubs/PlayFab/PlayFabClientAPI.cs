@@ -16,25 +16,25 @@ namespace PlayFab
 			string titleId = string.IsNullOrEmpty(request.TitleId) ? PlayFabSettings.TitleId : request.TitleId;
 			if (string.IsNullOrEmpty(titleId))
 			{
-				Fail(errorCallback, PlayFabErrorCode.InvalidParams, "A title id is needed to sign in", customData);
+				Fail(errorCallback, PlayFabErrorCode.InvalidParams, "A title id is needed to sign in");
 				return;
 			}
 			if (string.IsNullOrEmpty(request.AndroidDeviceId))
 			{
-				Fail(errorCallback, PlayFabErrorCode.InvalidParams, "AndroidDeviceId is missing", customData);
+				Fail(errorCallback, PlayFabErrorCode.InvalidParams, "AndroidDeviceId is missing");
 				return;
 			}
 			bool newlyCreated;
 			string playFabId = PlayFabLocalTitle.SignIn(titleId, request.AndroidDeviceId, request.CreateAccount == true, out newlyCreated);
 			if (resultCallback != null)
-				resultCallback(new LoginResult { PlayFabId = playFabId, NewlyCreated = newlyCreated, SessionTicket = playFabId + "-" + titleId });
+				resultCallback(new LoginResult { PlayFabId = playFabId, NewlyCreated = newlyCreated });
 		}
 
 		public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
 		{
 			if (!PlayFabLocalTitle.IsSignedIn)
 			{
-				Fail(errorCallback, PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method", customData);
+				Fail(errorCallback, PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
 				return;
 			}
 			ExecuteCloudScriptResult result = PlayFabLocalTitle.RunCloudScript(request.FunctionName, PlayFabJson.RoundTrip(request.FunctionParameter));
@@ -46,7 +46,7 @@ namespace PlayFab
 		{
 			if (!PlayFabLocalTitle.IsSignedIn)
 			{
-				Fail(errorCallback, PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method", customData);
+				Fail(errorCallback, PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
 				return;
 			}
 			List<CharacterLeaderboardEntry> board = PlayFabLocalTitle.GetLeaderboard(request.CharacterType);
@@ -62,16 +62,16 @@ namespace PlayFab
 		{
 			if (!PlayFabLocalTitle.IsSignedIn)
 			{
-				Fail(errorCallback, PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method", customData);
+				Fail(errorCallback, PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
 				return;
 			}
-			Fail(errorCallback, PlayFabErrorCode.InvalidReceipt, "Receipt is not valid: no purchase was paid", customData);
+			Fail(errorCallback, PlayFabErrorCode.InvalidReceipt, "Receipt is not valid: no purchase was paid");
 		}
 
-		private static void Fail(Action<PlayFabError> errorCallback, PlayFabErrorCode code, string message, object customData)
+		private static void Fail(Action<PlayFabError> errorCallback, PlayFabErrorCode code, string message)
 		{
 			if (errorCallback != null)
-				errorCallback(new PlayFabError { HttpCode = 400, HttpStatus = "BadRequest", Error = code, ErrorMessage = message, CustomData = customData });
+				errorCallback(new PlayFabError { Error = code, ErrorMessage = message });
 		}
 	}
 }

@@ -82,20 +82,20 @@ namespace PlayFab
 
 		internal static ExecuteCloudScriptResult RunCloudScript(string functionName, object argument)
 		{
-			ExecuteCloudScriptResult result = new ExecuteCloudScriptResult { FunctionName = functionName };
+			ExecuteCloudScriptResult result = new ExecuteCloudScriptResult();
 			Func<string, JsonObject, object> script;
 			if (functionName == null || !s_cloudScripts.TryGetValue(functionName, out script))
 			{
-				result.Error = new ScriptExecutionError { Error = "CloudScriptFunctionNotFound", Message = "No cloud script function named " + functionName };
+				result.Error = new ScriptExecutionError();
 				return result;
 			}
 			try
 			{
 				result.FunctionResult = PlayFabJson.RoundTrip(script(SignedInPlayFabId, argument as JsonObject ?? new JsonObject()));
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = e.Message, StackTrace = e.StackTrace };
+				result.Error = new ScriptExecutionError();
 			}
 			return result;
 		}
@@ -229,7 +229,6 @@ namespace PlayFab
 			return new CharacterLeaderboardEntry
 			{
 				PlayFabId = character.PlayFabId,
-				DisplayName = character.Name,
 				CharacterId = character.CharacterId,
 				CharacterName = character.Name,
 				CharacterType = character.Type,

@@ -3,7 +3,7 @@
 namespace UnityEngine
 {
 	/// <summary>The engine's language ids (same numbers, so saved values stay valid).</summary>
-	public enum SystemLanguage { English = 10, French = 14, German = 15, Spanish = 34, Unknown = 42 }
+	public enum SystemLanguage { English = 10, French = 14, German = 15, Unknown = 42 }
 
 	public static partial class Application
 	{

@@ -19,8 +19,6 @@ namespace UnityEngine
 			set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; }
 		}
 
-		public Component GetComponent(System.Type type) { return m_gameObject.GetComponent(type); }
-
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 
 		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }

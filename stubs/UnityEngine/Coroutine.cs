@@ -33,7 +33,7 @@ namespace UnityEngine
 
 	public sealed partial class Coroutine : YieldInstruction
 	{
-		private enum Wait { None, NextFrame, Seconds, EndOfFrame, Other }
+		private enum Wait { NextFrame = 1, Seconds = 2, EndOfFrame = 3, Other = 4 }
 
 		private readonly MonoBehaviour m_owner;
 		private readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();

@@ -5,11 +5,8 @@ namespace UnityEngine
 	public static partial class Debug
 	{
 		public static void Log(object message) { Engine.WriteLog("Log", message); }
-		public static void Log(object message, Object context) { Engine.WriteLog("Log", message); }
 		public static void LogWarning(object message) { Engine.WriteLog("Warning", message); }
-		public static void LogWarning(object message, Object context) { Engine.WriteLog("Warning", message); }
 		public static void LogError(object message) { Engine.WriteLog("Error", message); }
-		public static void LogError(object message, Object context) { Engine.WriteLog("Error", message); }
 		public static void LogException(System.Exception exception) { Engine.WriteLog("Exception", exception); }
 		public static void LogException(System.Exception exception, Object context) { Engine.WriteLog("Exception", exception); }
 	}

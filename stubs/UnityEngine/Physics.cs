@@ -2,15 +2,12 @@
 // after each FixedUpdate. Each step moves every simulated Rigidbody by its velocity (and gravity),
 // then sends the trigger and collision messages of the colliders whose world bounds overlap.
 // Raycasts test the colliders' world bounds. No collision response.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public static partial class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 

@@ -6,6 +6,7 @@ using HockeyJam.UI.Menu.MenuPanels;
 using LanvaNix;
 using LanvaNix.Quality;
 using LanvaNix.Saves;
+using LanvaNix.UI.Common.Tutorials;
 using LanvaNix.UI.Menu;
 using LanvaNix.UI.Menu.MenuPanels;
 using PlayFab;
@@ -27,7 +28,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The start (job 1): the boot object starts its child managers and the menu opens on the home
-	/// panel; the options (job 19) and the quality (job 24), driven from the boot that the host
+	/// panel; the options (job 19), the quality (job 24) and home's update popup and tutorial (job 26), driven from the boot that the host
 	/// (example/Boot) does, through the panels' own handlers as taps call them.
 	/// </summary>
 	public class StartTests
@@ -216,6 +217,64 @@ namespace Game.Tests
 			Assert.True(Engine.RunUntil(() => globalManager.ScenesManager.IsMenuScene(), 10, Frame));
 			Assert.False(globalManager.ScenesManager.IsLoadingScene());
 			Assert.NotNull(globalManager.MenuSceneManager);
+		}
+
+		// ---- Job 26: update popup and tutorial from home -----------------------------------------
+
+		[Fact]
+		public void UpdatePopup_OpensOverHome_BreaksItsLinesAFrameLater_AndBackClosesIt()
+		{
+			StartWithNewGame(NewDataFolder());
+			HJHomePanel home = Displayed<HJHomePanel>();
+			Tap(home, "NextUpdateButton");
+			UpdatePopup update = Displayed<UpdatePopup>();
+			Assert.NotNull(update);
+			Assert.True(home.IsDisplayed);
+
+			// The localized text is set as it starts; its literal "\n" become line breaks a frame later.
+			Engine.Step(Frame);
+			Assert.Equal("What's new:\n- the world cup popup\n- the tutorial", Child(update, "Description").GetComponent<Text>().text);
+
+			Tap(update, "BackButton");
+			Assert.False(update.IsDisplayed);
+			Assert.True(home.IsDisplayed);
+			AssertNoFaultLogged();
+		}
+
+		[Fact]
+		public void Tutorial_FromHome_StepsThroughItsPages_AndClosesAtTheEnd()
+		{
+			StartWithNewGame(NewDataFolder());
+			HJHomePanel home = Displayed<HJHomePanel>();
+			Tap(home, "TutorialButton");
+			TutorialPanel tutorial = RunUntilDisplayed<TutorialPanel>();
+			Text page = Child(tutorial, "PageText").GetComponent<Text>();
+			Assert.Equal("1/3", page.text);
+			Assert.False(Child(tutorial, "PreviousButton").gameObject.activeSelf);
+			Assert.True(Child(tutorial, "Joystick").gameObject.activeSelf);
+
+			Tap(tutorial, "NextButton");
+			Assert.Equal("2/3", page.text);
+			Assert.False(Child(tutorial, "Joystick").gameObject.activeSelf);
+			Assert.True(Child(tutorial, "ShootButton").gameObject.activeSelf);
+			Tap(tutorial, "PreviousButton");
+			Assert.Equal("1/3", page.text);
+
+			// The last page trades Next for the finish button, which closes the tutorial.
+			Tap(tutorial, "NextButton");
+			Tap(tutorial, "NextButton");
+			Assert.Equal("3/3", page.text);
+			Assert.False(Child(tutorial, "NextButton").gameObject.activeSelf);
+			Assert.True(Child(tutorial, "HailCrowdFx").GetComponent<ParticleSystem>().isPlaying);
+			Tap(tutorial, "FinishButton");
+			Assert.False(tutorial.IsDisplayed);
+			Assert.True(home.IsDisplayed);
+
+			// Watched again, it starts over at its first page.
+			Tap(home, "TutorialButton");
+			Assert.Same(tutorial, RunUntilDisplayed<TutorialPanel>());
+			Assert.Equal("1/3", page.text);
+			AssertNoFaultLogged();
 		}
 
 		// ---- Job 19: options ---------------------------------------------------------------------

@@ -88,9 +88,6 @@ namespace BehaviorDesigner.Runtime
 				Debug.LogWarning("BehaviorTree of " + this.name + ": no variable named " + name + " in its tree");
 		}
 
-		/// <summary>What the root task answered on the last tick (Running while under way).</summary>
-		public TaskStatus ExecutionStatus { get { return m_lastStatus; } }
-
 		// ---- Engine messages ---------------------------------------------------------------------
 		private void OnEnable()
 		{

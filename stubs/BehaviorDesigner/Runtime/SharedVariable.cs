@@ -20,8 +20,6 @@ namespace BehaviorDesigner.Runtime
 			set { m_name = value; }
 		}
 
-		public virtual object GetValue() { return null; }
-
 		public virtual void SetValue(object value) { }
 
 		/// <summary>A copy holding the same value (the tree gives every task and variable its own).</summary>
@@ -39,8 +37,6 @@ namespace BehaviorDesigner.Runtime
 			get { return mValue; }
 			set { mValue = value; }
 		}
-
-		public override object GetValue() { return mValue; }
 
 		public override void SetValue(object value) { mValue = value == null ? default(T) : (T)value; }
 

@@ -9,18 +9,15 @@ namespace BehaviorDesigner.Runtime
 	[Serializable]
 	public class SharedInt : SharedVariable<int>
 	{
-		public static implicit operator SharedInt(int value) { return new SharedInt { mValue = value }; }
 	}
 
 	[Serializable]
 	public class SharedBool : SharedVariable<bool>
 	{
-		public static implicit operator SharedBool(bool value) { return new SharedBool { mValue = value }; }
 	}
 
 	[Serializable]
 	public class SharedTransform : SharedVariable<Transform>
 	{
-		public static implicit operator SharedTransform(Transform value) { return new SharedTransform { mValue = value }; }
 	}
 }

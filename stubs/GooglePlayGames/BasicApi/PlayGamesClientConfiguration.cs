@@ -1,34 +1,14 @@
 // Stand-in for GooglePlayGames.BasicApi.PlayGamesClientConfiguration and its Builder (the options
-// the Play Games client starts with): only the saved-games switch that src/ sets.
+// the Play Games client starts with): the saved-games switch src/ sets changes nothing here.
 namespace GooglePlayGames.BasicApi
 {
 	public struct PlayGamesClientConfiguration
 	{
-		private readonly bool m_enableSavedGames;
-
-		private PlayGamesClientConfiguration(Builder builder)
-		{
-			m_enableSavedGames = builder.HasEnableSaveGames();
-		}
-
-		public bool EnableSavedGames { get { return m_enableSavedGames; } }
-
 		public class Builder
 		{
-			private bool m_enableSaveGames;
+			public Builder EnableSavedGames() { return this; }
 
-			public Builder EnableSavedGames()
-			{
-				m_enableSaveGames = true;
-				return this;
-			}
-
-			public PlayGamesClientConfiguration Build()
-			{
-				return new PlayGamesClientConfiguration(this);
-			}
-
-			internal bool HasEnableSaveGames() { return m_enableSaveGames; }
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }

@@ -11,7 +11,6 @@ namespace PlayFab.ClientModels
 
 	public class ExecuteCloudScriptResult
 	{
-		public string FunctionName;
 		/// <summary>The script's answer as parsed JSON (PlayFab.Json.JsonObject, JsonArray, a number...).</summary>
 		public object FunctionResult;
 		/// <summary>Set when the script failed; the call itself still reaches the success callback.</summary>
@@ -20,8 +19,5 @@ namespace PlayFab.ClientModels
 
 	public class ScriptExecutionError
 	{
-		public string Error;
-		public string Message;
-		public string StackTrace;
 	}
 }

@@ -7,7 +7,6 @@ namespace PlayFab.ClientModels
 	public class GetCharacterLeaderboardRequest
 	{
 		public string CharacterType;
-		public string StatisticName;
 		public int StartPosition;
 		public int? MaxResultsCount;
 	}
@@ -20,7 +19,6 @@ namespace PlayFab.ClientModels
 	public class CharacterLeaderboardEntry
 	{
 		public string PlayFabId;
-		public string DisplayName;
 		public string CharacterId;
 		public string CharacterName;
 		public string CharacterType;

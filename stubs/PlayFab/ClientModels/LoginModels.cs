@@ -15,6 +15,5 @@ namespace PlayFab.ClientModels
 	{
 		public string PlayFabId;
 		public bool NewlyCreated;
-		public string SessionTicket;
 	}
 }

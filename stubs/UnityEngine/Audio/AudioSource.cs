@@ -3,7 +3,7 @@
 // has passed when the clip has a length and does not loop. Nothing is heard.
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+	public enum AudioRolloffMode { Logarithmic = 0 }
 
 	public partial class AudioSource : Behaviour
 	{

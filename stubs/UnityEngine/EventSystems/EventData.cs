@@ -5,18 +5,14 @@ namespace UnityEngine.EventSystems
 {
 	public partial class BaseEventData
 	{
-		private readonly EventSystem m_EventSystem;
-
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public partial class PointerEventData : BaseEventData
 	{
 		public enum InputButton
 		{
-			Left = 0,
-			Right = 1,
-			Middle = 2
+			Left = 0
 		}
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -27,14 +23,8 @@ namespace UnityEngine.EventSystems
 
 		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public Vector2 delta { get; set; }
 		public InputButton button { get; set; }
 		public int clickCount { get; set; }
-		public float clickTime { get; set; }
-		public bool dragging { get; set; }
-		public GameObject pointerEnter { get; set; }
-		public GameObject pointerPress { get; set; }
 
 		public override string ToString()
 		{

@@ -24,12 +24,6 @@ namespace UnityEngine.Events
 
 		public PersistentCall() { }
 
-		public PersistentCall(Object target, string methodName)
-		{
-			m_Target = target;
-			m_MethodName = methodName;
-		}
-
 		/// <summary>Calls the method on the target (a destroyed or missing target is skipped, as the engine does).</summary>
 		internal void Invoke(object[] eventArgs)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Events.UnityEvent (the engine's serializable event): runtime listeners
-// (AddListener/RemoveListener, not copied by Instantiate) and the calls set up in the inspector
+// (AddListener, not copied by Instantiate) and the calls set up in the inspector
 // (persistent calls, loaded with the prefab: a target object and the name of its method), run in
 // that order by Invoke.
 using System;
@@ -27,13 +27,6 @@ namespace UnityEngine.Events
 			if (call != null) Calls.Add(call);
 		}
 
-		protected void RemoveCall(Delegate call)
-		{
-			Calls.RemoveAll(c => c.Equals(call));
-		}
-
-		public void RemoveAllListeners() { Calls.Clear(); }
-
 		/// <summary>Runs the persistent calls, then the runtime listeners (those added now run next time).</summary>
 		protected void InvokeCalls(object[] args, Action<Delegate> invokeListener)
 		{
@@ -50,7 +43,6 @@ namespace UnityEngine.Events
 	public partial class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddCall(call); }
-		public void RemoveListener(UnityAction call) { RemoveCall(call); }
 		public void Invoke() { InvokeCalls(new object[0], d => ((UnityAction)d)()); }
 	}
 
@@ -58,7 +50,6 @@ namespace UnityEngine.Events
 	public partial class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 		public void Invoke(T0 arg0) { InvokeCalls(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0)); }
 	}
 
@@ -66,7 +57,6 @@ namespace UnityEngine.Events
 	public partial class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
 		public void Invoke(T0 arg0, T1 arg1) { InvokeCalls(new object[] { arg0, arg1 }, d => ((UnityAction<T0, T1>)d)(arg0, arg1)); }
 	}
 }

@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.AnimationCurve, Keyframe, WrapMode and WeightedMode (the engine's
-// curves of keyframes): Evaluate interpolates between keys with cubic Hermite splines from their
-// in/out tangents (an infinite tangent steps), clamps outside the keys (or loops / ping-pongs as
-// the wrap mode says). Key weights are kept but not used (the curve is evaluated unweighted).
+// Stand-in for UnityEngine.AnimationCurve, Keyframe and WrapMode (the engine's curves of
+// keyframes): Evaluate interpolates between keys with cubic Hermite splines from their in/out
+// tangents (an infinite tangent steps), clamps outside the keys (or loops / ping-pongs as the
+// wrap mode says). Key weights are not kept (the curve is evaluated unweighted).
 // A JSON asset gives a curve as {"keys": [{"time": 0, "value": 0, "inTangent": 1, "outTangent": 1}, ...]}.
 using System;
 
@@ -9,20 +9,9 @@ namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Default = 0,
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
-	}
-
-	public enum WeightedMode
-	{
-		None = 0,
-		In = 1,
-		Out = 2,
-		Both = 3
 	}
 
 	[Serializable]
@@ -32,36 +21,11 @@ namespace UnityEngine
 		private float m_Value;
 		private float m_InTangent;
 		private float m_OutTangent;
-		private WeightedMode m_WeightedMode;
-		private float m_InWeight;
-		private float m_OutWeight;
-
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-			: this(time, value, inTangent, outTangent, 1f / 3f, 1f / 3f)
-		{
-			m_WeightedMode = WeightedMode.None;
-		}
-
-		public Keyframe(float time, float value, float inTangent, float outTangent, float inWeight, float outWeight)
-		{
-			m_Time = time;
-			m_Value = value;
-			m_InTangent = inTangent;
-			m_OutTangent = outTangent;
-			m_WeightedMode = WeightedMode.Both;
-			m_InWeight = inWeight;
-			m_OutWeight = outWeight;
-		}
 
 		public float time { get { return m_Time; } set { m_Time = value; } }
 		public float value { get { return m_Value; } set { m_Value = value; } }
 		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
 		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
-		public float inWeight { get { return m_InWeight; } set { m_InWeight = value; } }
-		public float outWeight { get { return m_OutWeight; } set { m_OutWeight = value; } }
-		public WeightedMode weightedMode { get { return m_WeightedMode; } set { m_WeightedMode = value; } }
 	}
 
 	[Serializable]
@@ -72,8 +36,6 @@ namespace UnityEngine
 		private WrapMode m_PostInfinity = WrapMode.ClampForever;
 
 		public AnimationCurve() { m_Curve = new Keyframe[0]; }
-
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		/// <summary>A copy of the keys; setting them sorts them by time.</summary>
 		public Keyframe[] keys
@@ -88,28 +50,6 @@ namespace UnityEngine
 		}
 
 		private Keyframe[] Keys { get { return m_Curve ?? (m_Curve = new Keyframe[0]); } }
-
-		public int length { get { return Keys.Length; } }
-
-		public Keyframe this[int index] { get { return Keys[index]; } }
-
-		public WrapMode preWrapMode { get { return m_PreInfinity; } set { m_PreInfinity = value; } }
-		public WrapMode postWrapMode { get { return m_PostInfinity; } set { m_PostInfinity = value; } }
-
-		/// <summary>Adds a key in time order; returns its index, or -1 when a key already sits at that time.</summary>
-		public int AddKey(Keyframe key)
-		{
-			Keyframe[] old = Keys;
-			int index = 0;
-			while (index < old.Length && old[index].time < key.time) index++;
-			if (index < old.Length && old[index].time == key.time) return -1;
-			Keyframe[] grown = new Keyframe[old.Length + 1];
-			Array.Copy(old, 0, grown, 0, index);
-			grown[index] = key;
-			Array.Copy(old, index, grown, index + 1, old.Length - index);
-			m_Curve = grown;
-			return index;
-		}
 
 		/// <summary>The curve's value at a time.</summary>
 		public float Evaluate(float time)
@@ -166,31 +106,6 @@ namespace UnityEngine
 			float h01 = -2f * s3 + 3f * s2;
 			float h11 = s3 - s2;
 			return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
-		}
-
-		/// <summary>A straight line from (timeStart, valueStart) to (timeEnd, valueEnd).</summary>
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-			float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(
-				new Keyframe(timeStart, valueStart, 0f, tangent),
-				new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
-
-		/// <summary>An S-curve from (timeStart, valueStart) to (timeEnd, valueEnd), flat at both ends.</summary>
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-			return new AnimationCurve(
-				new Keyframe(timeStart, valueStart, 0f, 0f),
-				new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-
-		/// <summary>A flat curve of value between timeStart and timeEnd.</summary>
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return Linear(timeStart, value, timeEnd, value);
 		}
 
 		public bool Equals(AnimationCurve other)

@@ -3,13 +3,6 @@ namespace UnityEngine
 {
 	public static partial class ColorUtility
 	{
-		/// <summary>"RRGGBB" in upper-case hex, no leading '#'.</summary>
-		public static string ToHtmlStringRGB(Color color)
-		{
-			Color32 c = color;
-			return string.Format("{0:X2}{1:X2}{2:X2}", c.r, c.g, c.b);
-		}
-
 		/// <summary>"RRGGBBAA" in upper-case hex, no leading '#'.</summary>
 		public static string ToHtmlStringRGBA(Color color)
 		{

@@ -18,35 +18,7 @@ namespace UnityEngine
 
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 
 		// ---- Products ---------------------------------------------------------------------------
 		/// <summary>The rotation rhs followed by lhs.</summary>
@@ -76,10 +48,6 @@ namespace UnityEngine
 
 		private static bool IsEqualUsingDot(float dot) { return dot > 1f - kEpsilon; }
 
-		/// <summary>Same rotation (q and -q included) within the engine's tolerance.</summary>
-		public static bool operator ==(Quaternion lhs, Quaternion rhs) { return IsEqualUsingDot(Dot(lhs, rhs)); }
-		public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
-
 		/// <summary>The angle in degrees between two rotations.</summary>
 		public static float Angle(Quaternion a, Quaternion b)
 		{
@@ -101,8 +69,6 @@ namespace UnityEngine
 			if (mag < Mathf.Epsilon) return identity;
 			return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
 		}
-		public void Normalize() { this = Normalize(this); }
-		public Quaternion normalized { get { return Normalize(this); } }
 
 		// ---- Construction -----------------------------------------------------------------------
 		/// <summary>A rotation of angle degrees around axis (clockwise looking along the axis, left-handed).</summary>
@@ -113,15 +79,6 @@ namespace UnityEngine
 			double half = angle * Mathf.Deg2Rad * 0.5;
 			float s = (float)Math.Sin(half);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
-		}
-
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = 2f * (float)Math.Acos(Math.Min(q.w, 1f)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-			axis = s > 0.0001f ? new Vector3(q.x / s, q.y / s, q.z / s) : Vector3.right;
 		}
 
 		/// <summary>Rotates z degrees around z, then x degrees around x, then y degrees around y.</summary>
@@ -194,9 +151,6 @@ namespace UnityEngine
 		}
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
-
 		/// <summary>The rotation of an orthonormal basis given by its right, up and forward axes.</summary>
 		internal static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
 		{
@@ -258,11 +212,8 @@ namespace UnityEngine
 			}
 			return AngleAxis((float)Math.Acos(dot) * Mathf.Rad2Deg, axis);
 		}
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
 
 		// ---- Interpolation ----------------------------------------------------------------------
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			a = Normalize(a);
@@ -289,17 +240,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(
 				(float)(wa * a.x + wb * b.x), (float)(wa * a.y + wb * b.y),
 				(float)(wa * a.z + wb * b.z), (float)(wa * a.w + wb * b.w)));
-		}
-
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-		/// <summary>Straight interpolation along the shortest path, then normalized.</summary>
-		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return Normalize(new Quaternion(
-				a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t,
-				a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
 		/// <summary>Turns from toward to by at most maxDegreesDelta degrees.</summary>

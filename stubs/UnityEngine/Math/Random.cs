@@ -31,34 +31,5 @@ namespace UnityEngine
 			}
 			return (int)(minInclusive + (long)(s_random.NextDouble() * ((long)maxExclusive - minInclusive)));
 		}
-
-		/// <summary>A random point inside the circle of radius 1.</summary>
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double angle = s_random.NextDouble() * 2.0 * System.Math.PI;
-				double radius = System.Math.Sqrt(s_random.NextDouble());
-				return new Vector2((float)(radius * System.Math.Cos(angle)), (float)(radius * System.Math.Sin(angle)));
-			}
-		}
-
-		/// <summary>A random point on the sphere of radius 1.</summary>
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				double z = s_random.NextDouble() * 2.0 - 1.0;
-				double angle = s_random.NextDouble() * 2.0 * System.Math.PI;
-				double r = System.Math.Sqrt(1.0 - z * z);
-				return new Vector3((float)(r * System.Math.Cos(angle)), (float)(r * System.Math.Sin(angle)), (float)z);
-			}
-		}
-
-		/// <summary>A random point inside the sphere of radius 1.</summary>
-		public static Vector3 insideUnitSphere
-		{
-			get { return onUnitSphere * (float)System.Math.Pow(s_random.NextDouble(), 1.0 / 3.0); }
-		}
 	}
 }

@@ -77,10 +77,6 @@ namespace UnityEngine
 		private Vector3 m_center = Vector3.zero;
 		private float m_radius = 0.5f;
 
-		public Vector3 center { get { return m_center; } set { m_center = value; } }
-
-		public float radius { get { return m_radius; } set { m_radius = value; } }
-
 		internal override Bounds WorldBounds()
 		{
 			float r = m_radius * MaxAbs(transform.lossyScale);

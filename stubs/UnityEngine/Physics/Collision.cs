@@ -20,45 +20,25 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_collider != null ? m_collider.gameObject : null; } }
 
-		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
-
-		public Rigidbody rigidbody { get { return m_collider != null ? m_collider.attachedRigidbody : null; } }
-
 		public Vector3 relativeVelocity { get { return m_relativeVelocity; } }
 
 		public ContactPoint[] contacts { get { return m_contacts; } }
-
-		public int contactCount { get { return m_contacts.Length; } }
-
-		public ContactPoint GetContact(int index) { return m_contacts[index]; }
 	}
 
 	public partial struct ContactPoint
 	{
 		private readonly Vector3 m_point;
 		private readonly Vector3 m_normal;
-		private readonly Collider m_thisCollider;
-		private readonly Collider m_otherCollider;
-		private readonly float m_separation;
 
-		internal ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider, float separation)
+		internal ContactPoint(Vector3 point, Vector3 normal)
 		{
 			m_point = point;
 			m_normal = normal;
-			m_thisCollider = thisCollider;
-			m_otherCollider = otherCollider;
-			m_separation = separation;
 		}
 
 		public Vector3 point { get { return m_point; } }
 
 		/// <summary>Points from the other collider towards this one.</summary>
 		public Vector3 normal { get { return m_normal; } }
-
-		public Collider thisCollider { get { return m_thisCollider; } }
-
-		public Collider otherCollider { get { return m_otherCollider; } }
-
-		public float separation { get { return m_separation; } }
 	}
 }

@@ -94,7 +94,7 @@ namespace UnityEngine
 			Rigidbody selfBody = self.attachedRigidbody, otherBody = other.attachedRigidbody;
 			Vector3 selfVelocity = selfBody != null ? selfBody.velocity : Vector3.zero;
 			Vector3 otherVelocity = otherBody != null ? otherBody.velocity : Vector3.zero;
-			ContactPoint contact = new ContactPoint(point, normal, self, other, -penetration);
+			ContactPoint contact = new ContactPoint(point, normal);
 			return new Collision(other, selfVelocity - otherVelocity, new ContactPoint[] { contact });
 		}
 

@@ -99,7 +99,7 @@ namespace UnityEngine
 			}
 			else
 				normal = -direction;
-			hit = new RaycastHit(collider, origin + direction * enter, normal, enter);
+			hit = new RaycastHit(origin + direction * enter, normal, enter);
 			return true;
 		}
 

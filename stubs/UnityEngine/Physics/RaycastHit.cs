@@ -6,11 +6,9 @@ namespace UnityEngine
 		private Vector3 m_point;
 		private Vector3 m_normal;
 		private float m_distance;
-		private Collider m_collider;
 
-		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+		internal RaycastHit(Vector3 point, Vector3 normal, float distance)
 		{
-			m_collider = collider;
 			m_point = point;
 			m_normal = normal;
 			m_distance = distance;
@@ -21,11 +19,5 @@ namespace UnityEngine
 		public Vector3 normal { get { return m_normal; } set { m_normal = value; } }
 
 		public float distance { get { return m_distance; } set { m_distance = value; } }
-
-		public Collider collider { get { return m_collider; } }
-
-		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
-
-		public Rigidbody rigidbody { get { return m_collider != null ? m_collider.attachedRigidbody : null; } }
 	}
 }

@@ -34,19 +34,7 @@ namespace UnityEngine
 
 		public float mass { get { return m_mass; } set { m_mass = Mathf.Max(value, 1e-7f); } }
 
-		public float drag { get { return m_drag; } set { m_drag = Mathf.Max(value, 0f); } }
-
-		public float angularDrag { get { return m_angularDrag; } set { m_angularDrag = Mathf.Max(value, 0f); } }
-
-		public bool useGravity { get { return m_useGravity; } set { m_useGravity = value; } }
-
 		public bool isKinematic { get { return m_isKinematic; } set { m_isKinematic = value; } }
-
-		public RigidbodyConstraints constraints { get { return m_constraints; } set { m_constraints = value; } }
-
-		public float maxAngularVelocity { get { return m_maxAngularVelocity; } set { m_maxAngularVelocity = value; } }
-
-		public Vector3 centerOfMass { get { return m_centerOfMass; } set { m_centerOfMass = value; } }
 
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(m_centerOfMass); } }
 
@@ -62,12 +50,6 @@ namespace UnityEngine
 			m_inertiaTensor = Vector3.one;
 			m_inertiaTensorRotation = Quaternion.identity;
 		}
-
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-		public void MovePosition(Vector3 position) { transform.position = position; }
 
 		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
 

@@ -3,7 +3,6 @@
 // of a bundle is the Resources asset at that path (folders up to "Resources/" or a leading
 // "Assets/" and the file extension dropped); an async load completes on a later frame.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine

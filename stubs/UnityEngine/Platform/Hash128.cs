@@ -37,9 +37,5 @@ namespace UnityEngine
 		public override bool Equals(object obj) { return obj is Hash128 && Equals((Hash128)obj); }
 
 		public override int GetHashCode() { return m_high.GetHashCode() ^ m_low.GetHashCode(); }
-
-		public static bool operator ==(Hash128 a, Hash128 b) { return a.Equals(b); }
-
-		public static bool operator !=(Hash128 a, Hash128 b) { return !a.Equals(b); }
 	}
 }

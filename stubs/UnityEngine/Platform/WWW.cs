@@ -7,27 +7,18 @@ namespace UnityEngine
 {
 	public partial class WWW : CustomYieldInstruction
 	{
-		private readonly string m_url;
 		private readonly AssetBundle m_assetBundle;
 
-		private WWW(string url, AssetBundle bundle)
+		private WWW(AssetBundle bundle)
 		{
-			m_url = url;
 			m_assetBundle = bundle;
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
 		{
 			string file = Path.GetFileNameWithoutExtension((url ?? "").Replace('\\', '/'));
-			return new WWW(url, new AssetBundle(file));
+			return new WWW(new AssetBundle(file));
 		}
-
-		public string url { get { return m_url; } }
-
-		public bool isDone { get { return true; } }
-
-		/// <summary>Null: the stand-in's loads do not fail.</summary>
-		public string error { get { return null; } }
 
 		public AssetBundle assetBundle { get { return m_assetBundle; } }
 

@@ -47,8 +47,6 @@ namespace UnityEngine.Purchasing
 		public string receipt { get; internal set; }
 
 		public string transactionID { get; internal set; }
-
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 	}
 
 	public class ProductCollection
@@ -59,8 +57,6 @@ namespace UnityEngine.Purchasing
 		{
 			m_products = new List<Product>(products).ToArray();
 		}
-
-		public Product[] all { get { return m_products; } }
 
 		public Product WithID(string id)
 		{

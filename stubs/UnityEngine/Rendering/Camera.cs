@@ -14,8 +14,6 @@ namespace UnityEngine
 		private bool m_useOcclusionCulling = true;
 		private RenderTexture m_targetTexture;
 		[System.NonSerialized] private float m_aspect = -1f;
-		[System.NonSerialized] private Shader m_replacementShader;
-		[System.NonSerialized] private string m_replacementTag;
 
 		/// <summary>The main camera: the stand-in has no tags, so an enabled camera on an active object
 		/// named "Main Camera" (the engine's name for it), else the first enabled camera of the scene.</summary>
@@ -41,7 +39,6 @@ namespace UnityEngine
 
 		public float fieldOfView { get { return m_fieldOfView; } set { m_fieldOfView = value; } }
 		public bool orthographic { get { return m_orthographic; } set { m_orthographic = value; } }
-		public float orthographicSize { get { return m_orthographicSize; } set { m_orthographicSize = value; } }
 		public float nearClipPlane { get { return m_nearClipPlane; } set { m_nearClipPlane = value; } }
 		public float farClipPlane { get { return m_farClipPlane; } set { m_farClipPlane = value; } }
 		public int cullingMask { get { return m_cullingMask; } set { m_cullingMask = value; } }
@@ -59,11 +56,8 @@ namespace UnityEngine
 			set { m_aspect = value; }
 		}
 
-		public void SetReplacementShader(Shader shader, string replacementTag)
-		{
-			m_replacementShader = shader;
-			m_replacementTag = replacementTag;
-		}
+		/// <summary>Changes nothing: the stand-in draws nothing.</summary>
+		public void SetReplacementShader(Shader shader, string replacementTag) { }
 
 		/// <summary>Draws nothing: the stand-in has no renderer.</summary>
 		public void Render() { }

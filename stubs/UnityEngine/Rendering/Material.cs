@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Material (the engine's shader settings asset): its shader, render queue
-// and named properties (colors, floats, ints, textures, texture offsets) are held, nothing drawn.
+// and named properties (colors, textures) are held, nothing drawn; texture offsets are not kept.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,16 +11,14 @@ namespace UnityEngine
 		// Kept in a list of plain entries so that Instantiate copies them as the engine does.
 		private List<Property> m_properties = new List<Property>();
 
-		private enum Kind { Color, Float, Texture, TextureOffset }
+		private enum Kind { Color, Texture = 2 }
 
 		private struct Property
 		{
 			public int id;
 			public Kind kind;
 			public Color color;
-			public float number;
 			public Texture texture;
-			public Vector2 vector;
 		}
 
 		private static readonly int s_color = Shader.PropertyToID("_Color");
@@ -37,8 +35,6 @@ namespace UnityEngine
 			name = source.name;
 			CopyPropertiesFromMaterial(source);
 		}
-
-		public Shader shader { get { return m_shader; } set { m_shader = value; } }
 
 		/// <summary>The queue the material is drawn in; -1 means its shader's (Geometry, 2000).</summary>
 		public int renderQueue
@@ -58,11 +54,6 @@ namespace UnityEngine
 			m_properties = new List<Property>(source.m_properties);
 		}
 
-		/// <summary>True once the property was set (the stand-in's shaders declare nothing themselves).</summary>
-		public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
-
-		public bool HasProperty(int nameID) { return m_properties.Exists(p => p.id == nameID); }
-
 		private int Find(int id, Kind kind) { return m_properties.FindIndex(p => p.id == id && p.kind == kind); }
 
 		private bool TryGet(int id, Kind kind, out Property property)
@@ -80,9 +71,7 @@ namespace UnityEngine
 		}
 
 		// ---- Colors ------------------------------------------------------------------------------
-		public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
 		public void SetColor(int nameID, Color value) { Set(new Property { id = nameID, kind = Kind.Color, color = value }); }
-		public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
 
 		public Color GetColor(int nameID)
 		{
@@ -90,21 +79,9 @@ namespace UnityEngine
 			return TryGet(nameID, Kind.Color, out p) ? p.color : new Color(1f, 1f, 1f, 1f);
 		}
 
-		// ---- Numbers -----------------------------------------------------------------------------
-		public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
-		public void SetFloat(int nameID, float value) { Set(new Property { id = nameID, kind = Kind.Float, number = value }); }
-		public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-
-		public float GetFloat(int nameID)
-		{
-			Property p;
-			return TryGet(nameID, Kind.Float, out p) ? p.number : 0f;
-		}
-
 		// ---- Textures ----------------------------------------------------------------------------
 		public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
 		public void SetTexture(int nameID, Texture value) { Set(new Property { id = nameID, kind = Kind.Texture, texture = value }); }
-		public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
 
 		public Texture GetTexture(int nameID)
 		{
@@ -113,13 +90,6 @@ namespace UnityEngine
 		}
 
 		public void SetTextureOffset(string name, Vector2 value) { SetTextureOffset(Shader.PropertyToID(name), value); }
-		public void SetTextureOffset(int nameID, Vector2 value) { Set(new Property { id = nameID, kind = Kind.TextureOffset, vector = value }); }
-		public Vector2 GetTextureOffset(string name) { return GetTextureOffset(Shader.PropertyToID(name)); }
-
-		public Vector2 GetTextureOffset(int nameID)
-		{
-			Property p;
-			return TryGet(nameID, Kind.TextureOffset, out p) ? p.vector : Vector2.zero;
-		}
+		public void SetTextureOffset(int nameID, Vector2 value) { }
 	}
 }

@@ -54,17 +54,11 @@ namespace UnityEngine
 
 	public partial class SkinnedMeshRenderer : Renderer
 	{
-		private Mesh m_sharedMesh;
-
-		public Mesh sharedMesh { get { return m_sharedMesh; } set { m_sharedMesh = value; } }
 	}
 
 	public partial class SpriteRenderer : Renderer
 	{
-		private Sprite m_sprite;
 		private Color m_color = new Color(1f, 1f, 1f, 1f);
-
-		public Sprite sprite { get { return m_sprite; } set { m_sprite = value; } }
 
 		public Color color { get { return m_color; } set { m_color = value; } }
 	}

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public partial struct Scene
 	{
@@ -23,10 +23,6 @@ namespace UnityEngine.SceneManagement
 		private static Scene s_active = new Scene("", -1);
 
 		public static Scene GetActiveScene() { return s_active; }
-
-		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
-
-		public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex); }
 
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(Engine.SceneIndex(sceneName)); }
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.Button (the engine's push button): a click (OnPointerClick, or
-// Press) of an active, interactable button runs onClick; onClick.Invoke() runs it as well.
+// Stand-in for UnityEngine.UI.Button (the engine's push button): it holds onClick; a click is
+// onClick.Invoke() (the stand-in sends no pointer events).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -16,18 +16,5 @@ namespace UnityEngine.UI
 		protected Button() { }
 
 		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-
-		/// <summary>A tap: a left click of an active, interactable button runs onClick.</summary>
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-			Press();
-		}
-
-		public void Press()
-		{
-			if (!IsActive() || !IsInteractable()) return;
-			m_OnClick.Invoke();
-		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI.Dropdown (the engine's drop-down list): the options and the chosen
-// index are held; choosing another index raises onValueChanged.
+// index are held; choosing another index raises its value-changed event (m_OnValueChanged, which
+// a prefab's data may set up).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -12,15 +13,10 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			[SerializeField] private string m_Text;
-			[SerializeField] private Sprite m_Image;
 
 			public OptionData() { }
 
-			public OptionData(string text) { m_Text = text; }
-
 			public string text { get { return m_Text; } set { m_Text = value; } }
-
-			public Sprite image { get { return m_Image; } set { m_Image = value; } }
 		}
 
 		[Serializable]
@@ -33,8 +29,6 @@ namespace UnityEngine.UI
 		protected Dropdown() { }
 
 		public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
-
-		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public int value
 		{

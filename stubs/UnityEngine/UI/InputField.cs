@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.UI.InputField (the engine's text entry): the text is held (cut to
-// characterLimit when one is set) and a change raises onValueChanged; the end of an edit is
-// done by invoking onEndEdit with the text, as the keyboard's Done would.
+// Stand-in for UnityEngine.UI.InputField (the engine's text entry): the text is held (cut to the
+// character limit when the data sets one) and a change raises its value-changed event
+// (m_OnValueChanged); the end of an edit is done by invoking onEndEdit with the text, as the
+// keyboard's Done would.
 using System;
 using UnityEngine.Events;
 
@@ -35,19 +36,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		/// <summary>The most characters the text holds; 0 is no limit.</summary>
-		public int characterLimit
-		{
-			get { return m_CharacterLimit; }
-			set
-			{
-				m_CharacterLimit = Math.Max(0, value);
-				text = m_Text;
-			}
-		}
-
 		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-
-		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI.ScrollRect (the engine's scroll view): the content and the
 // normalized scroll position (0..1 on each axis; 0 is left and bottom) are held; a change of
-// position raises onValueChanged. Nothing scrolls on screen.
+// position raises its value-changed event (m_OnValueChanged). Nothing scrolls on screen.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -20,24 +20,10 @@ namespace UnityEngine.UI
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
 
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-		public Vector2 normalizedPosition
-		{
-			get { return m_NormalizedPosition; }
-			set { SetNormalizedPosition(value); }
-		}
-
 		public float horizontalNormalizedPosition
 		{
 			get { return m_NormalizedPosition.x; }
 			set { SetNormalizedPosition(new Vector2(value, m_NormalizedPosition.y)); }
-		}
-
-		public float verticalNormalizedPosition
-		{
-			get { return m_NormalizedPosition.y; }
-			set { SetNormalizedPosition(new Vector2(m_NormalizedPosition.x, value)); }
 		}
 
 		private void SetNormalizedPosition(Vector2 position)

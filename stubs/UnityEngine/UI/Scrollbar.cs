@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI.Scrollbar (the engine's scroll bar): the value (0..1) and the handle
-// size are held; a change of value raises onValueChanged.
+// size are held; a change of value raises its value-changed event (m_OnValueChanged).
 using System;
 using UnityEngine.Events;
 
@@ -15,8 +15,6 @@ namespace UnityEngine.UI
 		[SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
 		protected Scrollbar() { }
-
-		public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public float value
 		{

@@ -18,8 +18,6 @@ namespace UnityEngine.UI
 			set { m_Interactable = value; }
 		}
 
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-
 		/// <summary>Interactable itself and not blocked by a CanvasGroup on its object or above.</summary>
 		public virtual bool IsInteractable()
 		{

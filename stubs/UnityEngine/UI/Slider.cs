@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI.Slider (the engine's value slider): the value is clamped to
-// [minValue, maxValue] (rounded when wholeNumbers) and a change raises onValueChanged.
+// [minValue, maxValue] (rounded when the data sets m_WholeNumbers) and a change raises its
+// value-changed event (m_OnValueChanged).
 using System;
 using UnityEngine.Events;
 
@@ -21,8 +22,6 @@ namespace UnityEngine.UI
 
 		public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; } }
 
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
 		public float minValue
 		{
 			get { return m_MinValue; }
@@ -41,17 +40,6 @@ namespace UnityEngine.UI
 			{
 				if (m_MaxValue == value) return;
 				m_MaxValue = value;
-				Set(m_Value, true);
-			}
-		}
-
-		public bool wholeNumbers
-		{
-			get { return m_WholeNumbers; }
-			set
-			{
-				if (m_WholeNumbers == value) return;
-				m_WholeNumbers = value;
 				Set(m_Value, true);
 			}
 		}

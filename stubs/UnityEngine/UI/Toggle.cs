@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI.Toggle (the engine's on/off switch): setting isOn to a new value
-// raises onValueChanged; a click of an active, interactable toggle flips it.
+// raises its value-changed event (m_OnValueChanged, which a prefab's data may set up).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -16,8 +16,6 @@ namespace UnityEngine.UI
 
 		protected Toggle() { }
 
-		public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -29,13 +27,6 @@ namespace UnityEngine.UI
 			if (m_IsOn == value) return;
 			m_IsOn = value;
 			if (sendCallback) m_OnValueChanged.Invoke(m_IsOn);
-		}
-
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-			if (!IsActive() || !IsInteractable()) return;
-			isOn = !isOn;
 		}
 	}
 }

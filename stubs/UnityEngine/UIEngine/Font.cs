@@ -4,7 +4,5 @@ namespace UnityEngine
 	public sealed partial class Font : Object
 	{
 		public Font() { }
-
-		public Font(string name) { this.name = name; }
 	}
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
 
 	public partial class RenderTexture : Texture
 	{
-		private int m_Depth;
 		private bool m_IsPowerOfTwo;
 
 		private RenderTexture() { }
@@ -36,7 +35,6 @@ namespace UnityEngine
 		{
 			m_Width = width;
 			m_Height = height;
-			m_Depth = depth;
 		}
 
 		/// <summary>Asks for a texture of power-of-two size (held only).</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Behavior Designer's composite and decorator tasks that a tree's data is built from
-// (BehaviorDesigner.Runtime.Tasks.ParentTask, Composite, Sequence, Selector, Decorator, Inverter,
+// (BehaviorDesigner.Runtime.Tasks.ParentTask, Composite, Sequence, Selector, Decorator,
 // AbortType). Plain behaviour-tree semantics: a composite resumes its running child on the next
 // tick; with a conditional abort it first re-checks the conditions it already ran (Self: its own
 // earlier children; LowerPriority: the conditions of an earlier sibling composite, checked by the
@@ -51,13 +51,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 				child.Awake();
 		}
 
-		internal override void Collect(List<Task> into)
-		{
-			base.Collect(into);
-			foreach (Task child in m_children)
-				child.Collect(into);
-		}
-
 		/// <summary>A condition, or a decorator over one: what a conditional abort checks again.</summary>
 		protected static bool IsCondition(Task task)
 		{
@@ -75,8 +68,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 
 		/// <summary>The answer of the current child already known from a re-check (Inactive: none).</summary>
 		[NonSerialized] private TaskStatus m_pendingStatus = TaskStatus.Inactive;
-
-		public AbortType AbortType { get { return m_abortType; } }
 
 		public override void OnStart()
 		{
@@ -197,19 +188,5 @@ namespace BehaviorDesigner.Runtime.Tasks
 	[Serializable]
 	public class Decorator : ParentTask
 	{
-	}
-
-	/// <summary>Success for a failed child, Failure for a successful one.</summary>
-	[Serializable]
-	public class Inverter : Decorator
-	{
-		public override TaskStatus OnUpdate()
-		{
-			if (m_children.Count == 0) return TaskStatus.Failure;
-			TaskStatus status = m_children[0].Tick();
-			if (status == TaskStatus.Success) return TaskStatus.Failure;
-			if (status == TaskStatus.Failure) return TaskStatus.Success;
-			return status;
-		}
 	}
 }

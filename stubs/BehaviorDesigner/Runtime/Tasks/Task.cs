@@ -125,9 +125,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 					if (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) yield return f;
 				}
 		}
-
-		/// <summary>Every task of the subtree, this one first.</summary>
-		internal virtual void Collect(List<Task> into) { into.Add(this); }
 	}
 
 	/// <summary>A leaf that acts on the game.</summary>

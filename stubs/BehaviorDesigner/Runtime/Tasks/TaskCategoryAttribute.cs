@@ -1,5 +1,5 @@
 // Stand-in for Behavior Designer's TaskCategoryAttribute (the editor's grouping of a task class);
-// it only holds the category name.
+// it only marks the class.
 using System;
 
 namespace BehaviorDesigner.Runtime.Tasks
@@ -7,10 +7,6 @@ namespace BehaviorDesigner.Runtime.Tasks
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
 	public class TaskCategoryAttribute : Attribute
 	{
-		private readonly string m_category;
-
-		public TaskCategoryAttribute(string category) { m_category = category; }
-
-		public string Category { get { return m_category; } }
+		public TaskCategoryAttribute(string category) { }
 	}
 }
