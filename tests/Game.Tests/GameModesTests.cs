@@ -25,6 +25,7 @@ using UnityCustom.Saves;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Panels;
 
 namespace Game.Tests
 {
@@ -58,7 +59,7 @@ namespace Game.Tests
 		{
 			GlobalManager global = Boot.Start(Path.Combine(Path.GetTempPath(), "modes-tests-" + Guid.NewGuid().ToString("N")));
 			Engine.EchoLog = false;
-			NewGamePanel newGame = RunUntilShown<NewGamePanel>();
+			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>(Frame);
 			TapTeam(newGame, "Teams/Content", selectedTeamId);
 			InputField username = Child(newGame, "Username").GetComponent<InputField>();
 			username.text = "Player";
@@ -75,43 +76,6 @@ namespace Game.Tests
 		}
 
 		#region Screen helpers
-		/// <summary>The panel of that type on screen, or null.</summary>
-		private static T Shown<T>() where T : BaseCanvas
-		{
-			T panel = UnityEngine.Object.FindObjectOfType<T>();
-			return panel != null && panel.IsDisplayed ? panel : null;
-		}
-
-		private static T RunUntilShown<T>() where T : BaseCanvas
-		{
-			Assert.True(Engine.RunUntil(() => Shown<T>() != null, 300, Frame), typeof(T).Name + " was not shown; first fault: " + Engine.Log.Find(line => line.StartsWith("Exception:") || line.StartsWith("Error:")));
-			return Shown<T>();
-		}
-
-		private static Transform Child(Component parent, string path)
-		{
-			Transform current = parent.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform child in current)
-					if (child.gameObject.name == name) found = child;
-				Assert.True(found != null, "no child " + path + " under " + parent.gameObject.name);
-				current = found;
-			}
-			return current;
-		}
-
-		private static string TextOf(Component parent, string path)
-		{
-			return Child(parent, path).GetComponent<Text>().text;
-		}
-
-		private static void Tap(Component panel, string buttonPath)
-		{
-			Child(panel, buttonPath).GetComponent<Button>().onClick.Invoke();
-		}
-
 		/// <summary>Taps the part of a team in a list of team parts.</summary>
 		private static void TapTeam(Component panel, string listPath, int teamId)
 		{
@@ -217,7 +181,7 @@ namespace Game.Tests
 				&& GameManager.Instance.GameSequencer.GetCurrentState() == (int)GameSequencer.States.FACE_OFF_PREPARATION, 1000, Frame));
 			GameManager gameManager = GameManager.Instance;
 			// The first match's tutorial is closed.
-			TutorialPanel tutorial = Shown<TutorialPanel>();
+			TutorialPanel tutorial = Displayed<TutorialPanel>();
 			if (tutorial != null)
 				Tap(tutorial, "CloseButton");
 			Assert.True(Engine.RunUntil(() => gameManager.GameSequencer.GetCurrentState() == (int)GameSequencer.States.GAME, 300, Frame));
@@ -227,7 +191,7 @@ namespace Game.Tests
 			config.Score[1 - teamMatchId] = goalsAgainst;
 			config.CurrentPeriodIdx = config.MatchSettings.PeriodsCnt - 1;
 			gameManager.OnGameMatchEnd();
-			GameEndCanvas gameEnd = RunUntilShown<GameEndCanvas>();
+			GameEndCanvas gameEnd = RunUntilDisplayed<GameEndCanvas>(Frame);
 			Tap(gameEnd, "EndGameButton");
 		}
 
@@ -240,7 +204,7 @@ namespace Game.Tests
 
 			// Home, quick match: the Wolves against an opponent picked in the panel's team list.
 			Tap(Home, "QuickMatchButton");
-			QuickMatchPanel panel = Shown<QuickMatchPanel>();
+			QuickMatchPanel panel = Displayed<QuickMatchPanel>();
 			Assert.NotNull(panel);
 			TapTeam(panel, "Opponents/List/Content", Bears);
 
@@ -315,7 +279,7 @@ namespace Game.Tests
 			// Home, championship: a new saved game has no season yet; it is generated, then the
 			// championship panel opens on it and the season's start pops up.
 			Tap(Home, "ChampionshipButton");
-			ChampionshipPanel panel = RunUntilShown<ChampionshipPanel>();
+			ChampionshipPanel panel = RunUntilDisplayed<ChampionshipPanel>(Frame);
 			Assert.True(LastEventShown(NarratorHelper.NarratorReplicLabels.CHAMPIONSHIP_START));
 
 			// The first season is the default series: a round robin of the six teams.
@@ -332,7 +296,7 @@ namespace Game.Tests
 
 			// Next match: its match-up panel; play launches it into the game scene.
 			Tap(panel, "PlayNextMatchButton");
-			MatchupPanel matchup = Shown<MatchupPanel>();
+			MatchupPanel matchup = Displayed<MatchupPanel>();
 			Assert.NotNull(matchup);
 			Assert.Equal((int)GameModesManager.BaseGameModes.CHAMPIONSHIP, modes.LastMatchGameModeIdx);
 			Assert.Same(NextPlayerMatch(world, series), modes.PlayedGameMatchConfig.MatchDataSaveobject);
@@ -342,7 +306,7 @@ namespace Game.Tests
 			// The Wolves win 3-1; back in the menu, on the championship panel, the other two
 			// matches of the round were simulated.
 			EndLaunchedMatch(world, 3, 1);
-			panel = RunUntilShown<ChampionshipPanel>();
+			panel = RunUntilDisplayed<ChampionshipPanel>(Frame);
 			series = world.Saves.GetLastChampionshipSeries();
 			for (int m = 0; m < 3; m++)
 				Assert.True(world.Saves.GetMatchData(series.SeriesId, m).WasMatchPlayed());
@@ -352,7 +316,7 @@ namespace Game.Tests
 
 			// Its leaderboard: six teams in points order, the six round matches counted.
 			Tap(panel, "LeaderboardButton");
-			ChampionshipLeaderboardPanel leaderboardPanel = Shown<ChampionshipLeaderboardPanel>();
+			ChampionshipLeaderboardPanel leaderboardPanel = Displayed<ChampionshipLeaderboardPanel>();
 			Assert.NotNull(leaderboardPanel);
 			ChampionshipLeaderboardData leaderboard = (ChampionshipLeaderboardData)modes.LeaderboardData;
 			Transform rows = Child(leaderboardPanel, "Leaderboard/List/Content");
@@ -389,7 +353,7 @@ namespace Game.Tests
 			Assert.Contains(1010, series.MatchIds[1]);
 			// The playoff panel shows the bracket by seeds: first against fourth, second against third.
 			Tap(panel, "PlayoffButton");
-			PlayoffPanel playoffPanel = Shown<PlayoffPanel>();
+			PlayoffPanel playoffPanel = Displayed<PlayoffPanel>();
 			Assert.NotNull(playoffPanel);
 			string[] seeds = new string[4];
 			for (int slot = 0; slot < 4; slot++)
@@ -521,7 +485,7 @@ namespace Game.Tests
 
 			// Home, daily cup: today's cup with its three matches, the first one next, and the time left.
 			Tap(Home, "DailycupButton");
-			DailycupPanel panel = Shown<DailycupPanel>();
+			DailycupPanel panel = Displayed<DailycupPanel>();
 			Assert.NotNull(panel);
 			Dictionary<int, MatchDataSaveObject> matches = new Dictionary<int, MatchDataSaveObject>();
 			MatchSeriesSaveObject cup = modes.GetCurrentDailyCupSeries(world.Saves, matches);
@@ -550,7 +514,7 @@ namespace Game.Tests
 
 			// Next match: the cup's first match on its match-up panel, with its level's reward.
 			Tap(panel, "PlayNextMatchButton");
-			MatchupPanel matchup = Shown<MatchupPanel>();
+			MatchupPanel matchup = Displayed<MatchupPanel>();
 			Assert.NotNull(matchup);
 			Assert.Equal((int)GameModesManager.BaseGameModes.DAILY_CUP, modes.LastMatchGameModeIdx);
 			Assert.Equal(matches[0].MatchId, modes.PlayedGameMatchConfig.MatchDataSaveobject.MatchId);

@@ -20,6 +20,7 @@ using UnityCustom.Social.VideoSharing;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Panels;
 
 namespace Game.Tests
 {
@@ -70,19 +71,6 @@ namespace Game.Tests
 			Assert.True(false, what + " never happened (sequence " + state + "); faults: " + string.Join(" | ", Engine.Log.FindAll(line => line.StartsWith("Exception:") || line.StartsWith("Error:")).GetRange(0, Math.Min(3, Engine.Log.FindAll(line => line.StartsWith("Exception:") || line.StartsWith("Error:")).Count))));
 		}
 
-		private static Transform Child(Transform parent, string path)
-		{
-			foreach (string name in path.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform child in parent)
-					if (child.gameObject.name == name) found = child;
-				Assert.True(found != null, "no child " + name + " under " + parent.gameObject.name);
-				parent = found;
-			}
-			return parent;
-		}
-
 		/// <summary>The components of a type on an object and all its descendants.</summary>
 		private static List<T> All<T>(Transform root) where T : Component
 		{
@@ -93,12 +81,6 @@ namespace Game.Tests
 			foreach (Transform child in root)
 				found.AddRange(All<T>(child));
 			return found;
-		}
-
-		/// <summary>The player taps a button of a panel.</summary>
-		private static void Tap(Component panel, string buttonPath)
-		{
-			Child(panel.transform, buttonPath).GetComponent<Button>().onClick.Invoke();
 		}
 
 		private static void AssertNoFault()
@@ -233,11 +215,6 @@ namespace Game.Tests
 			Assert.True(saves.GetWeakMoney() > weakMoneyBefore);
 			Assert.False(saves.IsMatchOngoingSaved());
 			AssertNoFault();
-		}
-
-		private static string TextOf(Component panel, string path)
-		{
-			return Child(panel.transform, path).GetComponent<Text>().text;
 		}
 
 		[Fact]

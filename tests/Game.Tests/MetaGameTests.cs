@@ -31,6 +31,7 @@ using UnityCustom.Saves;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Panels;
 using Stat = HockeyJam.MetaGame.GameStatistics.HJStatisticsManager.StatisticIds;
 
 namespace Game.Tests
@@ -84,7 +85,7 @@ namespace Game.Tests
 		private static void StartWithNewGame(int teamId)
 		{
 			Boot.Start(NewDataFolder());
-			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>();
+			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>(Frame);
 			foreach (Transform teamPart in Child(newGame, "Teams/Content"))
 				if (teamPart.GetComponent<TeamUiPart>().TeamConfig.TeamId == teamId)
 					teamPart.GetComponent<Button>().onClick.Invoke();
@@ -99,7 +100,7 @@ namespace Game.Tests
 		private static void RestartAndLoadTheGame()
 		{
 			Boot.Restart();
-			LoadGamePanel loadGame = RunUntilDisplayed<LoadGamePanel>();
+			LoadGamePanel loadGame = RunUntilDisplayed<LoadGamePanel>(Frame);
 			Child(loadGame, "SavedGames/Content").GetChild(0).GetComponent<Button>().onClick.Invoke();
 			Tap(loadGame, "LoadGameButton");
 			Assert.True(Engine.RunUntil(MenuScene.IsHomePanelDisplayed, 300, Frame));
@@ -116,42 +117,6 @@ namespace Game.Tests
 			config.Score[teamMatchId] = goalsFor;
 			config.Score[1 - teamMatchId] = goalsAgainst;
 			modes.OnMatchQuit(false);
-		}
-
-		private static T Displayed<T>() where T : BaseCanvas
-		{
-			T panel = UnityEngine.Object.FindObjectOfType<T>();
-			return panel != null && panel.IsDisplayed ? panel : null;
-		}
-
-		private static T RunUntilDisplayed<T>() where T : BaseCanvas
-		{
-			Assert.True(Engine.RunUntil(() => Displayed<T>() != null, 300, Frame), typeof(T).Name + " was not displayed");
-			return Displayed<T>();
-		}
-
-		private static Transform Child(Component parent, string path)
-		{
-			Transform current = parent.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform child in current)
-					if (child.gameObject.name == name) found = child;
-				Assert.True(found != null, "no child " + path);
-				current = found;
-			}
-			return current;
-		}
-
-		private static void Tap(Component panel, string buttonPath)
-		{
-			Child(panel, buttonPath).GetComponent<Button>().onClick.Invoke();
-		}
-
-		private static string TextOf(Component parent, string path)
-		{
-			return Child(parent, path).GetComponent<Text>().text;
 		}
 
 		private static void TapTopBar(string buttonPath)
@@ -206,7 +171,7 @@ namespace Game.Tests
 		{
 			StartWithNewGame(Moose);
 			TapTopBar("TeamsButton");
-			TeamsInspectorPanel panel = RunUntilDisplayed<TeamsInspectorPanel>();
+			TeamsInspectorPanel panel = RunUntilDisplayed<TeamsInspectorPanel>(Frame);
 
 			// The championship's six teams, the player's own selected and its players shown.
 			Transform teams = Child(panel, "Teams/List/Content");
@@ -265,7 +230,7 @@ namespace Game.Tests
 			HZIncentivizedAd.WatchedToTheEnd = true;
 
 			TapTopBar("ShopButton");
-			ShopPanel shop = RunUntilDisplayed<ShopPanel>();
+			ShopPanel shop = RunUntilDisplayed<ShopPanel>(Frame);
 			Transform items = Child(shop, "Items/Content");
 			Assert.Equal(3, items.childCount);
 			Transform video = items.GetChild(0);
@@ -452,12 +417,12 @@ namespace Game.Tests
 			Saves.GetPlayingCharacterSaveObject(102).UpdateStamina(4f);
 			TapTopBar("TeamsButton");
 			Transform card = null;
-			foreach (Transform part in Child(RunUntilDisplayed<TeamsInspectorPanel>(), "Players/List/Content"))
+			foreach (Transform part in Child(RunUntilDisplayed<TeamsInspectorPanel>(Frame), "Players/List/Content"))
 				if (part.GetComponent<CharacterDataPart>().CharacterRuntimeData.CharacterId == 102) card = part;
 
 			// The licence popup prices a pack of one at 50 and of three at 150 (tier 0).
 			Tap(card, "Licences/BuyButton");
-			PlayingLicensePurchaseCanvas licences = RunUntilDisplayed<PlayingLicensePurchaseCanvas>();
+			PlayingLicensePurchaseCanvas licences = RunUntilDisplayed<PlayingLicensePurchaseCanvas>(Frame);
 			Assert.Equal("50", TextOf(licences, "Purchases/PackOne/Price"));
 			Assert.Equal("150", TextOf(licences, "Purchases/PackThree/Price"));
 			Assert.EndsWith(" can play.", TextOf(licences, "Status/Text"));
@@ -474,7 +439,7 @@ namespace Game.Tests
 			// The tired player's stamina is restored in full for 150.
 			Assert.True(Child(card, "Stamina/RestoreButton").GetComponent<Button>().enabled);
 			Tap(card, "Stamina/RestoreButton");
-			StaminaRestorationCanvas stamina = RunUntilDisplayed<StaminaRestorationCanvas>();
+			StaminaRestorationCanvas stamina = RunUntilDisplayed<StaminaRestorationCanvas>(Frame);
 			Assert.Equal("150", TextOf(stamina, "Purchases/Full/Price"));
 			Saves.AddAllMoneys(150, 0);
 			Tap(stamina, "Purchases/Full");
@@ -552,7 +517,7 @@ namespace Game.Tests
 			Assert.Equal(new Dictionary<string, double> { { "CgkI_matches_played_1", 100.0 } }, google);
 
 			// The popup shows the achievement with its first step marked as validated.
-			AchievementUnlockedPopup popup = RunUntilDisplayed<AchievementUnlockedPopup>();
+			AchievementUnlockedPopup popup = RunUntilDisplayed<AchievementUnlockedPopup>(Frame);
 			Assert.Same(IAchievementsManager.Instance.GetAchievementItem(MatchesPlayedAchievement), Child(popup, "Item").GetComponent<AchievementItemPart>().AchievementItem);
 			AchievementItemPartsUiSettings stepsUi = Resources.Load<AchievementItemPartsUiSettings>("UI/Achievements/achievementItemPartsUiSettings");
 			Assert.Equal(stepsUi.GetStepSettings(0).StepColor, Child(popup, "Item/Steps/Step0").GetComponent<Image>().color);
@@ -569,7 +534,7 @@ namespace Game.Tests
 			// The achievements panel lists every achievement with its progress to its next step,
 			// and the count of validated steps.
 			TapTopBar("AchievementsButton");
-			AchievementsPanel panel = RunUntilDisplayed<AchievementsPanel>();
+			AchievementsPanel panel = RunUntilDisplayed<AchievementsPanel>(Frame);
 			Transform list = Child(panel, "Achievements/Content");
 			Assert.Equal(IAchievementsManager.Instance.GetAchievementsCnt(), list.childCount);
 			Assert.Equal("2/10", TextOf(list.GetChild(0), "Progression/Text"));

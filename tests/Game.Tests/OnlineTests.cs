@@ -39,6 +39,7 @@ using UnityEngine.Analytics;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Panels;
 
 namespace Game.Tests
 {
@@ -227,24 +228,6 @@ namespace Game.Tests
 		private static T ShowPanel<T>(string prefabName) where T : Component
 		{
 			return Spawn<T>("UI/Panels/Prefabs/" + prefabName);
-		}
-
-		private static Transform Child(Component parent, string path)
-		{
-			Transform current = parent.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform child in current)
-					if (child.gameObject.name == name) found = child;
-				current = found;
-			}
-			return current;
-		}
-
-		private static string TextOf(Component part, string path)
-		{
-			return Child(part, path).GetComponent<Text>().text;
 		}
 
 		/// <summary>The rows the panel shows, top to bottom.</summary>
@@ -473,24 +456,13 @@ namespace Game.Tests
 			Assert.True(world.Social.IsLoggedWithFacebook());
 		}
 
-		private static T RunUntilDisplayed<T>() where T : UnityCustom.CustomUI.BaseCanvas
-		{
-			Assert.True(Engine.RunUntil(() => { T shown = UnityEngine.Object.FindObjectOfType<T>(); return shown != null && shown.IsDisplayed; }, 300), typeof(T).Name + " was not displayed");
-			return UnityEngine.Object.FindObjectOfType<T>();
-		}
-
-		private static void Tap(Component panel, string buttonPath)
-		{
-			Child(panel, buttonPath).GetComponent<Button>().onClick.Invoke();
-		}
-
 		[Fact]
 		public void FacebookInvitationPanel_SendsTheInvitation_AndCreditsTheFirstStepWhenTheFriendInstalls()
 		{
 			// The whole game, as the host starts it, up to the home panel with a new saved game.
 			Example.Boot.Start(Path.Combine(Path.GetTempPath(), "online-tests-" + Guid.NewGuid().ToString("N")));
 			FacebookFriends();
-			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>();
+			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>(1f / 30f);
 			InputField username = Child(newGame, "Username").GetComponent<InputField>();
 			username.text = "Zoe";
 			username.onEndEdit.Invoke(username.text);
@@ -500,7 +472,7 @@ namespace Game.Tests
 			HomePanel home = UnityEngine.Object.FindObjectOfType<HomePanel>();
 
 			Tap(home, "FacebookInvitationsButton");
-			FacebookInvitationPanel panel = RunUntilDisplayed<FacebookInvitationPanel>();
+			FacebookInvitationPanel panel = RunUntilDisplayed<FacebookInvitationPanel>(1f / 30f);
 			// The steps of the invitations achievement: 1, 3 and 5 friends; the first one is next.
 			Assert.Equal("Invite 1 friends", TextOf(panel, "Invitation1/Description"));
 			Assert.Equal("Invite 5 friends", TextOf(panel, "Invitation3/Description"));
@@ -520,7 +492,7 @@ namespace Game.Tests
 			Tap(panel, "BackButton");
 			Assert.True(Engine.RunUntil(Example.MenuScene.IsHomePanelDisplayed, 300));
 			Tap(home, "FacebookInvitationsButton");
-			panel = RunUntilDisplayed<FacebookInvitationPanel>();
+			panel = RunUntilDisplayed<FacebookInvitationPanel>(1f / 30f);
 			Engine.Run(2);
 			Assert.Equal("1 friends invited", TextOf(panel, "InvitedFriends"));
 			Assert.Equal(weakMoney + 100, saves.GetWeakMoney());

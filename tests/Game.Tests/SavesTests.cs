@@ -17,6 +17,7 @@ using UnityCustom.Saves;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Panels;
 
 namespace Game.Tests
 {
@@ -54,27 +55,7 @@ namespace Game.Tests
 
 		private static void OpenMenu()
 		{
-			Assert.True(Engine.RunUntil(() => MenuSceneManager.Instance != null && (Shown<NewGamePanel>() != null || Shown<LoadGamePanel>() != null), 600));
-		}
-
-		/// <summary>The panel of that type on screen, or null.</summary>
-		private static T Shown<T>() where T : BaseCanvas
-		{
-			T panel = UnityEngine.Object.FindObjectOfType<T>();
-			return panel != null && panel.IsDisplayed ? panel : null;
-		}
-
-		private static Transform Child(Component parent, string path)
-		{
-			Transform current = parent.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform child in current)
-					if (child.gameObject.name == name) found = child;
-				current = found;
-			}
-			return current;
+			Assert.True(Engine.RunUntil(() => MenuSceneManager.Instance != null && (Displayed<NewGamePanel>() != null || Displayed<LoadGamePanel>() != null), 600));
 		}
 
 		/// <summary>The saved game parts under the list's content, in order.</summary>
@@ -86,11 +67,6 @@ namespace Game.Tests
 			return parts;
 		}
 
-		private static void Tap(Component panel, string buttonPath)
-		{
-			Child(panel, buttonPath).GetComponent<Button>().onClick.Invoke();
-		}
-
 		// ---- Job 2: a new saved game --------------------------------------------------------
 
 		[Fact]
@@ -98,7 +74,7 @@ namespace Game.Tests
 		{
 			StartGame();
 			// A new install opens on the new game panel.
-			NewGamePanel panel = Shown<NewGamePanel>();
+			NewGamePanel panel = Displayed<NewGamePanel>();
 			Assert.NotNull(panel);
 
 			// The player taps the Bears among the teams, types a name and taps "new game".
@@ -118,15 +94,15 @@ namespace Game.Tests
 			// The id is "seconds-team-random".
 			Assert.Equal(Bears.ToString(), game.SavedGameId.Split('-')[1]);
 			// The menu goes on to its home panel.
-			Assert.Null(Shown<NewGamePanel>());
-			Assert.NotNull(Shown<HomePanel>());
+			Assert.Null(Displayed<NewGamePanel>());
+			Assert.NotNull(Displayed<HomePanel>());
 
 			// The cloud character of the game is created under the user name.
 			Assert.True(Engine.RunUntil(() => game.IsLinkedToPlayfabCharacter(), 300));
 
 			// Saved at once: the next start finds it.
 			RestartGame();
-			Assert.NotNull(Shown<LoadGamePanel>());
+			Assert.NotNull(Displayed<LoadGamePanel>());
 			SavedGameSaveObject saved = Saves.GetSavedGameSaveObject(game.SavedGameId);
 			Assert.Equal("Alice", saved.UserName);
 			Assert.Equal(Bears, saved.SelectedTeamId);
@@ -138,7 +114,7 @@ namespace Game.Tests
 		public void NewGamePanel_WithAnEmptyName_RefusesToCreateAGame()
 		{
 			StartGame();
-			NewGamePanel panel = Shown<NewGamePanel>();
+			NewGamePanel panel = Displayed<NewGamePanel>();
 
 			InputField username = Child(panel, "Username").GetComponent<InputField>();
 			username.onEndEdit.Invoke(username.text);
@@ -146,7 +122,7 @@ namespace Game.Tests
 
 			Assert.False(Saves.WasGameLoaded());
 			Assert.False(Saves.HasFoundGameSaves());
-			Assert.NotNull(Shown<NewGamePanel>());
+			Assert.NotNull(Displayed<NewGamePanel>());
 			// The field turns to its incorrect colour.
 			Assert.Equal(SerializedFields.Get<Color>(panel, "m_incorrectInputFieldColor"), username.GetComponent<Image>().color);
 		}
@@ -164,7 +140,7 @@ namespace Game.Tests
 
 			// With saved games and none loaded, the menu opens on the saved games list.
 			RestartGame();
-			LoadGamePanel panel = Shown<LoadGamePanel>();
+			LoadGamePanel panel = Displayed<LoadGamePanel>();
 			Assert.NotNull(panel);
 			List<SavedGamePart> parts = ListedParts(panel);
 			Assert.Equal(new[] { aliceId, bobId }, parts.ConvertAll(part => part.SavedGameId));
@@ -174,7 +150,7 @@ namespace Game.Tests
 			// Bob's game is deleted: its delete button, then the confirmation's validate button.
 			Tap(parts[1], "DeleteButton");
 			Engine.Step(Frame);
-			ConfirmationCanvas confirmation = Shown<ConfirmationCanvas>();
+			ConfirmationCanvas confirmation = Displayed<ConfirmationCanvas>();
 			Assert.NotNull(confirmation);
 			Tap(confirmation, "ValidateButton");
 			Engine.Step(Frame);
@@ -187,10 +163,10 @@ namespace Game.Tests
 			Tap(panel, "LoadGameButton");
 			Assert.Equal(aliceId, Saves.LastLoadedGame.SavedGameId);
 			Assert.Equal(Wolves, Saves.GetSelectedTeamId());
-			Assert.NotNull(Shown<HomePanel>());
+			Assert.NotNull(Displayed<HomePanel>());
 
 			RestartGame();
-			Assert.Equal(new[] { aliceId }, ListedParts(Shown<LoadGamePanel>()).ConvertAll(part => part.SavedGameId));
+			Assert.Equal(new[] { aliceId }, ListedParts(Displayed<LoadGamePanel>()).ConvertAll(part => part.SavedGameId));
 			Saves.LoadSavedGame(aliceId);
 			Assert.Equal("Alice", Saves.LastLoadedGame.UserName);
 			Assert.Equal(Wolves, Saves.GetSelectedTeamId());
@@ -202,14 +178,14 @@ namespace Game.Tests
 			StartGame();
 			Assert.True(Saves.TryCreateSavedGame("Alice", Wolves));
 			RestartGame();
-			LoadGamePanel panel = Shown<LoadGamePanel>();
+			LoadGamePanel panel = Displayed<LoadGamePanel>();
 
 			Tap(panel, "LoadGameButton");
 			Assert.False(Saves.WasGameLoaded());
 
 			Tap(ListedParts(panel)[0], "DeleteButton");
 			Engine.Step(Frame);
-			Tap(Shown<ConfirmationCanvas>(), "CancelButton");
+			Tap(Displayed<ConfirmationCanvas>(), "CancelButton");
 			Engine.Step(Frame);
 			Assert.Single(ListedParts(panel));
 			Assert.Single(Saves.GetUserDataSaveObject().SavedGamesIds);

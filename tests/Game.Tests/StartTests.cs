@@ -23,6 +23,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Panels;
 
 namespace Game.Tests
 {
@@ -46,37 +47,6 @@ namespace Game.Tests
 			get { return Singleton<IGameSavesManager>.Instance as GameSavesManager; }
 		}
 
-		private static T Displayed<T>() where T : BaseCanvas
-		{
-			T panel = UnityEngine.Object.FindObjectOfType<T>();
-			return panel != null && panel.IsDisplayed ? panel : null;
-		}
-
-		private static T RunUntilDisplayed<T>() where T : BaseCanvas
-		{
-			Assert.True(Engine.RunUntil(() => Displayed<T>() != null, 300, Frame), typeof(T).Name + " was not displayed");
-			return Displayed<T>();
-		}
-
-		private static Transform Child(Component parent, string path)
-		{
-			Transform current = parent.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform child in current)
-					if (child.gameObject.name == name) found = child;
-				Assert.True(found != null, "no child " + path);
-				current = found;
-			}
-			return current;
-		}
-
-		private static void Tap(Component panel, string buttonPath)
-		{
-			Child(panel, buttonPath).GetComponent<Button>().onClick.Invoke();
-		}
-
 		private static void TapToggle(Component panel, string buttonPath)
 		{
 			Child(panel, buttonPath).GetComponent<CustomToggleButton>().OnPointerClick(new PointerEventData(EventSystem.current));
@@ -86,7 +56,7 @@ namespace Game.Tests
 		private static GlobalManager StartWithNewGame(string dataFolder)
 		{
 			GlobalManager globalManager = Boot.Start(dataFolder);
-			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>();
+			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>(Frame);
 			InputField username = Child(newGame, "Username").GetComponent<InputField>();
 			username.text = "Alice";
 			username.onEndEdit.Invoke(username.text);
@@ -125,7 +95,7 @@ namespace Game.Tests
 			Assert.Contains(Engine.Log, line => line.StartsWith("Log: Boot: GlobalManager wakes with"));
 
 			// A new install has no saved game: the menu asks for one first.
-			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>();
+			NewGamePanel newGame = RunUntilDisplayed<NewGamePanel>(Frame);
 			Assert.Equal(Boot.MenuSceneName, SceneManager.GetActiveScene().name);
 			Assert.False(MenuScene.IsHomePanelDisplayed());
 			InputField username = Child(newGame, "Username").GetComponent<InputField>();
@@ -153,7 +123,7 @@ namespace Game.Tests
 			StartWithNewGame(dataFolder);
 
 			Boot.Restart();
-			LoadGamePanel loadGame = RunUntilDisplayed<LoadGamePanel>();
+			LoadGamePanel loadGame = RunUntilDisplayed<LoadGamePanel>(Frame);
 			Assert.False(MenuScene.IsHomePanelDisplayed());
 			Assert.False(MenuScene.UiManager.TopBarCanvas.Canvas.IsDisplayed);
 			Child(loadGame, "SavedGames/Content").GetChild(0).GetComponent<Button>().onClick.Invoke();
@@ -197,7 +167,7 @@ namespace Game.Tests
 
 			// Back on home cannot hide it: the player is asked whether to quit, and quits.
 			Assert.True(uiManager.OnPanelBack(true));
-			ConfirmationCanvas confirmation = RunUntilDisplayed<ConfirmationCanvas>();
+			ConfirmationCanvas confirmation = RunUntilDisplayed<ConfirmationCanvas>(Frame);
 			Tap(confirmation, "ValidateButton");
 			Assert.True(Engine.QuitRequested);
 		}
@@ -247,7 +217,7 @@ namespace Game.Tests
 			StartWithNewGame(NewDataFolder());
 			HJHomePanel home = Displayed<HJHomePanel>();
 			Tap(home, "TutorialButton");
-			TutorialPanel tutorial = RunUntilDisplayed<TutorialPanel>();
+			TutorialPanel tutorial = RunUntilDisplayed<TutorialPanel>(Frame);
 			Text page = Child(tutorial, "PageText").GetComponent<Text>();
 			Assert.Equal("1/3", page.text);
 			Assert.False(Child(tutorial, "PreviousButton").gameObject.activeSelf);
@@ -272,7 +242,7 @@ namespace Game.Tests
 
 			// Watched again, it starts over at its first page.
 			Tap(home, "TutorialButton");
-			Assert.Same(tutorial, RunUntilDisplayed<TutorialPanel>());
+			Assert.Same(tutorial, RunUntilDisplayed<TutorialPanel>(Frame));
 			Assert.Equal("1/3", page.text);
 			AssertNoFaultLogged();
 		}
@@ -301,7 +271,7 @@ namespace Game.Tests
 			Tap(MenuScene.UiManager.TopBarCanvas.Canvas, "OptionsButton");
 			options = Displayed<OptionsPanel>();
 			TapToggle(options, "Language/French");
-			Tap(RunUntilDisplayed<ConfirmationCanvas>(), "ValidateButton");
+			Tap(RunUntilDisplayed<ConfirmationCanvas>(Frame), "ValidateButton");
 			Assert.Equal("Jouer", LocalizationManager.Instance.GetString(PlayStringId));
 			Assert.True(Engine.RunUntil(MenuScene.IsHomePanelDisplayed, 300, Frame));
 
@@ -326,7 +296,7 @@ namespace Game.Tests
 			OptionsPanel options = Displayed<OptionsPanel>();
 
 			TapToggle(options, "Language/French");
-			Tap(RunUntilDisplayed<ConfirmationCanvas>(), "CancelButton");
+			Tap(RunUntilDisplayed<ConfirmationCanvas>(Frame), "CancelButton");
 
 			Assert.Equal("Play", LocalizationManager.Instance.GetString(PlayStringId));
 			Assert.Equal(SystemLanguage.English, Saves.GetLocalPlayerGameOptionsSaveObject().LocalizationLanguage);

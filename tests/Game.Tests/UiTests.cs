@@ -21,6 +21,7 @@ using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Panels;
 
 namespace Game.Tests
 {
@@ -103,23 +104,6 @@ namespace Game.Tests
 			SerializedFields.Set(commonUi, "m_autoLoadAchievementPopup", false);
 			commonUi.Init();
 			return commonUi;
-		}
-
-		private static Transform Child(Transform parent, string path)
-		{
-			foreach (string name in path.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform child in parent)
-					if (child.gameObject.name == name) found = child;
-				parent = found;
-			}
-			return parent;
-		}
-
-		private static void Tap(Component panel, string buttonPath)
-		{
-			Child(panel.transform, buttonPath).GetComponent<Button>().onClick.Invoke();
 		}
 
 		// ---- Confirmation dialogs (job 26) ---------------------------------------------------

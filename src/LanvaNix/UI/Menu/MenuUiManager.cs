@@ -164,6 +164,22 @@ namespace LanvaNix.UI.Menu
 			return true;
 		}
 
+		/// <summary>
+		/// Displays the panel of that type once it is prepared; false when it is already displayed
+		/// (or not of that type).
+		/// </summary>
+		private bool TryDisplay<T>(BasePanelInfo panelInfo, Action<T> prepare) where T : BaseCanvas
+		{
+			T panel = TryGetPanelToDisplay(panelInfo) as T;
+			if(panel == null)
+			{
+				return false;
+			}
+			prepare(panel);
+			DisplayPanelDefault(panel);
+			return true;
+		}
+
 		private bool TryHidePanel(BasePanelInfo panelInfo)
 		{
 			if(panelInfo.Canvas != null && panelInfo.Canvas.IsDisplayed)
@@ -228,26 +244,12 @@ namespace LanvaNix.UI.Menu
 		#region saved games
 		public bool TryDisplayNewGamePanel()
 		{
-			NewGamePanel panel = TryGetPanelToDisplay(m_newGamePanel) as NewGamePanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<NewGamePanel>(m_newGamePanel, panel => panel.PrepareToDisplay());
 		}
 
 		public bool TryDisplayLoadGamePanel()
 		{
-			LoadGamePanel panel = TryGetPanelToDisplay(m_loadGamePanel) as LoadGamePanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<LoadGamePanel>(m_loadGamePanel, panel => panel.PrepareToDisplay());
 		}
 		#endregion
 
@@ -284,14 +286,7 @@ namespace LanvaNix.UI.Menu
 
 		private bool TryDisplayTeamSelectionPanel(BasePanelInfo panelInfo)
 		{
-			MatchupPanel panel = TryGetPanelToDisplay(panelInfo) as MatchupPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareForDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<MatchupPanel>(panelInfo, panel => panel.PrepareForDisplay());
 		}
 
 		/// <summary>
@@ -314,62 +309,27 @@ namespace LanvaNix.UI.Menu
 
 		private bool TryDisplayMatchSeriesPanel(BasePanelInfo panelInfo)
 		{
-			IMatchSeriesPanel panel = TryGetPanelToDisplay(panelInfo) as IMatchSeriesPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareForDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<IMatchSeriesPanel>(panelInfo, panel => panel.PrepareForDisplay());
 		}
 
 		public bool TryDisplayChampionshipLeaderboardPanel()
 		{
-			ChampionshipLeaderboardPanel panel = TryGetPanelToDisplay(m_championshipLeaderboardPanel) as ChampionshipLeaderboardPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<ChampionshipLeaderboardPanel>(m_championshipLeaderboardPanel, panel => panel.PrepareToDisplay());
 		}
 
 		public bool TryDisplayPlayoffPanel()
 		{
-			PlayoffPanel panel = TryGetPanelToDisplay(m_playoffPanel) as PlayoffPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<PlayoffPanel>(m_playoffPanel, panel => panel.PrepareToDisplay());
 		}
 
 		public bool TryDisplayMatchSummaryPanel(MatchDataSaveObject matchDataSaveObject, MatchSummarySaveObject matchSummary, int matchIdx)
 		{
-			MatchSummaryPanel panel = TryGetPanelToDisplay(m_matchSummaryPanel) as MatchSummaryPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareForDisplay(matchDataSaveObject, matchSummary, matchIdx);
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<MatchSummaryPanel>(m_matchSummaryPanel, panel => panel.PrepareForDisplay(matchDataSaveObject, matchSummary, matchIdx));
 		}
 
 		public bool TryDisplayChampionshipEventsPopup(int eventId)
 		{
-			ChampionshipEventPopup panel = TryGetPanelToDisplay(m_championshipEventsPopup) as ChampionshipEventPopup;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareForDisplay(eventId);
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<ChampionshipEventPopup>(m_championshipEventsPopup, panel => panel.PrepareForDisplay(eventId));
 		}
 
 		/// <summary>
@@ -377,14 +337,7 @@ namespace LanvaNix.UI.Menu
 		/// </summary>
 		public bool TryDisplayChampionshipGenerationPopup()
 		{
-			AsyncOperationsLoadingCanvas panel = TryGetPanelToDisplay(m_championshipGenerationPopup) as AsyncOperationsLoadingCanvas;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay(null);
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<AsyncOperationsLoadingCanvas>(m_championshipGenerationPopup, panel => panel.PrepareToDisplay(null));
 		}
 
 		public bool HideChampionshipGenerationPopup()
@@ -396,52 +349,24 @@ namespace LanvaNix.UI.Menu
 		#region meta game
 		public bool TryDisplayTeamsInspectorPanel()
 		{
-			TeamsInspectorPanel panel = TryGetPanelToDisplay(m_teamsInspectorPanel) as TeamsInspectorPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<TeamsInspectorPanel>(m_teamsInspectorPanel, panel => panel.PrepareToDisplay());
 		}
 
 		public bool TryDisplayShopPanel()
 		{
-			ShopPanel panel = TryGetPanelToDisplay(m_shopPanel) as ShopPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<ShopPanel>(m_shopPanel, panel => panel.PrepareToDisplay());
 		}
 
 		public bool TryDisplayAchievementsPanel()
 		{
-			AchievementsPanel panel = TryGetPanelToDisplay(m_achievementsPanel) as AchievementsPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<AchievementsPanel>(m_achievementsPanel, panel => panel.PrepareToDisplay());
 		}
 		#endregion
 
 		#region social
 		public bool TryDisplayTeamsSocialLeaderboardPanel()
 		{
-			TeamsSocialLeaderboardPanel panel = TryGetPanelToDisplay(m_teamsSocialLeaderboardPanel) as TeamsSocialLeaderboardPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<TeamsSocialLeaderboardPanel>(m_teamsSocialLeaderboardPanel, panel => panel.PrepareToDisplay());
 		}
 
 		/// <summary>
@@ -449,14 +374,7 @@ namespace LanvaNix.UI.Menu
 		/// </summary>
 		public bool TryDisplayCharactersSocialLeaderboardPanel(int teamId)
 		{
-			CharactersSocialLeaderboardPanel panel = TryGetPanelToDisplay(m_charactersSocialLeaderboardPanel) as CharactersSocialLeaderboardPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay(teamId);
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<CharactersSocialLeaderboardPanel>(m_charactersSocialLeaderboardPanel, panel => panel.PrepareToDisplay(teamId));
 		}
 
 		/// <summary>
@@ -470,14 +388,7 @@ namespace LanvaNix.UI.Menu
 
 		public bool TryDisplayFacebookInvitationsPanelWithConfirmation()
 		{
-			FacebookInvitationPanel panel = TryGetPanelToDisplay(m_facebookInvitationsPanel) as FacebookInvitationPanel;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay();
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<FacebookInvitationPanel>(m_facebookInvitationsPanel, panel => panel.PrepareToDisplay());
 		}
 
 		/// <summary>
@@ -491,14 +402,7 @@ namespace LanvaNix.UI.Menu
 			bool canBeClosed = false
 		)
 		{
-			ConfirmationCanvas panel = TryGetPanelToDisplay(m_facebookConfirmationPopup) as ConfirmationCanvas;
-			if(panel == null)
-			{
-				return false;
-			}
-			panel.PrepareToDisplay(onValidate, onCancel, m_confirmationSettingsContainer.GetConfirmationCanvasSettings((int)settingsId), canBeClosed);
-			DisplayPanelDefault(panel);
-			return true;
+			return TryDisplay<ConfirmationCanvas>(m_facebookConfirmationPopup, panel => panel.PrepareToDisplay(onValidate, onCancel, m_confirmationSettingsContainer.GetConfirmationCanvasSettings((int)settingsId), canBeClosed));
 		}
 		#endregion
 
