@@ -36,10 +36,14 @@ namespace Game.Tests
 	/// </summary>
 	public class GameModesTests
 	{
-		// Teams of Resources/Teams (ids 1 to 6, the Wolves the strongest, the Moose the weakest).
+		// Championship teams of Resources/Teams (ids 1 to 6, the Wolves the strongest, the Moose the weakest).
 		private const int Wolves = 1;
 		private const int Bears = 2;
 		private const int Moose = 6;
+		// The teams out of the championship met in the daily cup, from the weakest to the strongest.
+		private const int Falcons = 7;
+		private const int Bisons = 8;
+		private const int Owls = 9;
 
 		private const float Frame = 0.1f;
 
@@ -498,8 +502,7 @@ namespace Game.Tests
 			Assert.Equal(DateTime.Today, cup.SeriesCreationDate.Date);
 			Assert.Equal(new[] { 0, 1, 2 }, cup.MatchIds[0]);
 			Assert.Equal(3, matches.Count);
-			Assert.Contains(matches[0].TeamIdB, new[] { 5, Moose });
-			Assert.Contains(matches[2].TeamIdB, new[] { Wolves, Bears });
+			Assert.Equal(new[] { Falcons, Bisons, Owls }, new[] { matches[0].TeamIdB, matches[1].TeamIdB, matches[2].TeamIdB });
 			foreach (MatchDataSaveObject match in matches.Values)
 			{
 				Assert.Equal(Wolves, match.TeamIdA);
@@ -524,14 +527,24 @@ namespace Game.Tests
 			modes.OnDailycupMatchPrepared(cup, matches[2]);
 			Assert.Equal(300, modes.GetLastMatchRewardsData(GameResultType.VICTORY, Wolves).WeakMoney);
 
-			// A cup saved on an earlier day is replaced by a new one, with the next id.
-			SerializedFields.Set(cup, "m_seriesCreationDate", DateTime.Now.AddDays(-1));
-			cup.TrySaveDataToMainSaver();
-			MatchSeriesSaveObject next = modes.GetCurrentDailyCupSeries(world.Saves, matches);
-			Assert.Equal(cup.SeriesId + 1, next.SeriesId);
-			Assert.Equal(next.SeriesId, world.Saves.GetCurrentDailycupSeriesId());
-			Assert.Equal(DateTime.Today, next.SeriesCreationDate.Date);
-			Assert.Equal(3, matches.Count);
+			// Day after day, the cup saved on the day before is replaced by a new one, with the next
+			// id, and none of its opponents is the player's own team.
+			for (int day = 0; day < 20; day++)
+			{
+				SerializedFields.Set(cup, "m_seriesCreationDate", DateTime.Now.AddDays(-1));
+				cup.TrySaveDataToMainSaver();
+				MatchSeriesSaveObject next = modes.GetCurrentDailyCupSeries(world.Saves, matches);
+				Assert.Equal(cup.SeriesId + 1, next.SeriesId);
+				Assert.Equal(next.SeriesId, world.Saves.GetCurrentDailycupSeriesId());
+				Assert.Equal(DateTime.Today, next.SeriesCreationDate.Date);
+				Assert.Equal(3, matches.Count);
+				foreach (MatchDataSaveObject match in matches.Values)
+				{
+					Assert.Equal(Wolves, match.TeamIdA);
+					Assert.NotEqual(Wolves, match.TeamIdB);
+				}
+				cup = next;
+			}
 			AssertNoFault();
 		}
 	}
