@@ -14,7 +14,8 @@ namespace Example
 	/// The menu scene, as the engine loads it: the MenuSceneManager with its background movie, and
 	/// the menu UI (HJMenuUiManager, its camera and event system, the home panel and the top bar).
 	/// The other panels are loaded by the panels factory on first use, by the panel ids below. Each
-	/// root is built inactive and woken at the end, once its fields are set.
+	/// root is built inactive and woken at the end, once its fields are set: the MenuSceneManager's
+	/// first, as the panels find it when they are enabled.
 	/// </summary>
 	public static class MenuScene
 	{
@@ -65,8 +66,8 @@ namespace Example
 			Boot.Set(menuSceneManager, "m_backgroundMoviePlaylist", backgroundMovie);
 			Boot.Set(menuSceneManager, "m_movieStartDelay", 1f);
 
-			uiRoot.SetActive(true);
 			managerRoot.SetActive(true);
+			uiRoot.SetActive(true);
 		}
 
 		private static HJMenuUiManager BuildMenuUi(GameObject root)

@@ -11,8 +11,9 @@ namespace Example
 	/// <summary>
 	/// Starts the game as the player does and runs its frame loop until the menu shows its home
 	/// panel, printing the log (Engine.EchoLog). On the first start of a data folder the menu asks
-	/// for a new saved game: the program plays that step as a player would (a name, the first
-	/// team, "new game"); on later starts it loads the first saved game of the list.
+	/// for a new saved game: the program plays that step as a player would (a name, the team the
+	/// panel starts on, picked at random, "new game"); on later starts it loads the first saved
+	/// game of the list.
 	/// Usage: dotnet run --project example [data folder] [frames]
 	/// </summary>
 	public static class Program
@@ -52,10 +53,10 @@ namespace Example
 			return panel != null && panel.IsDisplayed;
 		}
 
-		/// <summary>The player types a name and creates a saved game with the first team.</summary>
+		/// <summary>The player types a name and creates a saved game with the team the panel starts on (a random one).</summary>
 		private static void CreateSavedGame(NewGamePanel panel)
 		{
-			Debug.Log("Player: new game \"Player\" with the first team");
+			Debug.Log("Player: new game \"Player\" with the team the panel starts on");
 			InputField name = Child(panel.transform, "Username").GetComponent<InputField>();
 			name.text = "Player";
 			name.onEndEdit.Invoke(name.text);

@@ -113,6 +113,10 @@ namespace Game.Tests
 			// The saved sound options are applied a frame after the boot: the music plays.
 			Engine.Run(60, Frame);
 			Assert.True(SerializedFields.Get<MusicPlayer>(globalManager, "m_musicPlayer").GetComponent<AudioSource>().isPlaying);
+			// Home and the top bar show the player's places on the online boards (alone: first player).
+			Assert.NotEqual("-", Child(uiManager.HomePanel.Canvas, "TeamsLeaderboardPos").GetComponent<Text>().text);
+			Assert.Equal("1", Child(uiManager.HomePanel.Canvas, "CharactersLeaderboardPos").GetComponent<Text>().text);
+			Assert.Equal("1", Child(uiManager.TopBarCanvas.Canvas, "CharactersLeaderboard/Pos").GetComponent<Text>().text);
 			AssertNoFaultLogged();
 		}
 
