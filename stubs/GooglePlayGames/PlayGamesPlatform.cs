@@ -1,8 +1,10 @@
 // Stand-in for GooglePlayGames.PlayGamesPlatform (the Play Games client): no network and no UI.
-// Sign-in succeeds at once with a player id made on this machine; scores and achievement progress
-// reported by the game are kept in memory (ReportedScores: the best score of each leaderboard;
-// AchievementProgress: percent by achievement) and each call answers at once, on the caller's
-// thread. Reports fail (false) while signed out.
+// Sign-in succeeds on the next frame, as the client answers once it is done (the answer is an
+// AsyncOperation's work, run by the engine stand-in's frame loop), with a player id made on this
+// machine; scores and achievement progress reported by the game are kept in memory
+// (ReportedScores: the best score of each leaderboard; AchievementProgress: percent by
+// achievement) and each report answers at once, on the caller's thread. Reports fail (false)
+// while signed out.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -57,8 +59,11 @@ namespace GooglePlayGames
 		// ---- Sign-in -------------------------------------------------------------------------------
 		public void Authenticate(Action<bool> callback, bool silent)
 		{
-			m_authenticated = true;
-			if (callback != null) callback(true);
+			new AsyncOperation(() =>
+			{
+				m_authenticated = true;
+				if (callback != null) callback(true);
+			});
 		}
 
 		public bool IsAuthenticated() { return m_authenticated; }

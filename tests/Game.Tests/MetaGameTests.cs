@@ -502,6 +502,7 @@ namespace Game.Tests
 		{
 			StartWithNewGame(Wolves);
 			Assert.True(Global.SocialNetworksManager.TryLoginGooglePlayGames(null, null));
+			Engine.Run(1, Frame);
 			IDictionary<string, double> google = PlayGamesPlatform.Instance.AchievementProgress;
 			List<int> unlocked = new List<int>();
 			IAchievementsManager.Instance.OnAchievementValidatedEvent += (id, step) => unlocked.Add(id * 10 + step);

@@ -379,6 +379,8 @@ namespace Game.Tests
 
 			bool? login = null;
 			Assert.True(world.Global.TryLoginFacebook((success, data) => login = success));
+			// The SDK answers a login or a share on the next frame.
+			Engine.Run(1);
 			Assert.True(login);
 			Assert.Equal(FacebookLocalGraph.LocalUserId, loggedUser);
 			Assert.True(world.Social.IsLoggedWithFacebook());
@@ -386,6 +388,7 @@ namespace Game.Tests
 			// The player's score is posted, then read back with the friends' scores.
 			bool? posted = null, fetched = null;
 			world.Social.UpdateFacebookScore(500, (success, data) => posted = success);
+			Engine.Run(1);
 			FacebookNetworkManager facebook = world.Social.FacebookNetworkManager;
 			facebook.GetFriendsScore((success, data) => fetched = success);
 			Assert.True(posted);
@@ -402,6 +405,7 @@ namespace Game.Tests
 			// The player's place on the global board, shared on the feed.
 			bool? shared = null;
 			Assert.True(world.Social.TryShareGlobalLeaderboard(2, (success, data) => shared = success));
+			Engine.Run(1);
 			Assert.True(shared);
 			Assert.Single(FacebookLocalGraph.Posts);
 		}
@@ -414,6 +418,7 @@ namespace Game.Tests
 			World world = Boot();
 			Assert.True(world.Saves.TryCreateSavedGame("Zoe", Wolves));
 			Assert.True(world.Global.TryLoginFacebook(null));
+			Engine.Run(1);
 			AppInvitesDataSaveObject invites = world.Saves.GetAppInvitesDataSaveObject(0);
 			invites.TryAddPendingInvites(new[] { CidId });
 			List<int> credited = new List<int>();
@@ -440,6 +445,7 @@ namespace Game.Tests
 			World world = Boot();
 			Assert.True(world.Saves.TryCreateSavedGame("Zoe", Wolves));
 			Assert.True(world.Global.TryLoginFacebook(null));
+			Engine.Run(1);
 
 			bool? again = null;
 			Assert.False(world.Global.TryLoginFacebook((success, data) => again = success));
@@ -452,6 +458,8 @@ namespace Game.Tests
 			// Sharing logs the player in again first (the publish rights are asked for).
 			bool? shared = null;
 			Assert.True(world.Social.TryShareGlobalLeaderboard(1, (success, data) => shared = success));
+			// A frame for each answer: the read login, the publish login, the share.
+			Engine.Run(3);
 			Assert.True(shared);
 			Assert.True(world.Social.IsLoggedWithFacebook());
 		}
@@ -482,6 +490,8 @@ namespace Game.Tests
 
 			// The invitation goes to the friend who does not play yet.
 			Tap(panel, "Invitation1/InviteButton");
+			// The Facebook login first, answered on the next frame.
+			Engine.Run(1);
 			Assert.Single(FacebookLocalGraph.Requests);
 			Assert.Single(Analytics.SentEvents, e => e.Name == "Facebook Invite");
 
@@ -516,6 +526,8 @@ namespace Game.Tests
 			world.Social.TryRegisterOnGooglePlayGamesLoginSuccess((userId, token) => googleUser = userId, true);
 			bool? login = null;
 			Assert.True(world.Global.TryLoginGooglePlayGames((success, data) => login = success));
+			// The client answers the sign-in on the next frame.
+			Engine.Run(1);
 			Assert.True(login);
 			Assert.Equal(PlayGamesPlatform.Instance.GetUserId(), googleUser);
 
@@ -551,6 +563,7 @@ namespace Game.Tests
 
 			// Without that condition, the unlock task's login signs the player in, then reports.
 			world.Social.UnlockGooglePlayGamesAchievement(GPGSIds.achievement_pro_league_i, (success, data) => unlocked = success, false);
+			Engine.Run(1);
 			Assert.True(unlocked);
 			Assert.True(world.Social.IsLoggedWithGoogle());
 			Assert.Equal(100.0, PlayGamesPlatform.Instance.AchievementProgress[GPGSIds.achievement_pro_league_i]);
@@ -562,6 +575,7 @@ namespace Game.Tests
 			NewMachine();
 			World world = Boot();
 			Assert.True(world.Global.TryLoginGooglePlayGames(null));
+			Engine.Run(1);
 			bool? google = null, gameCenter = null;
 
 			world.Social.UpdateGooglePlayGamesLeaderboard(400, (success, data) => google = success, 7);
@@ -582,6 +596,7 @@ namespace Game.Tests
 			Assert.True(world.Saves.TryCreateSavedGame("Zoe", Eagles));
 			world.Saves.AddAllMoneys(0, 250);
 			Assert.True(world.Global.TryLoginGooglePlayGames(null));
+			Engine.Run(1);
 			AchievementsManager achievements = SerializedFields.Get<AchievementsManager>(world.Global, "m_achievementsManager");
 			IDictionary<string, long> reported = PlayGamesPlatform.Instance.ReportedScores;
 

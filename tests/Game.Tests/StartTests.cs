@@ -266,6 +266,17 @@ namespace Game.Tests
 			Assert.Equal(AudioMixerGroupInfo.MUTED_VOLUME, MixerVolume("MusicVolume"));
 			TapToggle(options, "Quality/Low");
 			Assert.Equal("High", QualitySettings.names[QualitySettings.GetQualityLevel()]);
+			// Facebook, then Google Play Games: the loading popup shows until the login answers.
+			TapToggle(options, "FacebookConnect");
+			LoadingCanvas loading = UnityEngine.Object.FindObjectOfType<LoadingCanvas>();
+			Assert.True(loading.IsDisplayed);
+			Engine.Run(1, Frame);
+			Assert.False(loading.IsDisplayed);
+			TapToggle(options, "GoogleConnect");
+			Engine.Run(1, Frame);
+			Assert.False(loading.IsDisplayed);
+			Assert.True(GlobalManager.Instance.SocialNetworksManager.IsLoggedWithFacebook());
+			Assert.True(GlobalManager.Instance.SocialNetworksManager.IsLoggedWithGoogle());
 			Tap(options, "BackButton");
 			Assert.False(options.IsDisplayed);
 			Assert.Equal("Low", QualitySettings.names[QualitySettings.GetQualityLevel()]);

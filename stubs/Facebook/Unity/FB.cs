@@ -1,7 +1,9 @@
-// Stand-in for Facebook.Unity.FB (the SDK's entry point): no network and no dialog. Init and the
-// logins succeed at once (the user is FacebookLocalGraph's local user, the token made locally);
-// Graph API calls, shares and app requests are answered at once, on the caller's thread, through
-// their callbacks, from what FacebookLocalGraph holds (scores the game posted, friends a test set).
+// Stand-in for Facebook.Unity.FB (the SDK's entry point): no network and no dialog. Init succeeds
+// at once. The logins and the feed share answer on the next frame, as the SDK does once its dialog
+// closes (the answer is an AsyncOperation's work, run by the engine stand-in's frame loop); the
+// logins succeed (the user is FacebookLocalGraph's local user, the token made locally). Graph API
+// calls and app requests are answered at once, on the caller's thread. All answer through their
+// callbacks, from what FacebookLocalGraph holds (scores the game posted, friends a test set).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -34,12 +36,12 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
-			LogIn(permissions, callback);
+			new AsyncOperation(() => LogIn(permissions, callback));
 		}
 
 		public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
-			LogIn(permissions, callback);
+			new AsyncOperation(() => LogIn(permissions, callback));
 		}
 
 		public static void LogOut()
@@ -205,6 +207,11 @@ namespace Facebook.Unity
 		}
 
 		public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "", Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
+		{
+			new AsyncOperation(() => FeedShare(toId, callback));
+		}
+
+		private static void FeedShare(string toId, FacebookDelegate<IShareResult> callback)
 		{
 			if (!IsLoggedIn)
 			{
