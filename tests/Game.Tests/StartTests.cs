@@ -113,6 +113,10 @@ namespace Game.Tests
 			// The saved sound options are applied a frame after the boot: the music plays.
 			Engine.Run(60, Frame);
 			Assert.True(SerializedFields.Get<MusicPlayer>(globalManager, "m_musicPlayer").GetComponent<AudioSource>().isPlaying);
+			// Home and the top bar show the player's places on the online boards (alone: first player).
+			Assert.NotEqual("-", Child(uiManager.HomePanel.Canvas, "TeamsLeaderboardPos").GetComponent<Text>().text);
+			Assert.Equal("1", Child(uiManager.HomePanel.Canvas, "CharactersLeaderboardPos").GetComponent<Text>().text);
+			Assert.Equal("1", Child(uiManager.TopBarCanvas.Canvas, "CharactersLeaderboard/Pos").GetComponent<Text>().text);
 			AssertNoFaultLogged();
 		}
 
@@ -262,6 +266,17 @@ namespace Game.Tests
 			Assert.Equal(AudioMixerGroupInfo.MUTED_VOLUME, MixerVolume("MusicVolume"));
 			TapToggle(options, "Quality/Low");
 			Assert.Equal("High", QualitySettings.names[QualitySettings.GetQualityLevel()]);
+			// Facebook, then Google Play Games: the loading popup shows until the login answers.
+			TapToggle(options, "FacebookConnect");
+			LoadingCanvas loading = UnityEngine.Object.FindObjectOfType<LoadingCanvas>();
+			Assert.True(loading.IsDisplayed);
+			Engine.Run(1, Frame);
+			Assert.False(loading.IsDisplayed);
+			TapToggle(options, "GoogleConnect");
+			Engine.Run(1, Frame);
+			Assert.False(loading.IsDisplayed);
+			Assert.True(GlobalManager.Instance.SocialNetworksManager.IsLoggedWithFacebook());
+			Assert.True(GlobalManager.Instance.SocialNetworksManager.IsLoggedWithGoogle());
 			Tap(options, "BackButton");
 			Assert.False(options.IsDisplayed);
 			Assert.Equal("Low", QualitySettings.names[QualitySettings.GetQualityLevel()]);
