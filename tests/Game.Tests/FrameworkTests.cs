@@ -247,7 +247,7 @@ namespace Game.Tests
 			Assert.Equal(1, localization.GetLanguageIdx(SystemLanguage.French));
 			Assert.Equal(SystemLanguage.English, localization.GetLanguageFromIdx(7));
 			Assert.Equal(string.Empty, localization.TryGetString(-1));
-			Assert.Equal(string.Empty, localization.GetString((int)GameTextsIds.QUIT_GAME_TEXT));
+			Assert.Equal("Quit the game?", localization.GetString((int)GameTextsIds.QUIT_GAME_TEXT));
 
 			Assert.True(localization.IsNameValid("Jean-Luc 23"));
 			Assert.False(localization.IsNameValid("Jean!"));

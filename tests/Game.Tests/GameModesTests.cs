@@ -312,7 +312,7 @@ namespace Game.Tests
 				Assert.True(world.Saves.GetMatchData(series.SeriesId, m).WasMatchPlayed());
 			Assert.False(world.Saves.GetMatchData(series.SeriesId, 3).WasMatchPlayed());
 			Assert.Equal("2", TextOf(panel, "Status/CurrentMatch"));
-			Assert.Equal("1", TextOf(panel, "Results/Victories"));
+			Assert.Equal("1W", TextOf(panel, "Results/Victories"));
 
 			// Its leaderboard: six teams in points order, the six round matches counted.
 			Tap(panel, "LeaderboardButton");

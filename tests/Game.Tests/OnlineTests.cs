@@ -281,7 +281,7 @@ namespace Game.Tests
 			Assert.Equal(6, teamRows.Count);
 			// Wolves: 900 + 500 + 100 fan points, then the Bears' 300, then the teams nobody plays.
 			Assert.Equal("1500", TextOf(teamRows[0], "Points"));
-			Assert.Equal("3 ", TextOf(teamRows[0], "Members"));
+			Assert.Equal("3 members", TextOf(teamRows[0], "Members"));
 			Assert.Equal("300", TextOf(teamRows[1], "Points"));
 			Assert.True(Child(teamRows[0], "Background").GetComponent<Image>().enabled);
 			Assert.False(Child(teamRows[1], "Background").GetComponent<Image>().enabled);
