@@ -14,6 +14,7 @@ using LanvaNix.Gameplay;
 using LanvaNix.Gameplay.GameSequencing;
 using LanvaNix.Saves;
 using LanvaNix.Saves.MatchSaves;
+using LanvaNix.UI.Common.CharacterDataUI;
 using LanvaNix.UI.Common.TeamUi;
 using LanvaNix.UI.Common.Tutorials;
 using LanvaNix.UI.InGame.InGameCanvas.GameEnd;
@@ -172,8 +173,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The launched match runs in the game scene until its play starts; then its last period
-		/// ends on the given score, and the player leaves the end screen as after a played match.
+		/// The launched match runs in the game scene through its first period, with a goal; then its
+		/// last period ends on the given score, and the player leaves the end screen as after a
+		/// played match.
 		/// </summary>
 		private static void EndLaunchedMatch(World world, int goalsFor, int goalsAgainst)
 		{
@@ -185,6 +187,10 @@ namespace Game.Tests
 			if (tutorial != null)
 				Tap(tutorial, "CloseButton");
 			Assert.True(Engine.RunUntil(() => gameManager.GameSequencer.GetCurrentState() == (int)GameSequencer.States.GAME, 300, Frame));
+			// A goal, then the first period played out: from the second one the match is saved as
+			// ongoing until it ends.
+			MatchFlowTests.PushPuckIntoGoal(gameManager, 1);
+			MatchFlowTests.PlayPeriodToItsEnd(gameManager);
 			GameMatchConfiguration config = gameManager.GameMatchConfig;
 			int teamMatchId = config.GetTeamMatchIdFromTeamId(world.Saves.GetSelectedTeamId());
 			config.Score[teamMatchId] = goalsFor;
@@ -244,6 +250,13 @@ namespace Game.Tests
 			Assert.Equal(3, Child(panel, "CharactersB").childCount);
 			Assert.Equal(100, world.Modes.GetLastMatchRewardsData(GameResultType.VICTORY, Wolves).WeakMoney);
 			Assert.Equal("100", TextOf(panel, "Reward/WeakMoney"));
+
+			// A substitution: the replace button of the Wolves' last playing card brings in their
+			// first substitute, in the line-up and on the card.
+			int substitute = player.GetCharacterIdFromSelectionOrder(3);
+			Tap(Child(panel, "CharactersA").GetChild(2), "Substitution/ReplaceButton");
+			Assert.Equal(substitute, player.GetCharacterIdFromSelectionOrder(2));
+			Assert.Equal(substitute, Child(panel, "CharactersA").GetChild(2).GetComponent<CharacterDataPart>().CharacterRuntimeData.CharacterId);
 
 			// Play: the match is launched and the game scene starts on this configuration.
 			Tap(panel, "PlayButton");
@@ -313,6 +326,15 @@ namespace Game.Tests
 			Assert.False(world.Saves.GetMatchData(series.SeriesId, 3).WasMatchPlayed());
 			Assert.Equal("2", TextOf(panel, "Status/CurrentMatch"));
 			Assert.Equal("1", TextOf(panel, "Results/Victories"));
+
+			// The match just played: its status part opens its summary, with its score and goals.
+			MatchParts(panel)[0].GetComponent<Button>().onClick.Invoke();
+			MatchSummaryPanel summary = Displayed<MatchSummaryPanel>();
+			Assert.NotNull(summary);
+			MatchDataSaveObject first = world.Saves.GetMatchData(series.SeriesId, 0);
+			Assert.Equal(new[] { first.TeamAScore.ToString(), first.TeamBScore.ToString() }, new[] { TextOf(summary, "TeamA/Score"), TextOf(summary, "TeamB/Score") });
+			Assert.NotEqual(0, Child(summary, "GoalsA").childCount + Child(summary, "GoalsB").childCount);
+			Tap(summary, "BackButton");
 
 			// Its leaderboard: six teams in points order, the six round matches counted.
 			Tap(panel, "LeaderboardButton");

@@ -93,7 +93,7 @@ namespace Game.Tests
 		/// A loose puck pushed over the line of the goal (its detector), as a shot would: the
 		/// physics step raises the goal.
 		/// </summary>
-		private static void PushPuckIntoGoal(GameManager gameManager, int goalId)
+		internal static void PushPuckIntoGoal(GameManager gameManager, int goalId)
 		{
 			RunUntil(() => gameManager.GameActorsManager.Ball.CurrentOwner == null, 900, "a loose puck");
 			Ball ball = gameManager.GameActorsManager.Ball;
@@ -106,7 +106,7 @@ namespace Game.Tests
 		/// The period runs out on the clock; the period end screen shows up and the player starts
 		/// the next period from it.
 		/// </summary>
-		private static void PlayPeriodToItsEnd(GameManager gameManager)
+		internal static void PlayPeriodToItsEnd(GameManager gameManager)
 		{
 			RunUntil(() => State(gameManager) == (int)GameSequencer.States.GAME_PERIOD_END, 5000, "the period end");
 			PeriodEndCanvas periodEnd = UnityEngine.Object.FindObjectOfType<PeriodEndCanvas>();

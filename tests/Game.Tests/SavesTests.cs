@@ -108,6 +108,21 @@ namespace Game.Tests
 			Assert.Equal(Bears, saved.SelectedTeamId);
 			Assert.Equal(game.PlayfabCharacterId, saved.PlayfabCharacterId);
 			Assert.Equal(1, saved.ChampionshipSeasonId);
+
+			// One game per team: from the saved games list to a new game, whose random start (seeded
+			// on the Bears) moves on to a free team, and a tap on the taken Bears is refused.
+			UnityEngine.Random.InitState(1);
+			Tap(Displayed<LoadGamePanel>(), "NewGameButton");
+			panel = RunUntilDisplayed<NewGamePanel>(Frame);
+			foreach (Transform teamPart in Child(panel, "Teams/Content"))
+				if (teamPart.GetComponent<TeamUiPart>().TeamConfig.TeamId == Bears)
+					teamPart.GetComponent<Button>().onClick.Invoke();
+			username = Child(panel, "Username").GetComponent<InputField>();
+			username.text = "Bob";
+			username.onEndEdit.Invoke(username.text);
+			Tap(panel, "NewGameButton");
+			Assert.Equal("Bob", Saves.LastLoadedGame.UserName);
+			Assert.NotEqual(Bears, Saves.GetSelectedTeamId());
 		}
 
 		[Fact]

@@ -9,7 +9,8 @@ namespace LanvaNix.Saves.OngoingMatch
 	/// General state of the match in progress of a saved game: game mode, both team ids, the
 	/// series and match it belongs to, the current period, and the weak money spent, playing
 	/// licenses bought and stamina restored during it. A match is saved from Init until it is
-	/// finished; the series and match ids stay afterwards, naming the last match that was saved.
+	/// finished; MatchSeries and MatchId report its ids only while it is saved, but the ids are kept
+	/// afterwards, so IsLinkedToMatchData still names the last match that was saved.
 	/// </summary>
 	public class OngoingMatchSaveObject : ISaveObject
 	{
@@ -125,7 +126,8 @@ namespace LanvaNix.Saves.OngoingMatch
 
 		/// <summary>
 		/// The match is no longer saved and its counters are cleared. The series and match ids are
-		/// kept, so IsLinkedToMatchData still knows the last saved match.
+		/// kept, so IsLinkedToMatchData still knows the last saved match, though MatchSeries and
+		/// MatchId no longer report them.
 		/// </summary>
 		public void OnOngoingMatchFinished()
 		{
@@ -170,8 +172,8 @@ namespace LanvaNix.Saves.OngoingMatch
 		public int GameModeId 					{ get { return m_gameModeId; } }
 		public int TeamIdA 						{ get { return m_teamIdA; } }
 		public int TeamIdB 						{ get { return m_teamIdB; } }
-		public int MatchSeries 					{ get { return m_matchSeries; } }
-		public int MatchId 						{ get { return m_matchId; } }
+		public int MatchSeries 					{ get { return IsOngoingMatchSaved() ? m_matchSeries : C_NO_ID; } }
+		public int MatchId 						{ get { return IsOngoingMatchSaved() ? m_matchId : C_NO_ID; } }
 		public int PlayingLicensesPurchased 	{ get { return m_playingLicensesPurchased; } }
 		public int StaminaRestored 				{ get { return m_staminaRestored; } }
 

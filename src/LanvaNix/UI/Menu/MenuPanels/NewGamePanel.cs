@@ -103,7 +103,10 @@ namespace LanvaNix.UI.Menu.MenuPanels
             for (int i = 0; i < teamsCnt; i++)
             {
                 int teamId = m_teamParts[(i + randomTeamIdx) % teamsCnt].TeamConfig.TeamId;
-                return (i + randomTeamIdx) % teamsCnt;
+                if (savesManager.CanCreateGame(teamId) == true)
+                {
+                    return (i + randomTeamIdx) % teamsCnt;
+                }
             }
 
             return 0;
@@ -156,8 +159,8 @@ namespace LanvaNix.UI.Menu.MenuPanels
         }
 
         /// <summary>
-        /// Returns false when the team is already selected, so a repeated click plays the error
-        /// sound and nothing is rebuilt.
+        /// Returns false when the team is already selected or already has a saved game, so a
+        /// repeated click or a click on a taken team plays the error sound and nothing is rebuilt.
         /// </summary>
         private bool SelectTeamPart(TeamConfig teamConfig)
         {
@@ -165,7 +168,7 @@ namespace LanvaNix.UI.Menu.MenuPanels
 
             GameSavesManager savesManager = IGameSavesManager.Instance as GameSavesManager;
             
-            if (teamIdx != m_selectedTeamIdx)
+            if (teamIdx != m_selectedTeamIdx && savesManager.CanCreateGame(teamConfig.TeamId) == true)
             {
                 SelectTeamPart(teamIdx);
                 return true;
