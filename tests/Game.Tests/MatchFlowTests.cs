@@ -354,6 +354,16 @@ namespace Game.Tests
 			Engine.Run(10, Frame);
 			Assert.True(gameManager.GameMatchCoundown.RemainingTime < clock);
 
+			// Quit cancelled: the pause screen stays, and one tap on play resumes the game.
+			Tap(gameCanvas, "PauseButton");
+			Tap(pause, "HomeButton");
+			Tap(DisplayedConfirmation(), "CancelButton");
+			Assert.True(pause.IsDisplayed);
+			Assert.Equal(0f, Time.timeScale);
+			Tap(pause, "PlayButton");
+			Assert.False(pause.IsDisplayed);
+			Assert.Equal(1f, Time.timeScale);
+
 			// Quit: from the pause screen, confirmed, back to the menu with the match kept.
 			Tap(gameCanvas, "PauseButton");
 			Tap(pause, "HomeButton");
