@@ -264,11 +264,14 @@ namespace LanvaNix.UI.InGame
             DisplayPanelDefault(m_pauseCanvasInfo.Canvas);
         }
 
+        /// <summary>
+        /// The pause canvas closes through the panel-back path, not a direct hide.
+        /// </summary>
         public bool TryHidePauseCanvas()
         {
             if (m_pauseCanvasInfo.Canvas.IsDisplayed)
             {
-                HidePanelDefault(m_pauseCanvasInfo.Canvas);
+                OnPanelBack(false);
                 return true;
             }
 

@@ -65,6 +65,9 @@ namespace UnityCustom.UI.PanelsManagement
 		{
 			if(m_panelNavigationList == null) return false;
 
+			// A panel that hid itself (a cancelled popup) stays last in the list until the next display.
+			while(m_panelNavigationList.Last != null && !m_panelNavigationList.Last.Value.IsDisplayed) m_panelNavigationList.RemoveLast();
+
 			int panelCnt = m_panelNavigationList.Count;
 			if(m_panelNavigationList.Last != null && panelCnt > 1)
 			{
