@@ -30,17 +30,22 @@ namespace UnityEngine
 		internal static IEnumerable<GameObject> SceneObjects { get { return s_objects.ToArray(); } }
 
 		// ---- Host side ---------------------------------------------------------------------
-		/// <summary>Drops every object, the clock and the log: a fresh player.</summary>
+		/// <summary>
+		/// Drops the log, every object and the clock: a fresh player. The objects go as on quit:
+		/// all are disabled before any is destroyed, and what they log opens the new log.
+		/// </summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_objects.ToArray())
-				if (go.m_transform.m_parent == null)
-					DestroyNow(go);
+			Log.Clear();
+			List<GameObject> roots = s_objects.FindAll(go => go.m_transform.m_parent == null);
+			foreach (GameObject go in roots)
+				go.SetActive(false);
+			foreach (GameObject go in roots)
+				DestroyNow(go);
 			s_objects.Clear();
 			s_behaviours.Clear();
 			s_operations.Clear();
 			s_destroys.Clear();
-			Log.Clear();
 			Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;

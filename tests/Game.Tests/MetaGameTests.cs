@@ -104,6 +104,7 @@ namespace Game.Tests
 			Child(loadGame, "SavedGames/Content").GetChild(0).GetComponent<Button>().onClick.Invoke();
 			Tap(loadGame, "LoadGameButton");
 			Assert.True(Engine.RunUntil(MenuScene.IsHomePanelDisplayed, 300, Frame));
+			AssertNoFaultLogged();
 		}
 
 		/// <summary>A quick match against the Bears, ended with the given score and quit, as the game scene ends it.</summary>

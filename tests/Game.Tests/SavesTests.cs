@@ -46,11 +46,13 @@ namespace Game.Tests
 			OpenMenu();
 		}
 
-		/// <summary>The player quits (the prefs are written) and starts the game again (they are read back).</summary>
+		/// <summary>The player quits (the prefs are written) and starts the game again (they are read back), with no fault logged.</summary>
 		private static void RestartGame()
 		{
 			Boot.Restart();
 			OpenMenu();
+			string fault = Engine.Log.Find(line => line.StartsWith("Exception:") || line.StartsWith("Error:"));
+			Assert.True(fault == null, fault);
 		}
 
 		private static void OpenMenu()

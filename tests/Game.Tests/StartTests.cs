@@ -348,6 +348,7 @@ namespace Game.Tests
 			Assert.Equal(540, Screen.height);
 			Assert.Equal(128, quality.GetReflectiveSurfaceResolution());
 			Assert.True(quality.MustHideCrowd());
+			AssertNoFaultLogged();
 		}
 
 		[Fact]
