@@ -120,12 +120,6 @@ namespace Game.Tests
 			ChampionshipEventsUiSettings settings = SerializedFields.Get<ChampionshipEventsUiSettings>(popup, "m_uiSettings");
 			return Child(popup, "Background").GetComponent<Image>().color == settings.GetChampionshipEventSettings((int)eventId).BackgroundColor;
 		}
-
-		private static void AssertNoFault()
-		{
-			string fault = Engine.Log.Find(line => line.StartsWith("Exception:") || line.StartsWith("Error:"));
-			Assert.True(fault == null, fault);
-		}
 		#endregion
 
 		/// <summary>Runs a coroutine on the host through the frame loop until it ends.</summary>

@@ -83,12 +83,6 @@ namespace Game.Tests
 			return found;
 		}
 
-		private static void AssertNoFault()
-		{
-			string fault = Engine.Log.Find(line => line.StartsWith("Exception:") || line.StartsWith("Error:"));
-			Assert.True(fault == null, fault);
-		}
-
 		/// <summary>
 		/// A loose puck pushed over the line of the goal (its detector), as a shot would: the
 		/// physics step raises the goal.

@@ -104,7 +104,7 @@ namespace Game.Tests
 			Child(loadGame, "SavedGames/Content").GetChild(0).GetComponent<Button>().onClick.Invoke();
 			Tap(loadGame, "LoadGameButton");
 			Assert.True(Engine.RunUntil(MenuScene.IsHomePanelDisplayed, 300, Frame));
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		/// <summary>A quick match against the Bears, ended with the given score and quit, as the game scene ends it.</summary>
@@ -123,11 +123,6 @@ namespace Game.Tests
 		private static void TapTopBar(string buttonPath)
 		{
 			Tap(MenuScene.UiManager.TopBarCanvas.Canvas, buttonPath);
-		}
-
-		private static void AssertNoFaultLogged()
-		{
-			Assert.Empty(Engine.Log.FindAll(line => line.StartsWith("Exception:") || line.StartsWith("Error:")));
 		}
 
 		// ---- Job 15: statistics ------------------------------------------------------------------
@@ -153,7 +148,7 @@ namespace Game.Tests
 			Assert.Equal(1f, StatValue(Stat.MATCHES_WON));
 			Assert.Equal(1f, StatValue(Stat.INVICIBLE_MATCHES));
 			Assert.Equal(2, (Singleton<IStatisticsManager>.Instance as HJStatisticsManager).GetPlayedMatches());
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		// ---- Job 10: the teams inspector ---------------------------------------------------------
@@ -218,7 +213,7 @@ namespace Game.Tests
 			// The purchase is kept.
 			RestartAndLoadTheGame();
 			Assert.True(Saves.GetPlayingCharacterSaveObject(606).HasBeenUnlocked);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		// ---- Job 11: the shop --------------------------------------------------------------------
@@ -259,7 +254,7 @@ namespace Game.Tests
 			Tap(video, "BuyButton");
 			Assert.Equal(200, Saves.GetWeakMoney());
 			Assert.Equal("200", TextOf(MenuScene.UiManager.TopBarCanvas.Canvas, "Money/WeakMoney"));
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		/// <summary>An item paid in game money, as the shop manager sells it (the menu's shop lists none).</summary>
@@ -292,7 +287,7 @@ namespace Game.Tests
 			Assert.Equal(new List<bool> { false, true }, results);
 			Assert.Equal(50, Saves.GetWeakMoney());
 			Assert.Equal(5, Saves.GetStrongMoney());
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		// ---- Job 12: playing licences and stamina ------------------------------------------------
@@ -364,7 +359,7 @@ namespace Game.Tests
 			saved = Saves.GetPlayingCharacterSaveObject(102);
 			Assert.Equal(10f, saved.Stamina);
 			Assert.Equal(3, saved.PlayingLicenceses);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		[Fact]
@@ -407,7 +402,7 @@ namespace Game.Tests
 			Assert.Equal(new List<bool> { false, true }, results);
 			Assert.Equal(10f, player.CurrentStamina);
 			Assert.Equal(10f, Saves.GetPlayingCharacterSaveObject(103).Stamina);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		[Fact]
@@ -449,7 +444,7 @@ namespace Game.Tests
 			Assert.Equal(30, Saves.GetWeakMoney());
 			Assert.NotEqual(SerializedFields.Get<Color>(Child(card, "Stamina/Bar").GetComponent<HockeyJam.UI.Common.CharacterDataUI.HJStaminaBar>(), "m_inactiveColor"),
 				Child(card, "Stamina/Bar/Bar9").GetComponent<Image>().color);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		// ---- Statistics and achievements rules ---------------------------------------------------
@@ -471,7 +466,7 @@ namespace Game.Tests
 			Assert.Equal(12f, StatValue(Stat.TEAM_LEADERBOARDS));
 			statistics.OnTeamLeaderboardUpdated(4, 200);
 			Assert.Equal(4f, StatValue(Stat.TEAM_LEADERBOARDS));
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		[Fact]
@@ -493,7 +488,7 @@ namespace Game.Tests
 			(Singleton<IStatisticsManager>.Instance as HJStatisticsManager).UpdatePurchasedCharactersCnt(0);
 			Assert.Equal(1, IAchievementsManager.Instance.GetLastValidatedStep(charactersPurchased));
 			Assert.Equal(2, steps.Count);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		// ---- Job 14: achievements ----------------------------------------------------------------
@@ -552,7 +547,7 @@ namespace Game.Tests
 			Assert.Equal(0, IAchievementsManager.Instance.GetLastValidatedStep(MatchesPlayedAchievement));
 			PlayQuickMatch(0, 0);
 			Assert.Empty(unlocked);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		// ---- Job 21: ratings popup ---------------------------------------------------------------
@@ -603,7 +598,7 @@ namespace Game.Tests
 			// A rated game is never asked again.
 			RestartAndLoadTheGame();
 			Assert.Null(RatingPopupAfterLoading());
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 	}
 }

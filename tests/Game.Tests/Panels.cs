@@ -8,6 +8,13 @@ namespace Game.Tests
 	/// <summary>The player's view of the screen, shared by the test classes: panels on screen, their parts, taps.</summary>
 	internal static class Panels
 	{
+		/// <summary>Fails on the first exception or error in the log.</summary>
+		public static void AssertNoFault()
+		{
+			string fault = Engine.Log.Find(line => line.StartsWith("Exception:") || line.StartsWith("Error:"));
+			Assert.True(fault == null, fault);
+		}
+
 		/// <summary>The panel of that type on screen, or null.</summary>
 		public static T Displayed<T>() where T : BaseCanvas
 		{

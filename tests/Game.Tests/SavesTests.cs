@@ -51,8 +51,7 @@ namespace Game.Tests
 		{
 			Boot.Restart();
 			OpenMenu();
-			string fault = Engine.Log.Find(line => line.StartsWith("Exception:") || line.StartsWith("Error:"));
-			Assert.True(fault == null, fault);
+			AssertNoFault();
 		}
 
 		private static void OpenMenu()

@@ -73,11 +73,6 @@ namespace Game.Tests
 			return volume;
 		}
 
-		private static void AssertNoFaultLogged()
-		{
-			Assert.Empty(Engine.Log.FindAll(line => line.StartsWith("Exception:") || line.StartsWith("Error:")));
-		}
-
 		// ---- Job 1: the start ------------------------------------------------------------------
 
 		[Fact]
@@ -117,7 +112,7 @@ namespace Game.Tests
 			Assert.NotEqual("-", Child(uiManager.HomePanel.Canvas, "TeamsLeaderboardPos").GetComponent<Text>().text);
 			Assert.Equal("1", Child(uiManager.HomePanel.Canvas, "CharactersLeaderboardPos").GetComponent<Text>().text);
 			Assert.Equal("1", Child(uiManager.TopBarCanvas.Canvas, "CharactersLeaderboard/Pos").GetComponent<Text>().text);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		[Fact]
@@ -135,7 +130,7 @@ namespace Game.Tests
 
 			Assert.True(Engine.RunUntil(MenuScene.IsHomePanelDisplayed, 300, Frame));
 			Assert.Equal("Alice", Saves.LastLoadedGame.UserName);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		[Fact]
@@ -212,7 +207,7 @@ namespace Game.Tests
 			Tap(update, "BackButton");
 			Assert.False(update.IsDisplayed);
 			Assert.True(home.IsDisplayed);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		[Fact]
@@ -248,7 +243,7 @@ namespace Game.Tests
 			Tap(home, "TutorialButton");
 			Assert.Same(tutorial, RunUntilDisplayed<TutorialPanel>(Frame));
 			Assert.Equal("1/3", page.text);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		// ---- Job 19: options ---------------------------------------------------------------------
@@ -300,7 +295,7 @@ namespace Game.Tests
 			Assert.Equal(AudioMixerGroupInfo.MUTED_VOLUME, MixerVolume("MusicVolume"));
 			Assert.Equal("Low", QualitySettings.names[QualitySettings.GetQualityLevel()]);
 			Assert.Equal(960, Screen.width);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		[Fact]
@@ -348,7 +343,7 @@ namespace Game.Tests
 			Assert.Equal(540, Screen.height);
 			Assert.Equal(128, quality.GetReflectiveSurfaceResolution());
 			Assert.True(quality.MustHideCrowd());
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 
 		[Fact]
@@ -370,7 +365,7 @@ namespace Game.Tests
 			Engine.Run(20, 1f / 20f);
 			Assert.Equal("20.00 FPS", fpsText.text);
 			Assert.Equal(Color.yellow, fpsText.material.color);
-			AssertNoFaultLogged();
+			AssertNoFault();
 		}
 	}
 }
