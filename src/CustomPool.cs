@@ -27,7 +27,7 @@ public class CustomPool<T> : TObjectPool<T> where T : class, new()
     }
 
     /// <summary>
-    /// Does not increment the created count, unlike the other pools.
+    /// Fill the pool with the allocated size.
     /// </summary>
     protected override void Fill()
     {
@@ -36,6 +36,7 @@ public class CustomPool<T> : TObjectPool<T> where T : class, new()
 
             T newObject = new T();
             m_availableObjects.Add(newObject);
+            m_createdObjectsCnt++;
         }
     }
 
@@ -50,6 +51,7 @@ public class CustomPool<T> : TObjectPool<T> where T : class, new()
             if (m_createdObjectsCnt + 1 <= m_availableObjects.GetCapacity())
             {
                 objectToReturn = new T();
+                m_createdObjectsCnt++;
                 return objectToReturn;
             }
             return null;

@@ -340,6 +340,7 @@ namespace LanvaNix.GameManagement.GameModes.TeamSimulation
                         newOrderedSelection.Add(runtimeTeamConfig.GetCharacterRosterIdx(characterData.CharacterId));
 
                         //Release element from candidate list
+                        m_characterSelectionDataPool.Release(m_currentSelectionData[i]);
                         m_currentSelectionData.RemoveAt(i);
                     }
                 }
@@ -349,8 +350,7 @@ namespace LanvaNix.GameManagement.GameModes.TeamSimulation
                 }
             }
 
-            // Only the final call, with -1, returns everything to the pool. Entries removed in the
-            // goalkeeper-excluding pass are never released.
+            // The final call, with -1, returns the entries left to the pool.
             if (excludePlayerType < 0) //Last call
             {
                 ReleaseSelectionData();
