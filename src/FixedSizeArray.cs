@@ -45,7 +45,7 @@ public class FixedSizeArray<T>
         {
             // Capacity doubles, for example 4 becomes 8, so repeated adds cost amortized constant
             // time.
-            ResizeContainer(m_contents.Length * 2);
+            ResizeContainer(m_contents.Length == 0 ? 1 : m_contents.Length * 2);
             m_contents[m_iCount] = objectToAdd;
             m_iCount++;
         }
@@ -189,8 +189,7 @@ public class FixedSizeArray<T>
         {
             if (!found)
             {
-                // Calls Equals on a stored element, so stored nulls throw.
-                if (m_contents[i].Equals(objectToRemove))
+                if (EqualityComparer<T>.Default.Equals(m_contents[i], objectToRemove))
                 {
                     found = true;
                     if (i + 1 < m_contents.Length && i + 1 < m_iCount)
@@ -363,7 +362,7 @@ public class FixedSizeArray<T>
         {
             if (!found)
             {
-                if (m_contents[i].Equals(objectToRemove))
+                if (EqualityComparer<T>.Default.Equals(m_contents[i], objectToRemove))
                 {
                     found = true;
                     if (i + 1 < m_contents.Length && i + 1 < m_iCount)
@@ -502,7 +501,7 @@ public class FixedSizeArray<T>
         int indexToReturn = -1;
         for (int i = 0; i < m_iCount; i++)
         {
-            if (m_contents[i].Equals(objectToFind))
+            if (EqualityComparer<T>.Default.Equals(m_contents[i], objectToFind))
             {
                 indexToReturn = i;
                 break;
