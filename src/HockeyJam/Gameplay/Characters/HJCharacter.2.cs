@@ -81,6 +81,11 @@ namespace HockeyJam.Gameplay.Characters
         /// </summary>
         private void BreakStick()
         {
+            if(m_hasBrokenStick)
+            {
+                return;
+            }
+
             m_hasBrokenStick    = true;
 
             if(OwnedBall != null)

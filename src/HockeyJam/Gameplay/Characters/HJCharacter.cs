@@ -74,6 +74,9 @@ namespace HockeyJam.Gameplay.Characters
 
         private void BreakStick()
         {
+            if (m_hasBrokenStick)
+                return;
+
             m_hasBrokenStick = true;
 
             if(OwnedBall != null)
