@@ -40,7 +40,7 @@ namespace LanvaNix.BackendServices.PlayfabServices
         {
             SportsPlayfabManager manager = Singleton<PlayfabManager>.Instance as SportsPlayfabManager;
             TeamsSocialLeaderboardDataContainer teamsLeaderboardDataContainer = manager.TeamsLeaderboardDataContainer;
-            if (result.Error != null)
+            if (result.Error != null || result.FunctionResult == null)
             {
                 teamsLeaderboardDataContainer.OnDataNotUpdated();
                 OnFinished(false, m_data);

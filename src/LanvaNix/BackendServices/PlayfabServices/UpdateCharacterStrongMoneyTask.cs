@@ -79,7 +79,7 @@ namespace LanvaNix.BackendServices.PlayfabServices
 
         private void OnCharacterMoneyUpdateCompleted(ExecuteCloudScriptResult result)
         {
-            if(result.Error != null)
+            if(result.Error != null || result.FunctionResult == null)
             {
                 OnFinished(false, m_data);
                 return;

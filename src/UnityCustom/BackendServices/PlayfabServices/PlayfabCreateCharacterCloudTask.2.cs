@@ -54,7 +54,7 @@ namespace UnityCustom.BackendServices.PlayfabServices
         /// </summary>
         private void OnCharacterCreationCompleted(ExecuteCloudScriptResult result)
         {
-            if (result.Error != null)
+            if (result.Error != null || result.FunctionResult == null)
             {
                 OnFinished(false, m_data);
                 return;

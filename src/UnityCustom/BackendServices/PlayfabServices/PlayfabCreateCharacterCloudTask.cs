@@ -54,7 +54,7 @@ namespace UnityCustom.BackendServices.PlayfabServices
         {
             // A script error arrives through the success callback with result.Error set, so it is
             // treated as a failure here.
-            if (result.Error != null)
+            if (result.Error != null || result.FunctionResult == null)
             {
                 OnFinished(false, m_data);
                 return;
