@@ -14,7 +14,7 @@ namespace LanvaNix.GameConfiguration.GameSeriesConfiguration.GameSeriesGeneratio
 
         public override void GenerateGameSeriesData(BaseGameSeriesPhaseConfiguration phaseConfiguration, ref GameSeriesData gameSeriesData, int phaseIdx = 0)
         {
-            GenerateChampionship(phaseConfiguration as ChampionshipSeriesPhaseConfiguration, ref gameSeriesData);
+            GenerateChampionship(phaseConfiguration as ChampionshipSeriesPhaseConfiguration, ref gameSeriesData, phaseIdx);
         }
         
         // We use the Round robin schedule algorithm : https://en.wikipedia.org/wiki/Round-robin_tournament#Circle_method
@@ -35,7 +35,8 @@ namespace LanvaNix.GameConfiguration.GameSeriesConfiguration.GameSeriesGeneratio
             // With 6 teams: 5 rounds of 3 matches give 15 matches per pass, and 4 passes per pair
             // give 60 matches. An odd team count leaves one team out of each round, because
             // teamCount / 2 rounds down.
-            int roundForAllTeams = teamCount -1; // Because each team will face all other teams once (per pair)
+            bool hasBye = teamCount % 2 != 0; // An odd team count uses an empty slot in place of the fixed team
+            int roundForAllTeams = hasBye ? teamCount : teamCount -1; // Because each team will face all other teams once (per pair)
             int matchPerRound = teamCount / 2; // Because each pairs of teams meets only once
             int matchesCntInChampionshipPass = roundForAllTeams * matchPerRound;
             int matchDataPerPair = matchesCntInChampionshipPass * phaseConfiguration.MatchCntPerPair; // We play many times per pair
@@ -45,7 +46,7 @@ namespace LanvaNix.GameConfiguration.GameSeriesConfiguration.GameSeriesGeneratio
 
             // Create all matches
             int currentPairSeriesIdx = 0; // Current championship pass
-            int indexAdder = teamCount - 1;
+            int indexAdder = hasBye ? teamCount : teamCount - 1;
             TeamConfig[] rotatingSchedule = new TeamConfig[indexAdder];
             while (currentPairSeriesIdx < phaseConfiguration.MatchCntPerPair)
             {
@@ -61,10 +62,10 @@ namespace LanvaNix.GameConfiguration.GameSeriesConfiguration.GameSeriesGeneratio
                     TeamConfig fixedTeam = teams[0]; // Fixed team which is always at position 0
                     for (int idx = 0; idx < indexAdder; ++idx) // Stock the list of rotating teams
                     {
-                        rotatingSchedule[idx] = teams[idx + 1];
+                        rotatingSchedule[idx] = teams[idx + (hasBye ? 0 : 1)];
                     }
 
-                    for(int entryIdx = 0; entryIdx < matchPerRound; ++entryIdx)
+                    for(int entryIdx = hasBye ? 1 : 0; entryIdx < matchPerRound + (hasBye ? 1 : 0); ++entryIdx)
                     {
                         TeamConfig teamA;
                         if (entryIdx == 0)
