@@ -683,7 +683,7 @@ namespace LanvaNix.GameManagement.GameModes
             int[] matchesIds = matchSeriesSaveObject.MatchIds[phaseIdx];
             int matchsCnt = matchesIds.Length;
             int firstMatchToCheck = matchSeriesSaveObject.NextMatchIdx;
-            int lastMatchPlayedIdx = firstMatchToCheck;
+            int lastMatchPlayedIdx = firstMatchToCheck - 1;
 
             for (int i = firstMatchToCheck; i < matchsCnt; i++)
             {
