@@ -97,7 +97,7 @@ namespace LanvaNix.GameManagement.GameModes.MatchSimulation {
 				int offensiveType = characterPlayerTypesSettings.GetMainOffensiveType();
 				int teamCnt = 0;
 				for (int i = 0; i < playingCharacters; i++) {
-					var teamMate = m_runtimeTeamConfig.GetSelectionTeammateRuntimeData(i);
+					var teamMate = m_runtimeTeamConfig.GetTeammateRuntimeDataFromRosterIdx(m_currentOrderedSelection[i]);
 					if (teamMate.IsGoalKeeper) {
 						// Assigned, not summed: when several goalkeepers are in the first slots,
 						// the last one wins.
@@ -237,6 +237,7 @@ namespace LanvaNix.GameManagement.GameModes.MatchSimulation {
 			// Scores are reset here because goals are added incrementally by SimulateWholeAction.
 			m_matchDataSaveObject.TeamAScore = 0;
 			m_matchDataSaveObject.TeamBScore = 0;
+			m_lastScorerTeamMatchId = -1;
 
 			for (int i = 0; i < matchSettings.PeriodsCnt; i++) {
 				SimulateMatchPeriod(i);
@@ -296,9 +297,9 @@ namespace LanvaNix.GameManagement.GameModes.MatchSimulation {
 		}
 
 		private void InitTeamSelection(TeamInfo team) {
-			// Without saved data the selection stays empty, and the averages then read the
-			// selection straight from the runtime config.
-			if (team.m_teamSaveObject != null) {
+			// The selection is filled from the roster whether or not saved data is used, and the
+			// averages read the selection.
+			{
 				var roster = team.m_runtimeTeamConfig.OrderedCharactersIdx;
 				int rosterSize = roster.Count;
 				for (int i = 0; i < rosterSize; i++) {
