@@ -328,9 +328,9 @@ namespace LanvaNix.GameManagement.GameModes.TeamSimulation
 
         private void FillRemainingPlayers(RuntimeTeamConfig runtimeTeamConfig, List<int> newOrderedSelection, int excludePlayerType = -1)
         {
-            // Walks backward so RemoveAt does not shift the entries still to be visited. That
-            // backward walk adds remaining candidates from lowest score to highest.
-            for (int i = m_currentSelectionData.Count - 1; i > -1; --i)
+            // Walks forward in sorted order, stepping the index back after RemoveAt so no entry is
+            // skipped. This adds remaining candidates from highest score to lowest.
+            for (int i = 0; i < m_currentSelectionData.Count; ++i)
             {
                 CharacterData characterData = m_currentSelectionData[i].CharacterRuntimeData.CharacterData;
                 if (excludePlayerType > -1)
@@ -342,6 +342,7 @@ namespace LanvaNix.GameManagement.GameModes.TeamSimulation
                         //Release element from candidate list
                         m_characterSelectionDataPool.Release(m_currentSelectionData[i]);
                         m_currentSelectionData.RemoveAt(i);
+                        --i;
                     }
                 }
                 else
