@@ -170,6 +170,7 @@ namespace LanvaNix.Gameplay.AI.BehaviourTrees
             else
             {
                 hitUpGoal = GetClosestPatrolPoint(predBallOwnerPos);
+                upDist = float.MaxValue;
             }
 
             Vector3 hitDownGoal;
@@ -182,6 +183,7 @@ namespace LanvaNix.Gameplay.AI.BehaviourTrees
             else
             {
                 hitDownGoal = GetClosestPatrolPoint(predBallOwnerPos);
+                downDist = float.MaxValue;
             }
 
             Vector3 hitInFront;
@@ -194,6 +196,7 @@ namespace LanvaNix.Gameplay.AI.BehaviourTrees
             else
             {
                 hitInFront = GetClosestPatrolPoint(predBallOwnerPos);
+                inFrontDist = float.MaxValue;
 
             }
 
