@@ -114,6 +114,7 @@ namespace LanvaNix.Gameplay.AI.BehaviourTrees
             // A negative start time also covers the case where Shoot already ran this activation.
             if (!m_commands.WantsToShoot || m_shootStartTime < 0f)
             {
+                m_shootStartTime = -1f;
                 return TaskStatus.Failure;
             }
 
@@ -140,6 +141,7 @@ namespace LanvaNix.Gameplay.AI.BehaviourTrees
             // A ball behind the goal plane cannot score, so the task gives up.
             if (IsBehindGoal(ballPosition))
             {
+                m_shootStartTime = -1f;
                 return TaskStatus.Failure;
             }
 
@@ -174,6 +176,7 @@ namespace LanvaNix.Gameplay.AI.BehaviourTrees
                     // the task fails so the tree can try something else.
                     if (Time.time - m_shootStartTime >= m_minShootTime + m_shootTimeInvalidateTime.Value)
                     {
+                        m_shootStartTime = -1f;
                         return TaskStatus.Failure;
                     }
                     return TaskStatus.Running;
