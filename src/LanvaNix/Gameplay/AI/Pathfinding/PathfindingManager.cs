@@ -229,12 +229,8 @@ namespace LanvaNix.Gameplay.AI.Pathfinding
 
             public void ResetAvoidanceValue()
             {
-                for (int i = 0; i < m_smoothedAvoidanceValuesCnt; ++i)
-                {
-                    m_avoidanceValues[i] = Vector2.zero;
-                    m_awarenessValues[i] = Vector2.zero;
-                }
-                m_lastAvoidanceValueAddedIdx = 0;
+                m_avoidanceValues[m_lastAvoidanceValueAddedIdx] = Vector2.zero;
+                m_awarenessValues[m_lastAvoidanceValueAddedIdx] = Vector2.zero;
                 m_smoothedAvoidanceValue = Vector2.zero;
                 m_smoothedAwarenessValue = Vector2.zero;
             }
