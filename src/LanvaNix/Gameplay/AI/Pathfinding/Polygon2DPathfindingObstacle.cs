@@ -83,9 +83,9 @@ namespace LanvaNix.Gameplay.AI.Pathfinding
             float dst = Mathf.Sqrt(dstSqrClosest);
             Vector3 dir = avoiderPos - new Vector3(closestPoint.x, 0, closestPoint.y);
             // With min 1 and max 0, a distance of 0.25 gives 0.75. Distance 0, on the polygon
-            // edge, divides by zero.
+            // edge, gives no push.
             float val = Mathf.Clamp01((m_minAvoidanceDistance - dst) / (m_minAvoidanceDistance - m_maxAvoidanceDistance));
-            avoidanceValue = new Vector2(dir.x, dir.z) * val * m_avoidanceForce / dst;
+            avoidanceValue = dst > 0f ? new Vector2(dir.x, dir.z) * val * m_avoidanceForce / dst : Vector2Utils.VECTOR2_ZERO;
             
             return true;
         }
