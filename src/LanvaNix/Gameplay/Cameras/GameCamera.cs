@@ -110,6 +110,7 @@ namespace LanvaNix.Gameplay.Cameras
 
 			m_targetOffset = m_usedConfig.TargetOffset;
 			m_targetDistanceToMove = m_usedConfig.TargetDistanceToMove;
+			m_minSqrDistanceToMove = m_targetDistanceToMove.x * m_targetDistanceToMove.x;
 			m_cameraMoveSpeed = m_usedConfig.CameraMoveSpeed;
 			m_cameraBounds = m_usedConfig.CameraBounds;
 
