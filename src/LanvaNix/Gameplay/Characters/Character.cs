@@ -1002,7 +1002,7 @@ namespace LanvaNix.Gameplay.Characters
 			{
 				// Ball is currently in the goalie zone
 				findBestRay = false;
-				rayEnd = ballPosition + (ballDirection * Vector3.Dot(ballDirection, ballPosition - Position));
+				rayEnd = ballPosition + (ballDirection * Vector3.Dot(ballDirection, Position - ballPosition));
 			}
 			else if (teamGoal.WorldGoalZone.IntersectRay(new Ray(ballPosition, ballDirection), out rayDistance))
 			{
