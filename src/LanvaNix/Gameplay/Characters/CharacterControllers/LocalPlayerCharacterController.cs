@@ -81,6 +81,8 @@ namespace LanvaNix.Gameplay.Characters.CharacterControllers {
             // Guards against double subscription to the static sequence event and against
             // re-fetching inputs.
             if(m_wasInit) {
+                GameManager.OnGameSequenceChangedEvent -= OnGameSequenceChanged;
+                GameManager.OnGameSequenceChangedEvent += OnGameSequenceChanged;
                 return;
             }
             m_wasInit = true;
