@@ -41,15 +41,15 @@ namespace LanvaNix.Gameplay.Characters.Characteristics {
 		protected int					m_characteristicNameId;
 
 		public float GetLinearBaseValue(float characValueOffset) {
-			// The input is shifted by the minimum, then clamped up to the minimum, not to zero.
+			// The input is shifted by the minimum, then clamped up to zero.
 			// With min 0, max 10, base 0.5 and max value 1, a rating of 4 gives 0.5 + 4*0.05 =
 			// 0.7. Equal min and max rating divide by zero.
-			float coef = m_baseValue + ( Mathf.Max( m_minCharacteristicValue, characValueOffset - m_minCharacteristicValue ) * ( m_maxValue - m_baseValue ) / ( m_maxCharacteristicValue - m_minCharacteristicValue ) );
+			float coef = m_baseValue + ( Mathf.Max( 0.0f, characValueOffset - m_minCharacteristicValue ) * ( m_maxValue - m_baseValue ) / ( m_maxCharacteristicValue - m_minCharacteristicValue ) );
 			return coef;
 		}
 
 		public float GetLinearSuccessCoef(float characValueOffset) {
-			float max = m_baseValue + ( Mathf.Max( m_minCharacteristicValue, characValueOffset - m_minCharacteristicValue ) * ( m_maxValue - m_baseValue ) / ( m_maxCharacteristicValue - m_minCharacteristicValue ) );
+			float max = m_baseValue + ( Mathf.Max( 0.0f, characValueOffset - m_minCharacteristicValue ) * ( m_maxValue - m_baseValue ) / ( m_maxCharacteristicValue - m_minCharacteristicValue ) );
 			// Random.Range with floats includes both ends; if max falls below the minimum coef,
 			// the range is reversed.
 			return Random.Range( m_minSuccesCoef, max );
@@ -58,11 +58,11 @@ namespace LanvaNix.Gameplay.Characters.Characteristics {
 		public float GetCurveBaseValue( float characValueOffset ) {
 			// The curve is sampled at the normalized rating, 0 at the minimum and 1 at the
 			// maximum.
-			return m_curveValues.Evaluate( Mathf.Max( m_minCharacteristicValue, characValueOffset - m_minCharacteristicValue ) / ( m_maxCharacteristicValue - m_minCharacteristicValue ) );
+			return m_curveValues.Evaluate( Mathf.Max( 0.0f, characValueOffset - m_minCharacteristicValue ) / ( m_maxCharacteristicValue - m_minCharacteristicValue ) );
 		}
 
 		public float GetCurveSuccessCoef(float characValueOffset) {
-			return Random.Range( m_minSuccesCoef, m_curveValues.Evaluate( Mathf.Max( m_minCharacteristicValue, characValueOffset - m_minCharacteristicValue ) / ( m_maxCharacteristicValue - m_minCharacteristicValue ) ) );
+			return Random.Range( m_minSuccesCoef, m_curveValues.Evaluate( Mathf.Max( 0.0f, characValueOffset - m_minCharacteristicValue ) / ( m_maxCharacteristicValue - m_minCharacteristicValue ) ) );
 		}
 
 		public float BaseValue {

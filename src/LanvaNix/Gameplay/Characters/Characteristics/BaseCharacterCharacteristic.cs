@@ -31,30 +31,30 @@ namespace LanvaNix.Gameplay.Characters.Characteristics
 
         public float GetLinearBaseValue(float characValueOffset)
         {
-            // The offset is measured from the range minimum and then floored at that minimum. With
+            // The offset is measured from the range minimum and then floored at zero. With
             // range 0–10, base 0.5 and max 1, a value of 6 gives 0.5 + 6 × 0.5 / 10 = 0.8, and 12
-            // gives 1.1 because there is no upper clamp. With range 2–10, a value of 3 is floored
-            // to 2 and gives 0.625.
-            return m_baseValue + Mathf.Max(m_minCharacteristicValue, characValueOffset - m_minCharacteristicValue) * (m_maxValue - m_baseValue) / (m_maxCharacteristicValue - m_minCharacteristicValue);
+            // gives 1.1 because there is no upper clamp. With range 2–10, a value of 3 gives an
+            // offset of 1 and 0.5625.
+            return m_baseValue + Mathf.Max(0f, characValueOffset - m_minCharacteristicValue) * (m_maxValue - m_baseValue) / (m_maxCharacteristicValue - m_minCharacteristicValue);
         }
 
         public float GetLinearSuccessCoef(float characValueOffset)
         {
             // Draws uniformly from Unity's inclusive float range: a value of 6 with the defaults
             // and m_minSuccesCoef 0 gives a result in [0, 0.8].
-            return UnityEngine.Random.Range(m_minSuccesCoef, m_baseValue + Mathf.Max(m_minCharacteristicValue, characValueOffset - m_minCharacteristicValue) * (m_maxValue - m_baseValue) / (m_maxCharacteristicValue - m_minCharacteristicValue));
+            return UnityEngine.Random.Range(m_minSuccesCoef, m_baseValue + Mathf.Max(0f, characValueOffset - m_minCharacteristicValue) * (m_maxValue - m_baseValue) / (m_maxCharacteristicValue - m_minCharacteristicValue));
         }
 
         public float GetCurveBaseValue(float characValueOffset)
         {
             // The curve input is the same floored offset divided by the range width, so a value of
             // 6 over 0–10 reads the curve at 0.6.
-            return m_curveValues.Evaluate(Mathf.Max(m_minCharacteristicValue, characValueOffset - m_minCharacteristicValue) / (m_maxCharacteristicValue - m_minCharacteristicValue));
+            return m_curveValues.Evaluate(Mathf.Max(0f, characValueOffset - m_minCharacteristicValue) / (m_maxCharacteristicValue - m_minCharacteristicValue));
         }
 
         public float GetCurveSuccessCoef(float characValueOffset)
         {
-            return UnityEngine.Random.Range(m_minSuccesCoef, m_curveValues.Evaluate(Mathf.Max(m_minCharacteristicValue, characValueOffset - m_minCharacteristicValue) / (m_maxCharacteristicValue - m_minCharacteristicValue)));
+            return UnityEngine.Random.Range(m_minSuccesCoef, m_curveValues.Evaluate(Mathf.Max(0f, characValueOffset - m_minCharacteristicValue) / (m_maxCharacteristicValue - m_minCharacteristicValue)));
         }
 
         public float BaseValue { get { return m_baseValue; } }
