@@ -11,6 +11,7 @@ namespace LanvaNix.Gameplay
         private int m_opponentCnt;
         private TeamData m_teamData;
         private float m_speedInfluenceCoef;
+        private int m_processedOpponentIdx;
 
         /// <summary>
         /// Keeps one proximity table per opponent, each sized for all teammates.
@@ -47,6 +48,7 @@ namespace LanvaNix.Gameplay
                     continue;
                 }
 
+                m_processedOpponentIdx = opponentIdx;
                 m_markingDatas[opponentIdx].ComputeProximityOrder(m_speedInfluenceCoef);
                 //select the closest candidate as best candidate
                 m_markingDatas[opponentIdx].CurrentBestCandidateOrderedIdx = 0;
@@ -59,6 +61,7 @@ namespace LanvaNix.Gameplay
                         continue;
                     }
 
+                    opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
                     int previousOpponentBestCandidateIdx = m_markingDatas[previousOpponentIdx].GetBestCandidateIdx();
 
                     if (previousOpponentBestCandidateIdx == opponentBestCandidateIdx)
@@ -88,26 +91,27 @@ namespace LanvaNix.Gameplay
         }
 
         /// <summary>
-        /// Moves this opponent to its next candidate, then re-checks clashes with lower-indexed
-        /// opponents, recursing when the earlier one is farther from the shared teammate.
+        /// Moves this opponent to its next candidate, then re-checks clashes with every opponent
+        /// processed so far, moving whichever one is farther from the shared teammate.
         /// </summary>
         private void UpdateBestCandidate(int opponentIdx, Character[] opponents)
         {
             m_markingDatas[opponentIdx].CurrentBestCandidateOrderedIdx++;
 
-            // Opponent 0 has nobody before it to clash with.
-            if (opponentIdx == 0)
+            // With only opponent 0 processed so far, there is nobody to clash with.
+            if (m_processedOpponentIdx == 0)
                 return;
 
             int opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
 
-            for (int previousOpponentIdx = 0; previousOpponentIdx < opponentIdx; previousOpponentIdx++)
+            for (int previousOpponentIdx = 0; previousOpponentIdx <= m_processedOpponentIdx; previousOpponentIdx++)
             {
-                if (opponents[previousOpponentIdx].IsGoalKeeper)
+                if (previousOpponentIdx == opponentIdx || opponents[previousOpponentIdx].IsGoalKeeper)
                 {
                     continue;
                 }
 
+                opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
                 int previousOpponentBestCandidateIdx = m_markingDatas[previousOpponentIdx].GetBestCandidateIdx();
 
                 if (previousOpponentBestCandidateIdx == opponentBestCandidateIdx)
@@ -118,6 +122,11 @@ namespace LanvaNix.Gameplay
                         m_markingDatas[previousOpponentIdx].SqrDistances[previousOpponentBestCandidateIdx])
                     {
                         UpdateBestCandidate(previousOpponentIdx, opponents);
+                    }
+                    else
+                    {
+                        UpdateBestCandidate(opponentIdx, opponents);
+                        return;
                     }
                 }
             }
