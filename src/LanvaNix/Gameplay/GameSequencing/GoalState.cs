@@ -72,7 +72,7 @@ namespace LanvaNix.Gameplay.GameSequencing
         {
             if (!m_wasPrematureEndRequested)
             {
-                m_startTime = Time.time - m_stateDuration - m_fadeStartDelay;
+                m_startTime = Mathf.Min(m_startTime, Time.time - m_stateDuration - m_fadeStartDelay);
                 m_wasPrematureEndRequested = true;
                 return true;
             }
