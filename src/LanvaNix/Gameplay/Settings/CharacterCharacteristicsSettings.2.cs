@@ -230,9 +230,7 @@ namespace LanvaNix.Gameplay.Settings
                 cnt2++;
             }
 
-            // If no characteristic is used for the type, cnt2 is 0 and the float division yields
-            // NaN.
-            return average / cnt2;
+            return cnt2 > 0 ? average / cnt2 : 0f;
         }
 
 

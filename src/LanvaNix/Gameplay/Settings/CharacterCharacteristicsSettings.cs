@@ -223,7 +223,7 @@ namespace LanvaNix.Gameplay.Settings
 				}
 			}
 
-			return avg / averageElementCnt;
+			return averageElementCnt > 0 ? avg / averageElementCnt : 0;
 		}
 
 		public CharacterCharacteristicsValues.CharacteristicValue GetCharacteristicValue(int characteristicId, CharacterCharacteristicsValues characteristicsValues)

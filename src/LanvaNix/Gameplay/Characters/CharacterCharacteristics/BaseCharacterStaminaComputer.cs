@@ -84,7 +84,7 @@ namespace LanvaNix.Gameplay.Characters.CharacterCharacteristics
             var charValues = characterData.CharacteristicValues;
             var charValuesValues = charValues.CharacteristicValues;
             // Averages only characteristics that the settings mark as used for this player type;
-            // if none qualify, elementCount is 0 and the division yields NaN or infinity.
+            // if none qualify, the average is 0.
             for (int i = charValuesValues.Length - 1; i > -1; i--)
             {
                 if (characterCharacteristicsSettings.IsUsedToComputeAverage(charValuesValues[i].Characteristic.CharacteristicId, playerType))
@@ -96,7 +96,7 @@ namespace LanvaNix.Gameplay.Characters.CharacterCharacteristics
 
             // Here the modifier is a positive penalty fraction. With modifier 0.12 and values 60
             // and 80, the result is 140 * 0.88 / 2 = 61.6.
-            return ((currentAverage * (1 - charModifier)) / elementCount);
+            return elementCount > 0 ? ((currentAverage * (1 - charModifier)) / elementCount) : 0;
         }
 
         public override bool IsFull(float currentStamina)
