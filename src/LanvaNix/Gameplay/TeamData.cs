@@ -897,9 +897,9 @@ namespace LanvaNix.Gameplay
                     if (sqrDistance < minSqrDistToContainer)
                     {
                         int IdxUsingArea = GetShootingAreaUserIdx(m_targetGoal.ShootingAreasContainers[j]);
-                        // A container already used by a teammate is skipped. The one exception is
+                        // A container already used by another teammate is skipped. The one exception is
                         // the owner's own turn during a periodic update.
-                        if(IdxUsingArea > -1 && (!onPlayerInTeamUpdate || i != startIdxInTeam))
+                        if(IdxUsingArea > -1 && IdxUsingArea != (i % m_charactersInTeam) && (!onPlayerInTeamUpdate || i != startIdxInTeam))
                         {
                             continue;
                         }
