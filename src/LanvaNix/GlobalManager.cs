@@ -748,7 +748,10 @@ namespace LanvaNix
 			}
 
 			System.GC.Collect();
-			loadingPopup.IncreaseMiscProgression(0.1f);
+			if(loadingPopup != null)
+			{
+				loadingPopup.IncreaseMiscProgression(0.1f);
+			}
 
 			yield return StartCoroutine(m_gameModesManager.GenerateNewChampionshipSeason(gameSavesManager, null, loadingPopup));
 			yield return null;
