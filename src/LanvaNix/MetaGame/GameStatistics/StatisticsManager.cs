@@ -258,6 +258,11 @@ namespace LanvaNix.MetaGame.GameStatistics
 		private GameStatsSaveObject GetGameStatsSaveObject(int statId, IGameSavesManager gameSavesManager)
 		{
 			BaseStatsItemsContainer.StatsItemData statsItemData = m_statsContainer.GetStatsItemDataWithSavedData(statId, gameSavesManager, this);
+			if ( statsItemData == null )
+			{
+				return null;
+			}
+
 			return statsItemData.GameStatsSaveObject;
 		}
 
