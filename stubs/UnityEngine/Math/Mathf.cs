@@ -54,6 +54,9 @@ namespace UnityEngine
 
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
+		/// <summary>Where value lies between a and b, clamped to 0..1; 0 when a and b are equal.</summary>
+		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
+
 		/// <summary>t looped into [0, length).</summary>
 		public static float Repeat(float t, float length)
 		{

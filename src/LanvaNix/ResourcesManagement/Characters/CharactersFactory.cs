@@ -127,10 +127,10 @@ namespace LanvaNix.ResourcesManagement.Characters
 
             if (m_scaleCharactersWithSize)
             {
-                // The size is mapped to a 0..1 ratio, and Mathf.Lerp clamps it. With sizes
+                // The size is mapped to a 0..1 ratio, clamped by Mathf.InverseLerp. With sizes
                 // 170..190 and scale range 1..2, a size of 180 gives 0.5, then 1.5, and the scale
                 // becomes (1.12, 1.225, 1.12).
-                float scaleRatio = (runtimeData.CharacterData.Size - m_sizeRange.x) / (m_sizeRange.y - m_sizeRange.x);
+                float scaleRatio = Mathf.InverseLerp(m_sizeRange.x, m_sizeRange.y, runtimeData.CharacterData.Size);
                 float finalScaleCoef = Mathf.Lerp(m_scaleRange.x, m_scaleRange.y, scaleRatio);
                 character.ScaleCharacter(Vector3Utils.VECTOR3_ONE + m_additionalScaleCoef * finalScaleCoef);
             }
