@@ -41,6 +41,7 @@ namespace LanvaNix.UI.Common.CharacterDataUI
 
         private void DisplayCharacteristicValue(int value, ColorIntervals colorIntervals)
         {
+            m_characteristicValue.enabled = true;
             m_characteristicValue.color = colorIntervals.GetColor(value);
             m_characteristicValue.text = value.ToString();
         }
