@@ -158,7 +158,7 @@ namespace LanvaNix.UI.Common
 				{
 					CharacterDataPart characterDataPart;
 					
-					if (!werePartsCreated)
+					if (!werePartsCreated || GetDisplayeCharacterDataPart (teamMatchId, playingCharactersCnt, i) == null)
 					{
 						characterDataPart = InstantiateAndPlaceCharacterDataPart (m_characterListParents[teamMatchId]);
 
@@ -227,7 +227,7 @@ namespace LanvaNix.UI.Common
 
 		/// <summary>
 		/// Refreshes stamina, characteristics and licences of both displayed and hidden rows,
-		/// skipping rows that are not unlocked. Every displayed slot must hold a part here.
+		/// skipping empty slots and rows that are not unlocked.
 		/// </summary>
 		protected void RefreshCharacters ()
 		{
@@ -243,7 +243,7 @@ namespace LanvaNix.UI.Common
 				{
 					CharacterDataPart part = m_displayedCharacterDataParts[i * playingCharacters + j];
 
-					if (!part.IsUnlocked)
+					if (part == null || !part.IsUnlocked)
 					{
 						continue;
 					}
@@ -377,6 +377,16 @@ namespace LanvaNix.UI.Common
 
 			for (int i = m_displayedCharacterDataParts.Length - 1; i > -1; --i)
 			{
+				if (m_displayedCharacterDataParts[i] == null)
+				{
+					if (m_lastGameMatchConfiguration.GetSelectedTeamConfigFromTeamMatchId (i / (m_displayedCharacterDataParts.Length / 2)).IsAiTeam)
+					{
+						continue;
+					}
+
+					return false;
+				}
+
 				CharacterRuntimeData teammateCharacter = m_displayedCharacterDataParts[i].CharacterRuntimeData;
 
 				// Ai teams can use any of their characters.
@@ -431,7 +441,7 @@ namespace LanvaNix.UI.Common
 			for (int i = m_displayedCharacterDataParts.Length - 1; i > -1; --i)
 			{
 				// Matches by reference, not by character id.
-				if ((object)m_displayedCharacterDataParts [i].CharacterRuntimeData == (object)characterRuntimeData)
+				if (m_displayedCharacterDataParts [i] != null && (object)m_displayedCharacterDataParts [i].CharacterRuntimeData == (object)characterRuntimeData)
 				{
 					return m_displayedCharacterDataParts [i];
 				}
