@@ -223,6 +223,12 @@ namespace LanvaNix.UI.Common
                         // Reuse path: the card already in this slot is re-initialised with the new
                         // runtime data instead of a new one being instantiated.
                         characterDataPart = GetDisplayeCharacterDataPart(teamMatchId, playingCharactersCnt, teammateId);
+                        if (characterDataPart == null)
+                        {
+                            // The slot stayed empty on an earlier build, so a card is created for it now.
+                            characterDataPart = InstantiateAndPlaceCharacterDataPart(m_characterListParents[teamMatchId], teammateId);
+                            m_displayedCharacterDataParts[teamMatchId * playingCharactersCnt + teammateId] = characterDataPart;
+                        }
                     }
 
                     // TypesDisplayOrder is indexed by teammate position, so it must have at least
@@ -317,7 +323,7 @@ namespace LanvaNix.UI.Common
                 {
                     // Same flat indexing as at creation: slot t * playingCharactersCnt + i.
                     CDUI.CharacterDataPart part = m_displayedCharacterDataParts[t * playingCharactersCnt + i];
-                    if (!part.IsUnlocked)
+                    if (part == null || !part.IsUnlocked)
                     {
                         continue;
                     }
@@ -485,6 +491,15 @@ namespace LanvaNix.UI.Common
             PlayingLicensesManager licensesManager = Singleton<GlobalManager>.Instance.LicensesManager;
             for (int i = m_displayedCharacterDataParts.Length - 1; i > -1; --i)
             {
+                if (m_displayedCharacterDataParts[i] == null)
+                {
+                    // An empty slot holds a teammate that is not available to play.
+                    if (m_lastGameMatchConfiguration.GetSelectedTeamConfigFromTeamMatchId(i / (m_displayedCharacterDataParts.Length / 2)).IsAiTeam)
+                        continue;
+
+                    return false;
+                }
+
                 CharacterRuntimeData crd = m_displayedCharacterDataParts[i].CharacterRuntimeData;
                 if (m_lastGameMatchConfiguration.GetSelectedTeamConfigFromTeamMatchId(crd.TeamMatchId).IsAiTeam)
                     continue;
@@ -557,7 +572,7 @@ namespace LanvaNix.UI.Common
             // different instance is not found; returns null when no displayed card holds it.
             for (int i = m_displayedCharacterDataParts.Length - 1; i > -1; --i)
             {
-                if (ReferenceEquals(m_displayedCharacterDataParts[i].CharacterRuntimeData, characterRuntimeData))
+                if (m_displayedCharacterDataParts[i] != null && ReferenceEquals(m_displayedCharacterDataParts[i].CharacterRuntimeData, characterRuntimeData))
                 {
                     return m_displayedCharacterDataParts[i];
                 }
