@@ -65,11 +65,11 @@ namespace LanvaNix.UI.InGame.InGameCanvas
         public void UpdatePosition(Camera gameCamera)
         {
             Vector3 viewportPos = gameCamera.WorldToViewportPoint(m_linkedCharacter.Position);
-            // Points behind the camera project mirrored, so negating them puts the arrow on the
-            // correct side.
+            // Points behind the camera project mirrored, so mirroring them about the viewport
+            // centre puts the arrow on the correct side.
             if (viewportPos.z < 0)
             {
-                viewportPos = -viewportPos;
+                viewportPos = new Vector3(1f - viewportPos.x, 1f - viewportPos.y, -viewportPos.z);
             }
             Vector2 viewportPos2d = new Vector2(Mathf.Clamp01(viewportPos.x), Mathf.Clamp01(viewportPos.y));
             Vector3 eulerAngles;
