@@ -65,14 +65,15 @@ namespace LanvaNix.UI.InGame.InGameCanvas.GameStats
             // current even when the line is hidden.
             if (!IsRatioDisplayed())
             {
-                this.m_mainStatsValueText.enabled = false;
-                this.m_percentText.enabled = false;
+                Hide(true);
                 return;
             }
 
+            Hide(false);
             StringBuilder stringBuilder = StringBuilderPool.GetStringBuilder();
             WriteRatioString(stringBuilder);
             m_mainStatsValueText.text = stringBuilder.ToString();
+            m_mainStatsValueText.color = color;
             // A zero total would divide by zero, so the percent shows a dash instead. Example: 3
             // and 4 give "3/4" and "(75.0%)".
             if (value2 != 0)
@@ -124,7 +125,7 @@ namespace LanvaNix.UI.InGame.InGameCanvas.GameStats
         }
 
         /// <summary>
-        /// The last slash is searched so that any slash from an earlier tag insert before it is
+        /// The last slash not preceded by '<' is searched, so slashes from closing colour tags are
         /// skipped.
         /// </summary>
         private void AddTagColorToPart(bool firstPart, Color newColor, StringBuilder stringBuilder)
@@ -132,7 +133,7 @@ namespace LanvaNix.UI.InGame.InGameCanvas.GameStats
             int slashCharacterPosition = -1;
             for (int i = stringBuilder.Length - 1; i > -1; i--)
             {
-                if (stringBuilder[i] == '/')
+                if (stringBuilder[i] == '/' && (i == 0 || stringBuilder[i - 1] != '<'))
                 {
                     slashCharacterPosition = i;
                     break;
