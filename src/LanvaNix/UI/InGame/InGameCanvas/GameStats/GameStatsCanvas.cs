@@ -242,10 +242,10 @@ namespace LanvaNix.UI.InGame.InGameCanvas.GameStats
             }
             for (int iChar = 0; iChar < characterCount; iChar++)
             {
-                // Hidden rows are skipped, and so are rows whose ratio is not displayed, so only
-                // those rows take part.
+                // Hidden rows are skipped, and for ratio stats so are rows whose ratio is not
+                // displayed, so only the remaining rows take part.
                 if (m_characterStatsParts[iChar].CharacterLineStats[statIdx].IsHidden ||
-                    !m_characterStatsParts[iChar].CharacterLineStats[statIdx].IsRatioDisplayed())
+                    (DisplayRatio(statIdx) && !m_characterStatsParts[iChar].CharacterLineStats[statIdx].IsRatioDisplayed()))
                 {
                     continue;
                 }
