@@ -208,7 +208,7 @@ namespace LanvaNix.UI.Menu.MenuPanels
                 {
                     // After a loss the part at m_nextMatchIdx is redrawn as not playable. When the
                     // index is 0 it is left as drawn, even if it was shown as playable.
-                    if (m_nextMatchIdx != 0)
+                    if (m_nextMatchIdx != 0 && m_nextMatchIdx < matchPartCnt)
                     {
                         m_matchParts[m_nextMatchIdx].DisplayMatchData(m_seriesMatchesData[m_matchParts[m_nextMatchIdx].MatchId], false, gameModeSettings);
                     }
