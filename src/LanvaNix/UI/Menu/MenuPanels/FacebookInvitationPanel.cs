@@ -71,19 +71,20 @@ namespace LanvaNix.UI.Menu.MenuPanels
 		#region Display routine
 		public void PrepareToDisplay()
 		{
-			// Parts are initialized and the listener registered only once, on the first display.
+			// Parts are initialized only once, on the first display; the listener is registered on each display.
 			if (m_linkedAchievementData == null)
 			{
 				AchievementsManager achievementsManager = Singleton<IAchievementsManager>.Instance as AchievementsManager;
 				m_linkedAchievementData = achievementsManager.TryGetAchievementItemData (m_linkedAchievementId);
 
 				InitParts ();
+			}
 
-				SocialNetworksManager socialNetworksManager = Singleton<SocialNetworksManager>.Instance;
-				if (socialNetworksManager != null)
-				{
-					socialNetworksManager.TryRegisterOnAppValitedEvent (OnFacebookInvitationsConfirmed, true);
-				}
+			SocialNetworksManager socialNetworksManager = Singleton<SocialNetworksManager>.Instance;
+			if (socialNetworksManager != null)
+			{
+				socialNetworksManager.TryRegisterOnAppValitedEvent (OnFacebookInvitationsConfirmed, false);
+				socialNetworksManager.TryRegisterOnAppValitedEvent (OnFacebookInvitationsConfirmed, true);
 			}
 
 			RefreshParts ();
