@@ -332,9 +332,9 @@ namespace LanvaNix.UI.Menu.MenuPanels
                 {
                     CharacterDataPart part;
 
-                    if (i < m_displayedPlayerParts.Count)
+                    if (partsCnt < m_displayedPlayerParts.Count)
                     {
-                        part = m_displayedPlayerParts[i];
+                        part = m_displayedPlayerParts[partsCnt];
                     }
                     else
                     {
