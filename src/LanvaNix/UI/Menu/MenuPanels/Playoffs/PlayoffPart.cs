@@ -23,6 +23,7 @@ namespace LanvaNix.UI.Menu.MenuPanels.Playoffs
             // A negative count hides the win text, as the champion slot passes -1.
             if (victories > -1)
             {
+                m_victoriesText.enabled = true;
                 m_victoriesText.text = victories.ToString();
             }
             else
@@ -30,8 +31,8 @@ namespace LanvaNix.UI.Menu.MenuPanels.Playoffs
                 m_victoriesText.enabled = false;
             }
 
-            // The seed text is set even after DisplayBlank disabled it; it is not enabled again
-            // here.
+            // The seed text is set and enabled again, as DisplayBlank may have disabled it.
+            m_playoffIdText.enabled = true;
             m_playoffIdText.text = playoffId.ToString();
         }
 
