@@ -53,7 +53,7 @@ public abstract class ObjectPool
     /// <returns></returns>
     public int GetAllocatedCount()
     {
-        return m_availableObjects.GetCapacity() - m_availableObjects.Count;
+        return m_createdObjectsCnt - m_availableObjects.Count;
     }
 
     /// <summary>
