@@ -158,11 +158,11 @@ namespace UnityCustom.Ads
             // ready, so the show goes to whichever provider it settled on.
             if (IsVideoAdAvailable())
             {
-                m_adPluginsSettings[m_chosenVideoAdAdvertizer].TryShowVideoAd(onVideoEndDelegate);
+                bool shown = m_adPluginsSettings[m_chosenVideoAdAdvertizer].TryShowVideoAd(onVideoEndDelegate);
                 // Clearing the index makes the next request run the choice again instead of
                 // reusing this provider.
                 m_chosenVideoAdAdvertizer = -1;
-                return true;
+                return shown;
             }
 
             // When no ad is ready, the callback gets FAILED at once, before false is returned.
