@@ -88,21 +88,32 @@ namespace UnityCustom.Ads
         }
 
         /// <summary>
-        /// These getters read only the Android settings, on every platform.
+        /// These getters read the settings of the platform being built.
         /// </summary>
         public bool UsePlugin()
         {
-            return m_androidSettings.m_usePlugin;
+            return GetCurrentPlatformSettings().m_usePlugin;
+        }
+
+        private PlatformSettings GetCurrentPlatformSettings()
+        {
+#if UNITY_IOS || UNITY_IPHONE
+            return m_iosSettings;
+#elif UNITY_WP8 || UNITY_WP_8_1
+            return m_wpSettings;
+#else
+            return m_androidSettings;
+#endif
         }
 
         public bool UseForVideoAds()
         {
-            return m_androidSettings.m_useForVideoAds;
+            return GetCurrentPlatformSettings().m_useForVideoAds;
         }
 
         public int GetVideoAdPriority()
         {
-            return m_androidSettings.m_videoAdPriority;
+            return GetCurrentPlatformSettings().m_videoAdPriority;
         }
 
         // NON THREAD SAFE

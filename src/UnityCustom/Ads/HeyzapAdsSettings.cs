@@ -67,7 +67,7 @@ namespace UnityCustom.Ads
         #region INIT
         public override void Init(AdsManager adsManager)
         {
-            // When the Android settings disable the plugin, nothing is started and m_isSupported
+            // When the platform's settings disable the plugin, nothing is started and m_isSupported
             // stays false.
             if(!UsePlugin())
             {
