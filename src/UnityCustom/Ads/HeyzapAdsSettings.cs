@@ -189,8 +189,9 @@ namespace UnityCustom.Ads
 
                 SoundMixingManager soundMixingManager = Singleton<SoundMixingManager>.Instance;
                 // Sound and time scale are changed only when a SoundMixingManager instance exists;
-                // otherwise only the start listener runs and the ad is marked shown.
-                if(soundMixingManager != null)
+                // otherwise only the start listener runs and the ad is marked shown. A repeated
+                // "show" for the same request keeps the values saved by the first one.
+                if(soundMixingManager != null && !m_wasAdshown)
                 {
                     m_wasSoundFxMuted = soundMixingManager.IsSoundFxMute;
                     if(!m_wasSoundFxMuted)
