@@ -212,6 +212,10 @@ namespace UnityCustom.CustomUI.AchievementsUI
 			else
 			{
 				achievementPart = m_hiddenAchievementParts[hiddenPartIdx];
+
+				IAchievementsManager achievementsManager = Singleton<IAchievementsManager>.Instance;
+				achievementPart.Refresh(achievementsManager.GetLastValidatedStep(achievementId, Singleton<IGameSavesManager>.Instance), achievementsManager);
+
 				// Add before RemoveAndSwapWithLast, because the removal moves another part into
 				// hiddenPartIdx.
 				m_visibleAchievementParts.Add(achievementPart);

@@ -213,6 +213,9 @@ namespace UnityCustom.CustomUI.AchievementsUI
 			{
 				achievementItemPart = m_hiddenAchievementParts[partIdx];
 
+				IAchievementsManager achievementsManager = Singleton<IAchievementsManager>.Instance;
+				achievementItemPart.Refresh(achievementsManager.GetLastValidatedStep(achievementId, Singleton<IGameSavesManager>.Instance), achievementsManager);
+
 				m_visibleAchievementParts.Add(achievementItemPart);
 				// Pool order does not decide display order; the sibling index set below does.
 				m_hiddenAchievementParts.RemoveAndSwapWithLast(partIdx);
