@@ -108,7 +108,7 @@ namespace UnityCustom.CustomUI.AchievementsUI
 
             // A negative SubtitleId means there is no subtitle, so the previous text stays in
             // place.
-            if (uiSettings.SubtitleId < 0)
+            if (uiSettings == null || uiSettings.SubtitleId < 0)
             {
                 return;
             }
@@ -189,7 +189,7 @@ namespace UnityCustom.CustomUI.AchievementsUI
             }
 
             //Refresh text
-            if (m_progressionText != null)
+            if (m_progressionText != null && uiSettings != null)
             {
                 StringBuilder stringBuilder = StringBuilderPool.GetStringBuilder();
                 uiSettings.WriteAchievementProgression(currentProgressionValue, validationValue, stringBuilder);
@@ -215,8 +215,8 @@ namespace UnityCustom.CustomUI.AchievementsUI
                 // (50-60)/(40-60) = 0.5.
                 if (lastValidatedStep != m_achievementItem.AchievementSteps.Length - 1)
                 {
-                    m_progressionSlider.minValue = previousValidatedValue;
-                    m_progressionSlider.maxValue = validationValue;
+                    m_progressionSlider.minValue = 0f;
+                    m_progressionSlider.maxValue = 1f;
                     m_progressionSlider.value = (currentProgressionValue - previousValidatedValue) / (validationValue - previousValidatedValue);
                 }
                 else
@@ -229,7 +229,7 @@ namespace UnityCustom.CustomUI.AchievementsUI
             }
 
             //Refresh text
-            if (m_progressionText != null)
+            if (m_progressionText != null && uiSettings != null)
             {
                 StringBuilder stringBuilder = StringBuilderPool.GetStringBuilder();
                 uiSettings.WriteAchievementProgression(currentProgressionValue, validationValue, stringBuilder);
