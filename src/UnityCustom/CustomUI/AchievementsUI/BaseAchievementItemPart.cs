@@ -93,7 +93,7 @@ namespace UnityCustom.CustomUI.AchievementsUI
 			}
 
 			// A negative subtitle id leaves the description text untouched.
-			if(uiSettings.SubtitleId < 0)
+			if((uiSettings == null) || (uiSettings.SubtitleId < 0))
 			{
 				return;
 			}
@@ -178,7 +178,7 @@ namespace UnityCustom.CustomUI.AchievementsUI
 				m_progressionSlider.value = displayedValue;
 			}
 			
-			if(m_progressionText != null)
+			if((m_progressionText != null) && (uiSettings != null))
 			{
 				StringBuilder stringBuilder = StringBuilderPool.GetStringBuilder();
 				uiSettings.WriteAchievementProgression(displayedValue, maxStepValue, stringBuilder);
@@ -212,13 +212,13 @@ namespace UnityCustom.CustomUI.AchievementsUI
 				}
 				else
 				{
-					m_progressionSlider.minValue = statsStartValue;
-					m_progressionSlider.maxValue = stepValue;
+					m_progressionSlider.minValue = 0f;
+					m_progressionSlider.maxValue = 1f;
 					m_progressionSlider.value = (displayedValue - statsStartValue) / (stepValue - statsStartValue);
 				}
 			}
 
-			if(m_progressionText != null)
+			if((m_progressionText != null) && (uiSettings != null))
 			{
 				StringBuilder stringBuilder = StringBuilderPool.GetStringBuilder();
 				uiSettings.WriteAchievementProgression(displayedValue, stepValue, stringBuilder);
