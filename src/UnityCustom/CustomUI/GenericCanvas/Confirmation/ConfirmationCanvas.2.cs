@@ -52,12 +52,13 @@ namespace UnityCustom.CustomUI.GenericCanvas.Confirmation
 			UISoundPlayer.PlayClickSoundOk();
 
 			// Hides before the callback so the callback can open another screen. Each callback is
-			// cleared only after it runs, and only the clicked one.
+			// cleared before it runs, and only the clicked one.
 			Hide();
 			if(m_onValidateClicked != null)
 			{
-				m_onValidateClicked();
+				OnButtonClickedDelegate onValidate = m_onValidateClicked;
 				m_onValidateClicked = null;
+				onValidate();
 			}
 		}
 
@@ -68,8 +69,9 @@ namespace UnityCustom.CustomUI.GenericCanvas.Confirmation
 			Hide();
 			if(m_onCancelClicked != null)
 			{
-				m_onCancelClicked();
+				OnButtonClickedDelegate onCancel = m_onCancelClicked;
 				m_onCancelClicked = null;
+				onCancel();
 			}
 		}
 

@@ -1,7 +1,7 @@
 /*
  * A reusable two-button confirmation popup. Callers run PrepareToDisplay with validate and cancel
  * callbacks, optional text settings and closability before showing it. Each button hides the
- * dialog, then runs its callback once and clears it. ConfirmationCanvasSettings holds the dialog's
+ * dialog, then clears its callback and runs it once. ConfirmationCanvasSettings holds the dialog's
  * string ids under a settings id, and ConfirmationCanvasSettingsContainer looks an entry up by
  * that id.
  */
@@ -75,9 +75,10 @@ namespace UnityCustom.CustomUI.GenericCanvas.Confirmation
 
 			if(m_onValidateClicked != null)
 			{
-				m_onValidateClicked();
-				// Cleared after it runs, so a second click does not run it again.
+				OnButtonClickedDelegate onValidate = m_onValidateClicked;
+				// Cleared before it runs, so a second click does not run it again.
 				m_onValidateClicked = null;
+				onValidate();
 			}
 		}
 
@@ -89,8 +90,9 @@ namespace UnityCustom.CustomUI.GenericCanvas.Confirmation
 
 			if(m_onCancelClicked != null)
 			{
-				m_onCancelClicked();
+				OnButtonClickedDelegate onCancel = m_onCancelClicked;
 				m_onCancelClicked = null;
+				onCancel();
 			}
 		}
 
