@@ -70,7 +70,7 @@ namespace UnityCustom.CustomUtils
 
 		public static Vector3 GetRelativeVelocity(Rigidbody body, Rigidbody other)
 		{
-			return body.velocity - other.velocity;
+			return (body != null ? body.velocity : Vector3.zero) - (other != null ? other.velocity : Vector3.zero);
 		}
 		
 		public static Vector3 GetRelativeVelocityAtPoint(Rigidbody body, Rigidbody other, Vector3 point)
