@@ -47,7 +47,7 @@ namespace UnityCustom.CustomUtils
 				if(sqrDist < minSqrDist)
 				{
 					minSqrDist = sqrDist;
-					closestEdgeIdx = j;
+					closestEdgeIdx = i;
 				}
 			}
 			return minSqrDist;
