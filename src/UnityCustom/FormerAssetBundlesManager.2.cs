@@ -130,6 +130,11 @@ namespace UnityCustom
 
         private IEnumerator LoadAssetBundle(int assetBundleIdx)
         {
+            if (m_assetBundles[assetBundleIdx].isLoading)
+            {
+                yield break;
+            }
+            m_assetBundles[assetBundleIdx].isLoading = true;
             string url =
 #if UNITY_ANDROID
             "jar:file://" + Application.dataPath + "!/assets/" + m_bundlesPath + m_assetBundles[assetBundleIdx].assetBundleName + ".unity3d";
@@ -142,7 +147,16 @@ namespace UnityCustom
 
             yield return www;
 
-            m_assetBundles[assetBundleIdx].loadedAssetBundle = www.assetBundle;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogError("Failed to load asset bundle " + m_assetBundles[assetBundleIdx].assetBundleName + ": " + www.error);
+            }
+            else
+            {
+                m_assetBundles[assetBundleIdx].loadedAssetBundle = www.assetBundle;
+            }
+            www.Dispose();
+            m_assetBundles[assetBundleIdx].isLoading = false;
         }
 
 

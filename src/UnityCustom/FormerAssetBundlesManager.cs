@@ -130,7 +130,7 @@ namespace UnityCustom
         public AssetBundle GetAssetBundle(string assetBundleName)
         {
             int idx = m_assetBundleNamesToIdx[assetBundleName];
-            // Every call made while the bundle is still null starts a new load coroutine.
+            // A call made while the bundle is still null starts a load coroutine unless one is running.
             if(m_assetBundles[idx].loadedAssetBundle == null)
             {
                 StartCoroutine(LoadAssetBundle(idx));
@@ -152,13 +152,27 @@ namespace UnityCustom
 
         private IEnumerator LoadAssetBundle(int assetBundleIdx)
         {
+            if (m_assetBundles[assetBundleIdx].isLoading)
+            {
+                yield break;
+            }
+            m_assetBundles[assetBundleIdx].isLoading = true;
             string url = "jar:file://" + Application.dataPath + "!/assets/" + m_bundlesPath + m_assetBundles[assetBundleIdx].assetBundleName + ".unity3d";
             // Start a download of the given URL
             WWW www = WWW.LoadFromCacheOrDownload(url, Hash128.Parse(m_assetBundles[assetBundleIdx].lastHash));
             // Wait for download to complete
             yield return www;
 
-            m_assetBundles[assetBundleIdx].loadedAssetBundle = www.assetBundle;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogError("Failed to load asset bundle " + m_assetBundles[assetBundleIdx].assetBundleName + ": " + www.error);
+            }
+            else
+            {
+                m_assetBundles[assetBundleIdx].loadedAssetBundle = www.assetBundle;
+            }
+            www.Dispose();
+            m_assetBundles[assetBundleIdx].isLoading = false;
         }
     }
 }

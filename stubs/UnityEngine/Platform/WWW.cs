@@ -22,6 +22,11 @@ namespace UnityEngine
 
 		public AssetBundle assetBundle { get { return m_assetBundle; } }
 
+		/// <summary>Null: a bundle made from the Resources stand-in does not fail to load.</summary>
+		public string error { get { return null; } }
+
+		public void Dispose() { }
+
 		public override bool keepWaiting { get { return false; } }
 	}
 }
