@@ -237,7 +237,7 @@ namespace UnityCustom.Framework.ChainableTasks
 				{
 					// Children are freed here as well, because a child skipped after a failure
 					// never reaches its own OnFinished.
-					m_childrenTasks[i].m_isFree = true;
+					m_childrenTasks[i].MarkFreeRecursively();
 				}
 			}
 
@@ -261,6 +261,21 @@ namespace UnityCustom.Framework.ChainableTasks
 				// Only top-level tasks advance the manager queue. This needs m_parentManager to be
 				// non-null for any task that is not a child.
 				m_parentManager.OnTaskFinished();
+			}
+		}
+
+		/// <summary>
+		/// Marks this task and all of its descendant tasks as free.
+		/// </summary>
+		private void MarkFreeRecursively()
+		{
+			m_isFree = true;
+			if(m_childrenTasks != null)
+			{
+				for(int i = m_childrenTasks.Length - 1; i > -1; --i)
+				{
+					m_childrenTasks[i].MarkFreeRecursively();
+				}
 			}
 		}
 
