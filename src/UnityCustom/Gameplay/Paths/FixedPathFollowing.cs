@@ -193,6 +193,12 @@ namespace UnityCustom.Gameplay.Paths
 		/// </summary>
 		private void GenerateSmoothPath()
 		{
+			if(m_pathData == null)
+			{
+				m_smoothPath = null;
+				return;
+			}
+
 			// generating the array of smooth waypoints
 			m_smoothPath = m_pathData.GetSmoothPath(m_target);
 			// keep the lenght of the array to optimize traversal
@@ -253,7 +259,7 @@ namespace UnityCustom.Gameplay.Paths
 		{
 			// With a non-looping path and a non-negative m_pathEndOffset, the index stays at or
 			// past the length once the end is reached, so later calls do nothing.
-			if(m_currentPathTargetIdx >= m_pathLength)
+			if(m_smoothPath == null || !m_loopMovement && m_currentPathTargetIdx >= m_pathLength)
 			{
 				return;	
 			}
@@ -307,7 +313,7 @@ namespace UnityCustom.Gameplay.Paths
 			}
 			m_target.position = finalPosition;
 
-			if(m_rotateTarget)
+			if(m_rotateTarget && m_currentTargetPosition != m_target.position)
 			{
 				RotateToFollowPath(deltaTime);
 			}
@@ -346,8 +352,13 @@ namespace UnityCustom.Gameplay.Paths
 		/// </summary>
 		private void OnTargetPointChanged()
 		{
-			// The modulo lets the final point aim back at index 0; with 30 points, index 29
+			// When looping, the modulo lets the final point aim back at index 0; with 30 points, index 29
 			// targets 0. The direction is then normalised by dividing by the stored distance.
+			if(!m_loopMovement && m_currentPathTargetIdx + 1 >= m_pathLength)
+			{
+				// the last point stays the target, along with the last direction
+				return;
+			}
 			m_currentTargetPosition = m_smoothPath[(m_currentPathTargetIdx + 1) % m_pathLength];
             
 			m_currentDirectionToTarget = m_currentTargetPosition - m_target.position;
@@ -363,7 +374,7 @@ namespace UnityCustom.Gameplay.Paths
 			{
 				// Snapping uses the ground normal at the current index as up; otherwise the
 				// target's own up is kept, so only the heading changes.
-				finalRotation = Quaternion.LookRotation(m_currentTargetPosition - m_target.position, m_smoothPathNormals[m_currentPathTargetIdx]);
+				finalRotation = Quaternion.LookRotation(m_currentTargetPosition - m_target.position, m_smoothPathNormals[m_loopMovement ? m_currentPathTargetIdx % m_pathLength : Mathf.Min(m_currentPathTargetIdx, m_pathLength - 1)]);
 			}
 			else
 			{
