@@ -114,6 +114,14 @@ namespace UnityCustom.Graphics.DynamicMaterials
 				return;
 			}
 
+			for(int i = 0; i < m_registeredMaterialsCnt; i++)
+			{
+				if(m_registeredMaterials[i].m_settings == settingsForMaterial)
+				{
+					return;
+				}
+			}
+
 			m_registeredMaterials[m_registeredMaterialsCnt] = new DynamicMaterialInfo(material, settingsForMaterial);
 			// The settings asset receives the material so its UpdateMaterial has something to
 			// write to.
