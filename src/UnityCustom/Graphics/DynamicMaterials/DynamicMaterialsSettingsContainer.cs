@@ -45,6 +45,11 @@ namespace UnityCustom.Graphics.DynamicMaterials
 
 		public DynamicMaterialSettings GetMaterialSettings(Material material)
 		{
+			if(material == null)
+			{
+				return null;
+			}
+
 			string materialName = material.name;
 
 			// Matching is on the exact material name, and the backward scan means the last
