@@ -264,7 +264,7 @@ namespace UnityCustom.Localization
 			if(hoursPart > 0)
 				stringBuilder.Append(hoursPart).Append(" ").Append(GetString(m_dateFormatingIds.m_hoursText));
 
-			if(secondsPart > 0 || minutesPart > 0)
+			if(secondsPart > 0 && hoursPart > 0 || minutesPart > 0)
 			{
 				stringBuilder.Append(" ");
 				if(minutesPart < 10 && hoursPart > 0)
@@ -277,7 +277,7 @@ namespace UnityCustom.Localization
 			if(alwaysDisplaySeconds && (hoursPart > 0 || minutesPart > 0) || secondsPart > 0)
 			{
 				stringBuilder.Append(" ");
-				if(secondsPart < 10 && minutesPart > 0)
+				if(secondsPart < 10 && (minutesPart > 0 || hoursPart > 0))
 					stringBuilder.Append("0");
 				stringBuilder.Append(secondsPart).Append(" ").Append(GetString(m_dateFormatingIds.m_secondsText));
 			} else if(alwaysDisplaySeconds)
