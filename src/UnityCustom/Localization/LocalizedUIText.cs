@@ -134,7 +134,7 @@ namespace UnityCustom.Localization
 
 		/// <summary>
 		/// With auto refresh on, the id becomes -1 so a later language change cannot overwrite this
-		/// raw text. The forceDisplay flag is not passed to Display.
+		/// raw text. The forceDisplay flag is passed to Display.
 		/// </summary>
 		public void RefreshText(string text, bool forceDisplay = false)
 		{
@@ -148,7 +148,7 @@ namespace UnityCustom.Localization
 			}
 			
 			SetText(ref text);
-			Display();
+			Display(forceDisplay);
 		}
 
 		public void ForceRefreshText(int newStringID)
