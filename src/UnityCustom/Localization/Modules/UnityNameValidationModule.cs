@@ -149,9 +149,9 @@ namespace UnityCustom.Localization.Modules
             {
                 for (int i = m_invalidNamesContainer.Length - 1; i > -1; --i)
                 {
-                    // The requesting language's list is skipped here because it was already
-                    // checked above.
-                    if (m_invalidNamesContainer[i].Language != langage)
+                    // The list used above (the language's own or the fallback) is skipped here
+                    // because it was already checked.
+                    if (m_invalidNamesContainer[i] != langageContainer)
                     {
                         if (!FindForbiddenNammesOccurences(m_invalidNamesContainer[i], name, ref suspiciousOccurences, ref realOccurences))
                         {
