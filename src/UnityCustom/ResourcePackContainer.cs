@@ -103,7 +103,8 @@ namespace UnityCustom
 		#endregion
 		/// <summary>
 		/// Unknown variant names are ignored, and selecting the current variant does nothing;
-		/// otherwise the old pack is unloaded before the new one is loaded.
+		/// otherwise, unless a direct pack reference is set, the old pack is unloaded before the
+		/// new one is loaded.
 		/// </summary>
 		public void OnVariantChange(string variantName)
 		{
@@ -115,12 +116,16 @@ namespace UnityCustom
 
 			if (m_resourcePackVariantIdx != foundVariantIdx)
 			{
+				m_resourcePackVariantIdx = foundVariantIdx;
+				// A direct pack reference has no path variants, so it is kept as is.
+				if (m_resourcePack != null)
+				{
+					return;
+				}
 				if (m_loadedResourcePack != null)
 				{
 					m_loadedResourcePack.UnloadResources();
 				}
-				m_resourcePackVariantIdx = foundVariantIdx;
-				// This loads from the path even when a direct pack reference is set.
 				LoadResourcePack();
 			}
 		}
