@@ -32,8 +32,8 @@ namespace UnityCustom
 
     public override void LoadResourceAsyncByIdx(int resourceIdx)
     {
-      // This async entry point calls the synchronous base load.
-      base.LoadResourceByIdxBase<AudioClip>(resourceIdx);
+      // This async entry point calls the async base load.
+      base.LoadResourceAsyncByIdxBase<AudioClip>(resourceIdx);
     }
 
     public override void LoadResourceAsync(int resourceID)
@@ -62,8 +62,8 @@ namespace UnityCustom
 
     public override void LoadResourceAsyncByIdx(int resourceIdx)
     {
-      // This async entry point calls the synchronous component load.
-      LoadComponentResourceByIdx<T>(resourceIdx);
+      // This async entry point calls the async component load.
+      LoadComponentResourceAsyncByIdx<T>(resourceIdx);
     }
 
     public override void LoadResourceAsync(int resourceID)
