@@ -151,12 +151,12 @@ namespace UnityCustom.ResourcesManagement.Factories
 
                 // Position and rotation use the renderer's transform, so this entry needs a
                 // renderer present.
-                if (meshConfig.m_changePosition)
+                if (meshConfig.m_changePosition && renderersInfo[i].m_renderer != null)
                 {
                     renderersInfo[i].m_renderer.transform.localPosition = meshConfig.m_position;
                 }
 
-                if (meshConfig.m_changeRotation)
+                if (meshConfig.m_changeRotation && renderersInfo[i].m_renderer != null)
                 {
                     renderersInfo[i].m_renderer.transform.localEulerAngles = meshConfig.m_rotation;
                 }
