@@ -18,7 +18,7 @@ namespace UnityCustom.Saves
 		public override void FetchData(ISaver saver, OnDataFetchedDelegate onDataFetchedDelegate = null, object additionalData = null)
 		{
 			base.FetchData(saver, onDataFetchedDelegate, additionalData);
-			saver.Fetch(this, null, OnDataUpToDate);
+			saver.Fetch(this, additionalData, OnDataUpToDate);
 		}
 		
 		void OnDataUpToDate(ISaver saver, bool success, object additionalData = null)
@@ -32,7 +32,7 @@ namespace UnityCustom.Saves
 			
 			// Called on failure too, so callers are always told, but the step is then left at its
 			// current value.
-			OnDataFetched(saver, success);
+			OnDataFetched(saver, success, additionalData);
 		}
 
         protected override void SaveData(ISaver saver, OnDataUpdatedDelegate onDataUpdatedDelegate = null, bool changeUpdateTime = true)
