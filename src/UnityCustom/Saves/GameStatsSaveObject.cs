@@ -43,9 +43,9 @@ namespace UnityCustom.Saves
 		public float CurrentStatsValue { get { return m_currentStatsValue; } }
 
 		/// <summary>
-		/// Reads the first index as the stat id. The cast assumes that index holds a boxed int.
+		/// Reads the second index as the stat id. The cast assumes that index holds a boxed int.
 		/// </summary>
-		public int StatId { get { return (int)m_indexes[0].GetData(); } }
+		public int StatId { get { return (int)m_indexes[1].GetData(); } }
 
         public bool IsInitialized { get { return m_isInitialized; } }
 
