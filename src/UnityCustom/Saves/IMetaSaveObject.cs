@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace UnityCustom.Saves
@@ -340,7 +341,7 @@ namespace UnityCustom.Saves
 				case FieldType.FLOAT:
 					float floatRes = 0;
 					// An unparsable value leaves the default null rather than 0.
-					if(float.TryParse(m_defaultValue, out floatRes))
+					if(float.TryParse(m_defaultValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatRes))
 					{
 						m_parseDefaultValue = floatRes;
 					}
