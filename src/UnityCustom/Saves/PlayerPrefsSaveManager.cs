@@ -149,6 +149,9 @@ namespace UnityCustom.Saves
 			if (m_stringCachedValues == null)
 				Init();
 
+			if (m_stringCachedValues[stringIdx] == string.Empty)
+				m_stringCachedValues[stringIdx] = PlayerPrefs.GetString(m_stringKeys[stringIdx]);
+
 			if (m_stringCachedValues[stringIdx] != newValue)
 			{
 				m_stringCachedValues[stringIdx] = newValue;
