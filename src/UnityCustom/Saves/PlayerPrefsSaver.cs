@@ -271,10 +271,10 @@ namespace UnityCustom.Saves
 
             for (int i = 0; i < valuesLength; ++i)
             {
-                // An entry without ';' yields one part, and value[1] then throws.
+                // An entry without ';' yields one part and is skipped.
                 string[] value = keysValues[i].Split(C_ARRAY_ELEMENTS_SEPARATOR);
                 int parsedValue;
-                if (int.TryParse(value[1], out parsedValue))
+                if (value.Length > 1 && int.TryParse(value[1], out parsedValue))
                 {
                     // Add throws on a repeated key in the stored text.
                     dictionnaryToFill.Add(value[0], parsedValue);
