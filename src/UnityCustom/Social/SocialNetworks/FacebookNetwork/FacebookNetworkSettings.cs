@@ -53,6 +53,7 @@ namespace UnityCustom.Social.SocialNetworks.FacebookNetwork
 		/// <summary>
 		/// The default size for asking a picture.
 		/// </summary>
+		[SerializeField]
 		[Header("Pictures")]
 		private int m_pictureDefaultSize = 64;
 
