@@ -123,13 +123,13 @@ namespace UnityCustom.Social.SocialNetworks
         /// <param name="socialNetwork">Network type to check</param>
         public bool IsNetworkUsed(SocialNetworkType socialNetwork)
         {
-            // Returns the flag of the last entry for the type. Unlike Init, a disabled duplicate
-            // there hides an enabled one earlier in the array.
+            // Returns true if any entry for the type is enabled, like Init, so a disabled duplicate
+            // does not hide an enabled one.
             for (int i = m_socialNetworkSettings.Length - 1; i > -1; i--)
             {
-                if (m_socialNetworkSettings[i].GetNetworkType() == socialNetwork)
+                if (m_socialNetworkSettings[i].GetNetworkType() == socialNetwork && m_socialNetworkSettings[i].UseNetwork())
                 {
-                    return m_socialNetworkSettings[i].UseNetwork();
+                    return true;
                 }
             }
 
