@@ -92,6 +92,8 @@ namespace UnityCustom {
 					if (m_loadedAssetBundle == null) {
 						m_loadedAssetBundle = FormerAssetBundlesManager.Instance.GetAssetBundle(m_packPath);
 					}
+					// Start asynchronous load and return loaded item on next call
+					parentResource.m_assetBundleRequest = m_loadedAssetBundle.LoadAssetWithSubAssetsAsync<T1>(parentResource.m_path);
 				}
 				else {
 					// Start asynchronous load and return loaded item on next call
@@ -114,6 +116,8 @@ namespace UnityCustom {
 					if (m_loadedAssetBundle == null) {
 						m_loadedAssetBundle = FormerAssetBundlesManager.Instance.GetAssetBundle(m_packPath);
 					}
+					// Start asynchronous load and return loaded item on next call
+					parentResource.m_assetBundleRequest = m_loadedAssetBundle.LoadAssetWithSubAssetsAsync(parentResource.m_path);
 				}
 				else {
 					// Start asynchronous load and return loaded item on next call

@@ -37,6 +37,13 @@ namespace UnityEngine
 			return asset != null ? new T[] { asset } : new T[0];
 		}
 
+		public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name) { return LoadAssetWithSubAssetsAsync<Object>(name); }
+
+		public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string name) where T : Object
+		{
+			return new AssetBundleRequest(() => LoadAssetWithSubAssets<T>(name));
+		}
+
 		/// <summary>Drops the bundle; with unloadAllLoadedObjects the assets read from it are forgotten too.</summary>
 		public void Unload(bool unloadAllLoadedObjects)
 		{
