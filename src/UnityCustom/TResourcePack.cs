@@ -389,8 +389,8 @@ namespace UnityCustom {
 		}
 
 		/// <summary>
-		/// Only Resources-loaded non-GameObject assets are unloaded explicitly, because
-		/// Resources.UnloadAsset does not accept GameObjects. Bundle assets are only dereferenced.
+		/// Only Resources-loaded non-GameObject, non-Component assets are unloaded explicitly, because
+		/// Resources.UnloadAsset does not accept GameObjects or Components. Bundle assets are only dereferenced.
 		/// </summary>
 		override public void UnloadResource(int resourceID) {
 			int resourceIdx = m_idToIdxDictionnary[resourceID];
@@ -399,7 +399,7 @@ namespace UnityCustom {
 				var asGameObject = loadedResource as GameObject;
 				// The cast to object gives a real null check, bypassing Unity's overloaded
 				// equality for destroyed objects.
-				if ((object)asGameObject == null) {
+				if ((object)asGameObject == null && !(loadedResource is Component)) {
 					Resources.UnloadAsset(loadedResource);
 				}
 			}
