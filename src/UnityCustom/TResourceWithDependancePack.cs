@@ -70,11 +70,11 @@ namespace UnityCustom
 		}
 
 		/// <summary>
-		/// The type argument is not passed on, so this loads through the untyped path.
+		/// The type argument is passed on, so this loads through the typed path.
 		/// </summary>
 		public override void LoadResourceAsyncByIdx<T1>(int resourceIdx)
 		{
-			LoadResourceWithDependanceAsyncByIdxBase(resourceIdx);
+			LoadResourceWithDependanceAsyncByIdxBase<T1>(resourceIdx);
 		}
 
 		public override void LoadAllResourcesAsync()
