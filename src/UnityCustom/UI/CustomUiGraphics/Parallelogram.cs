@@ -89,13 +89,13 @@ namespace UnityCustom.UI.CustomUiGraphics
         public float RightAngle
         {
             get { return m_rightAngle; }
-            set { m_rightAngle = value; }
+            set { m_rightAngle = value; SetVerticesDirty(); }
         }
 
         public float LeftAngle
         {
             get { return m_leftAngle; }
-            set { m_leftAngle = value; }
+            set { m_leftAngle = value; SetVerticesDirty(); }
         }
 
 #endregion
