@@ -234,6 +234,12 @@ namespace Game.Tests
 			Assert.Equal("1er", localization.GetOrdinalNumber(1));
 			Assert.Equal("3e", localization.GetOrdinalNumber(3));
 			Assert.Equal("3h05", localization.GetHoursAndMinutes(3, 5));
+
+			// A hidden label given a raw text to show is shown again.
+			localizedText.Hide();
+			localizedText.RefreshText("Gratuit", true);
+			Assert.True(text.enabled);
+			Assert.Equal("Gratuit", text.text);
 			AssertNothingWentWrong();
 		}
 
