@@ -293,6 +293,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SpriteResourcePack_LoadsAChildAsync_FromItsParentInAnAssetBundle()
+		{
+			NewPlayer();
+			FormerAssetBundlesManager bundles = new GameObject("AssetBundlesManager").AddComponent<FormerAssetBundlesManager>();
+			FormerAssetBundlesManager.Instance = bundles;
+			SerializedFields.Set(bundles, "m_assetBundles", new[] { new FormerAssetBundlesManager.AssetBundleInfo("sprites", "1") });
+			bundles.StartCoroutine(bundles.Init());
+			Engine.Step(Frame);
+			Assert.True(bundles.AreStartBundlesLoaded());
+
+			SpriteResourcePack pack = ScriptableObject.CreateInstance<SpriteResourcePack>();
+			pack.m_useAssetBundle = true;
+			pack.m_packPath = "sprites";
+			pack.m_parentResources = new[] { new ParentResourcePackItem { m_path = "Assets/Sprites/atlas.png" } };
+			pack.m_resources = new[] { new SubResourcePackItem { m_path = "atlas", m_id = 1, m_parentResourceIdx = 0 } };
+			pack.Init(null);
+			for (int i = 0; i < 3 && !pack.AreAllResourcesLoaded(); i++)
+			{
+				pack.LoadResourceAsyncByIdx<Sprite>(0);
+				Engine.Step(Frame);
+			}
+			Assert.True(pack.AreAllResourcesLoaded());
+			Assert.Equal("atlas", pack.GetResource<Sprite>(1).name);
+			AssertNothingWentWrong();
+		}
+
+		[Fact]
 		public void AsyncLoadingRequestPack_CallsBackOnceAllItsRequestsAreDone()
 		{
 			NewPlayer();
