@@ -303,6 +303,21 @@ namespace Game.Tests
 			Assert.False(Child(charactersPanel, "PositionData").gameObject.activeSelf);
 		}
 
+		[Fact]
+		public void Playfab_TeamsBoardScriptAnsweringNothing_FailsTheRequest_AndTheNextOneIsSentAgain()
+		{
+			NewMachine();
+			PlayFabLocalTitle.RegisterCloudScript("getSharedGoupsPoints", (playFabId, args) => null);
+			World world = Boot();
+			Assert.True(world.Saves.TryCreateSavedGame("Zoe", Wolves));
+			List<bool> answers = new List<bool>();
+
+			Assert.True(world.Global.RefreshTeamsLeaderboard((success, data) => answers.Add(success)));
+			Assert.True(world.Global.RefreshTeamsLeaderboard((success, data) => answers.Add(success)));
+
+			Assert.Equal(new[] { false, false }, answers.ToArray());
+		}
+
 		// ---- Job 13: in-app purchases ------------------------------------------------------------
 
 		[Fact]
