@@ -299,6 +299,8 @@ namespace Game.Tests
 			Assert.Equal(15, series.MatchIds[0].Length);
 			Assert.Equal(2, series.MatchIds.Count);
 			Assert.Equal(0, NextPlayerMatch(world, series).MatchId);
+			// The series waits on that match: the start's simulation stops before it.
+			Assert.Same(NextPlayerMatch(world, series), world.Saves.GetSeriesNextMatchData(series));
 			// The panel lists the Wolves' five matches, the first one to play next.
 			Assert.Equal(5, MatchParts(panel).Count);
 			Assert.Equal(0, MatchParts(panel)[0].MatchId);
