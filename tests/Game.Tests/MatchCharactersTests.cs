@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using HockeyJam.Gameplay.Characters;
 using HockeyJam.Gameplay.Characters.SticksDurability;
 using LanvaNix;
 using LanvaNix.DatabaseManagement;
@@ -280,6 +281,32 @@ namespace Game.Tests
 			}
 			Assert.Equal(3, breaks);
 			Assert.Equal(2, player.CurrentPlayingLicenses);
+		}
+
+		[Fact]
+		public void Stick_BrokenTwiceInTimeoutMode_GivesTheCharacteristicsBackOnReplacement()
+		{
+			GameManager gameManager = StartQuickMatch();
+			RunUntilPlay(gameManager);
+			// The Wolves' keeper plays on with a broken stick, weakened, until it is replaced.
+			HJCharacter keeper = (HJCharacter)Array.Find(gameManager.GameActorsManager.TeamsData[0].TeamMates, c => c.IsGoalKeeper);
+			SerializedFields.Set(keeper, "m_waitTimeoutToReplace", true);
+			CharacterRuntimeData data = keeper.CharacterRuntimeData;
+			data.CurrentPlayingLicenses += 2;
+			int licences = data.CurrentPlayingLicenses;
+			float moving = keeper.CharacteristicsManager.GetMovingValue();
+
+			// Its worn stick breaks on a stop, and again on a later stop before the replacement.
+			while (data.CurrentPlayingLicenses > licences - 2)
+			{
+				data.CurrentLicenseUse = 1f;
+				keeper.OnGoalShootStop(new Vector3(0f, 0f, 20f));
+			}
+			Assert.True(keeper.HasBrokenStick);
+			Assert.True(keeper.CharacteristicsManager.GetMovingValue() < moving);
+			keeper.OnStickReplaced();
+			Assert.Equal(moving, keeper.CharacteristicsManager.GetMovingValue(), 4);
+			Panels.AssertNoFault();
 		}
 
 		// ---- In-game stats -------------------------------------------------------------------------
