@@ -272,6 +272,15 @@ namespace Game.Tests
 				int goals = (int)GameStatsCanvas.GameStatType.GOAL;
 				Assert.True(line.IsGoalKeeper || line.CharacterLineStats[goals].MainValue == actors.GetStats(line.CharaterId).GoalsScored);
 			}
+			// The field players with the most charges have their count in the best colour.
+			int charges = (int)GameStatsCanvas.GameStatType.CHARGE;
+			int mostCharges = int.MinValue;
+			foreach (CharacterStatsPart line in lines)
+				if (!line.IsGoalKeeper)
+					mostCharges = Math.Max(mostCharges, line.CharacterLineStats[charges].MainValue);
+			foreach (CharacterStatsPart line in lines)
+				if (!line.IsGoalKeeper && line.CharacterLineStats[charges].MainValue == mostCharges)
+					Assert.Equal(SerializedFields.Get<Color>(stats, "m_bestStatColor"), Child(line, "Stats/Charges/Value").GetComponent<Text>().color);
 			Tap(stats, "BackButton");
 			Assert.False(stats.IsDisplayed);
 			Assert.True(gameEnd.IsDisplayed);
