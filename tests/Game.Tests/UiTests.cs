@@ -140,6 +140,13 @@ namespace Game.Tests
 			Tap(popup, "CancelButton");
 			Assert.Equal(1, validated);
 			Assert.Equal(1, cancelled);
+
+			// A validate callback that asks again: the dialog comes back with its new callback.
+			Assert.True(manager.TryDisplayMenuSceneLoadingConfirmation(() => manager.TryDisplayMenuSceneLoadingConfirmation(() => validated++, null), null));
+			Tap(popup, "ValidateButton");
+			Assert.True(popup.IsDisplayed);
+			Tap(popup, "ValidateButton");
+			Assert.Equal(2, validated);
 		}
 
 		[Fact]
