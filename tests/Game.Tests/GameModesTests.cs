@@ -563,6 +563,21 @@ namespace Game.Tests
 				}
 				cup = next;
 			}
+
+			// Two wins, then the last match lost: the cup is over and the panel offers no next match.
+			for (int matchId = 0; matchId < 3; matchId++)
+			{
+				modes.OnDailycupMatchPrepared(cup, matches[matchId]);
+				GameMatchConfiguration config = modes.PlayedGameMatchConfig;
+				int teamMatchId = config.GetTeamMatchIdFromTeamId(Wolves);
+				config.Score[teamMatchId] = matchId < 2 ? 2 : 0;
+				config.Score[1 - teamMatchId] = matchId < 2 ? 0 : 2;
+				modes.OnMatchQuit(false);
+			}
+			Tap(matchup, "HomeButton");
+			Tap(Home, "DailycupButton");
+			Assert.Same(panel, Displayed<DailycupPanel>());
+			Assert.False(Child(panel, "PlayNextMatchButton").gameObject.activeSelf);
 			AssertNoFault();
 		}
 	}
