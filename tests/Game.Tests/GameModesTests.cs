@@ -20,7 +20,7 @@ using LanvaNix.UI.Common.Tutorials;
 using LanvaNix.UI.InGame.InGameCanvas.GameEnd;
 using LanvaNix.UI.Menu.MenuPanels;
 using LanvaNix.UI.Menu.MenuPanels.Championship;
-using LanvaNix.UI.Menu.MenuPanels.ChampîonshipEventsUi;
+using LanvaNix.UI.Menu.MenuPanels.ChampionshipEventsUi;
 using UnityCustom.CustomUI;
 using UnityCustom.Saves;
 using UnityEngine;

@@ -3,7 +3,7 @@ using LanvaNix.DatabaseManagement;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.ResourcesManagement.Teams;
 using LanvaNix.Saves;
-using LanvaNix.UI.Menu.MenuPanels.ChampîonshipEventsUi;
+using LanvaNix.UI.Menu.MenuPanels.ChampionshipEventsUi;
 using UnityCustom.CustomUI;
 using UnityCustom.Graphics.Fx;
 using UnityCustom.Localization;

@@ -14,7 +14,7 @@ using UnityCustom.CustomUI;
 using UnityCustom.Graphics.Fx;
 using UnityCustom.Localization;
 using UnityCustom.Saves;
-using LanvaNix.UI.Menu.MenuPanels.ChampîonshipEventsUi;
+using LanvaNix.UI.Menu.MenuPanels.ChampionshipEventsUi;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using UnityCustom.Localization;
 using UnityEngine;
 
-namespace LanvaNix.UI.Menu.MenuPanels.ChampîonshipEventsUi
+namespace LanvaNix.UI.Menu.MenuPanels.ChampionshipEventsUi
 {
     [CreateAssetMenu(fileName = "championshipEventsUiSettings", menuName = "LanvaNix/UI/Championship Events/Championship Events Ui Settings")]
     public class ChampionshipEventsUiSettings : ScriptableObject

@@ -111,7 +111,7 @@ namespace LanvaNix.UI.Menu.MenuPanels.SocialLeaderboards
 			else							positionOnLeaderboard = playfabManager.GetCharactersLeaderboardData(string.Empty).LastCharacterPosition;
 			// The player's own rank counts on the global board and on the board of their saved
 			// team only; another team's board shows neither sharing nor position.
-			bool isSeldavexCharactersOnLeaderboard = isGlobalLeaderboard;
+			bool isCurrentSelectedTeam = isGlobalLeaderboard;
 
 			if (!isGlobalLeaderboard)
 			{
@@ -119,7 +119,7 @@ namespace LanvaNix.UI.Menu.MenuPanels.SocialLeaderboards
 				int selectedTeamId				= saveManager.GetSelectedTeamId();
 				if (teamLeaderboardConfig.TeamId == selectedTeamId)
 				{
-					isSeldavexCharactersOnLeaderboard = true;
+					isCurrentSelectedTeam = true;
 				}
 			}
 
@@ -155,10 +155,10 @@ namespace LanvaNix.UI.Menu.MenuPanels.SocialLeaderboards
 			}
 
 			//Show/hide sharing buttons
-			if (positionOnLeaderboard < 0 && isSeldavexCharactersOnLeaderboard) DisplayShareButtons(false);
-			else															   DisplayShareButtons(isSeldavexCharactersOnLeaderboard);
+			if (positionOnLeaderboard < 0 && isCurrentSelectedTeam) DisplayShareButtons(false);
+			else															   DisplayShareButtons(isCurrentSelectedTeam);
 
-			if (isSeldavexCharactersOnLeaderboard)
+			if (isCurrentSelectedTeam)
 			{
 				SportsPlayfabManager playfabSportsManager = PlayfabManager.Instance as SportsPlayfabManager;
 				// The total shown next to the player's rank is the member count of the team group
