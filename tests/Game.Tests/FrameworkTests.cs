@@ -15,8 +15,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The framework parts: saves (job 3's base), localization (job 20), resource packs and async
-	/// loading (job 25).
+	/// The framework parts: saves, localization, resource packs and async
+	/// loading.
 	/// </summary>
 	public class FrameworkTests
 	{

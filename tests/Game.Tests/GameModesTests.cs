@@ -31,8 +31,8 @@ using static Game.Tests.Panels;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The game modes: the quick match set-up (job 4), the championship (job 8) and the daily cup
-	/// (job 9), from their panels as taps drive them in the game started by the host's boot
+	/// The game modes: the quick match set-up, the championship and the daily cup,
+	/// from their panels as taps drive them in the game started by the host's boot
 	/// (Example.Boot), then the rules of GameModesManager they rest on.
 	/// </summary>
 	public class GameModesTests
@@ -199,7 +199,7 @@ namespace Game.Tests
 			Tap(gameEnd, "EndGameButton");
 		}
 
-		// ---- Job 4: quick match set-up ---------------------------------------------------------
+		// ---- Quick match set-up ---------------------------------------------------------
 
 		[Fact]
 		public void QuickMatchPanel_TwoTeamsPicked_PreparesTheConfigurationTheGameSceneReads()
@@ -279,7 +279,7 @@ namespace Game.Tests
 			Assert.Equal(20, world.Modes.GetLastMatchRewardsData(config.GetMatchResult(Wolves), Wolves).WeakMoney);
 		}
 
-		// ---- Job 8: championship ---------------------------------------------------------------
+		// ---- Championship ---------------------------------------------------------------
 
 		[Fact]
 		public void ChampionshipPanels_SeasonIsGeneratedPlayedSimulatedRankedAndWonThroughThePlayoffs()
@@ -497,7 +497,7 @@ namespace Game.Tests
 			match.TrySaveDataToMainSaver();
 		}
 
-		// ---- Job 9: daily cup -------------------------------------------------------------------
+		// ---- Daily cup -------------------------------------------------------------------
 
 		[Fact]
 		public void DailycupPanel_ShowsTodaysCupUntilMidnight_PlaysItsNextMatch_AndANewCupComesOnAnotherDay()

@@ -27,7 +27,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The match's characters and AI (job 5), then the rules they rest on: stamina and
+	/// The match's characters and AI, then the rules they rest on: stamina and
 	/// characteristics, stick durability and the in-game stats.
 	/// </summary>
 	public class MatchCharactersTests
@@ -57,7 +57,7 @@ namespace Game.Tests
 			return character;
 		}
 
-		// ---- Job 5: a match played ------------------------------------------------------------------
+		// ---- A match played ------------------------------------------------------------------
 
 		/// <summary>
 		/// A quick match of the Wolves (the player's team) against the Bears: a saved game created,

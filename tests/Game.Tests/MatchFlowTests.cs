@@ -26,8 +26,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The match as a flow: a quick match launched into the game scene and played through its
-	/// sequence to a result (job 4), the end, stats and summary screens and what is saved (job 6),
-	/// pause, quit, resume and replay (job 7), video sharing (job 27).
+	/// sequence to a result, the end, stats and summary screens and what is saved,
+	/// pause, quit, resume and replay, video sharing.
 	/// </summary>
 	public class MatchFlowTests
 	{

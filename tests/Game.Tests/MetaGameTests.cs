@@ -37,9 +37,9 @@ using Stat = HockeyJam.MetaGame.GameStatistics.HJStatisticsManager.StatisticIds;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The meta game: the teams inspector and character purchase (job 10), the shop (job 11),
-	/// playing licences and stamina (job 12), achievements (job 14), statistics (job 15) and the
-	/// ratings popup (job 21), from the boot the host does (example/Boot), through the panels' own
+	/// The meta game: the teams inspector and character purchase, the shop,
+	/// playing licences and stamina, achievements, statistics and the
+	/// ratings popup, from the boot the host does (example/Boot), through the panels' own
 	/// handlers as taps call them and the managers as GlobalManager wires them.
 	/// </summary>
 	public class MetaGameTests
@@ -125,7 +125,7 @@ namespace Game.Tests
 			Tap(MenuScene.UiManager.TopBarCanvas.Canvas, buttonPath);
 		}
 
-		// ---- Job 15: statistics ------------------------------------------------------------------
+		// ---- Statistics ------------------------------------------------------------------
 
 		[Fact]
 		public void Statistics_CountedByMatches_AreKeptAcrossARestart()
@@ -151,7 +151,7 @@ namespace Game.Tests
 			AssertNoFault();
 		}
 
-		// ---- Job 10: the teams inspector ---------------------------------------------------------
+		// ---- The teams inspector ---------------------------------------------------------
 
 		private static List<string> ListedNames(Transform list)
 		{
@@ -216,7 +216,7 @@ namespace Game.Tests
 			AssertNoFault();
 		}
 
-		// ---- Job 11: the shop --------------------------------------------------------------------
+		// ---- The shop --------------------------------------------------------------------
 
 		[Fact]
 		public void ShopPanel_GivesMoneyForAWatchedVideo_AndNothingForAnUnpaidPackOrASkippedVideo()
@@ -290,7 +290,7 @@ namespace Game.Tests
 			AssertNoFault();
 		}
 
-		// ---- Job 12: playing licences and stamina ------------------------------------------------
+		// ---- Playing licences and stamina ------------------------------------------------
 
 		[Fact]
 		public void Match_UsesALicenceAndStamina_StaminaComesBackAfterIt_AndBothAreBoughtWithMoney()
@@ -491,7 +491,7 @@ namespace Game.Tests
 			AssertNoFault();
 		}
 
-		// ---- Job 14: achievements ----------------------------------------------------------------
+		// ---- Achievements ----------------------------------------------------------------
 
 		[Fact]
 		public void Achievement_ReachingItsStep_UnlocksOnce_ShowsItsPopup_AndGoesToGooglePlayGames()
@@ -550,7 +550,7 @@ namespace Game.Tests
 			AssertNoFault();
 		}
 
-		// ---- Job 21: ratings popup ---------------------------------------------------------------
+		// ---- Ratings popup ---------------------------------------------------------------
 
 		/// <summary>The menu's check runs a second after a saved game is loaded.</summary>
 		private static RatingPopup RatingPopupAfterLoading()

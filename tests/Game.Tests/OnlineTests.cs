@@ -44,9 +44,9 @@ using static Game.Tests.Panels;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The online services, each through its stand-in: in-app purchases (job 13), PlayFab login and
-	/// leaderboards (job 16), Facebook (job 17), Google Play Games and Game Center (job 18),
-	/// rewarded videos (job 22) and analytics (job 23), driven through the managers as GlobalManager
+	/// The online services, each through its stand-in: in-app purchases, PlayFab login and
+	/// leaderboards, Facebook, Google Play Games and Game Center,
+	/// rewarded videos and analytics, driven through the managers as GlobalManager
 	/// wires and starts them.
 	/// </summary>
 	public class OnlineTests
@@ -250,7 +250,7 @@ namespace Game.Tests
 				r => { }, e => { });
 		}
 
-		// ---- Job 16: PlayFab login, character, strong money, leaderboards ---------------------------
+		// ---- PlayFab login, character, strong money, leaderboards ---------------------------
 
 		[Fact]
 		public void Playfab_CharacterAndStrongMoneyReachTheBoards_ThatThePanelsShowInScoreOrder()
@@ -318,7 +318,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, false }, answers.ToArray());
 		}
 
-		// ---- Job 13: in-app purchases ------------------------------------------------------------
+		// ---- In-app purchases ------------------------------------------------------------
 
 		[Fact]
 		public void InAppPurchase_APackBoughtInTheShop_GoesToTheStoreWhichAnswersUnpaid_AndNoMoneyIsGiven()
@@ -366,7 +366,7 @@ namespace Game.Tests
 			Assert.False(paid);
 		}
 
-		// ---- Job 17: Facebook ------------------------------------------------------------------------
+		// ---- Facebook ------------------------------------------------------------------------
 
 		private const string AnnId = "200000000000001";
 		private const string BobId = "200000000000002";
@@ -526,7 +526,7 @@ namespace Game.Tests
 			Assert.Single(Analytics.SentEvents, e => e.Name == "Facebook Invite Confirmed");
 		}
 
-		// ---- Job 18: Google Play Games and Game Center -----------------------------------------------
+		// ---- Google Play Games and Game Center -----------------------------------------------
 
 		[Fact]
 		public void GooglePlayGamesAndGameCenter_SignIn_ThenScoresAndAnAchievementAreReported()
@@ -624,7 +624,7 @@ namespace Game.Tests
 			Assert.Empty(reported);
 		}
 
-		// ---- Job 22: rewarded videos -----------------------------------------------------------------
+		// ---- Rewarded videos -----------------------------------------------------------------
 
 		[Fact]
 		public void RewardedVideo_WatchedToTheEnd_ReachesTheCallerAsFinished()
@@ -666,7 +666,7 @@ namespace Game.Tests
 			Assert.Equal(1, HZIncentivizedAd.ShownCount);
 		}
 
-		// ---- Job 23: analytics -----------------------------------------------------------------------
+		// ---- Analytics -----------------------------------------------------------------------
 
 		[Fact]
 		public void Analytics_MatchStart_SendsTheTeamsAndGameMode()

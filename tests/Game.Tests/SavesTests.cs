@@ -22,9 +22,9 @@ using static Game.Tests.Panels;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The saved games: a new game made from its panel (job 2), saved games listed, loaded and
-	/// deleted from theirs and kept over a restart (job 3), and the money of a saved game (the money
-	/// part of job 11). The game is started by the host's boot (Example.Boot) and its menu opens.
+	/// The saved games: a new game made from its panel, saved games listed, loaded and
+	/// deleted from theirs and kept over a restart, and the money of a saved game.
+	/// The game is started by the host's boot (Example.Boot) and its menu opens.
 	/// </summary>
 	public class SavesTests
 	{
@@ -68,7 +68,7 @@ namespace Game.Tests
 			return parts;
 		}
 
-		// ---- Job 2: a new saved game --------------------------------------------------------
+		// ---- A new saved game --------------------------------------------------------
 
 		[Fact]
 		public void NewGamePanel_WithANameAndATeam_CreatesSavesAndLoadsTheGame()
@@ -143,7 +143,7 @@ namespace Game.Tests
 			Assert.Equal(SerializedFields.Get<Color>(panel, "m_incorrectInputFieldColor"), username.GetComponent<Image>().color);
 		}
 
-		// ---- Job 3: load or delete a saved game ---------------------------------------------
+		// ---- Load or delete a saved game ---------------------------------------------
 
 		[Fact]
 		public void LoadGamePanel_DeletesOneGameAndLoadsTheOther_AndTheKeptOneSurvivesARestart()
@@ -224,7 +224,7 @@ namespace Game.Tests
 			Assert.Equal("Bob", Saves.LastLoadedGame.UserName);
 		}
 
-		// ---- Job 11: money ------------------------------------------------------------------
+		// ---- Money ------------------------------------------------------------------
 
 		[Fact]
 		public void Moneys_AddedAndSpent_AreKept_WithTheStrongMoneyInItsEncryptedField()
@@ -297,7 +297,7 @@ namespace Game.Tests
 			Assert.Equal(90, Saves.GetMoney((int)GameSavesManager.MoneyType.WEAK_MONEY));
 		}
 
-		// ---- The ongoing match record (job 7's saves) ---------------------------------------
+		// ---- The ongoing match record ---------------------------------------
 
 		[Fact]
 		public void OngoingMatch_IsSavedFromInitUntilFinished_AndThenLinkedToItsMatch()

@@ -28,8 +28,8 @@ using static Game.Tests.Panels;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The start (job 1): the boot object starts its child managers and the menu opens on the home
-	/// panel; the options (job 19), the quality (job 24) and home's update popup and tutorial (job 26), driven from the boot that the host
+	/// The start: the boot object starts its child managers and the menu opens on the home
+	/// panel; the options, the quality and home's update popup and tutorial, driven from the boot that the host
 	/// (example/Boot) does, through the panels' own handlers as taps call them.
 	/// </summary>
 	public class StartTests
@@ -73,7 +73,7 @@ namespace Game.Tests
 			return volume;
 		}
 
-		// ---- Job 1: the start ------------------------------------------------------------------
+		// ---- The start ------------------------------------------------------------------
 
 		[Fact]
 		public void Start_BootsEveryChildManager_AndTheMenuOpensOnTheHomePanel()
@@ -188,7 +188,7 @@ namespace Game.Tests
 			Assert.NotNull(globalManager.MenuSceneManager);
 		}
 
-		// ---- Job 26: update popup and tutorial from home -----------------------------------------
+		// ---- Update popup and tutorial from home -----------------------------------------
 
 		[Fact]
 		public void UpdatePopup_OpensOverHome_BreaksItsLinesAFrameLater_AndBackClosesIt()
@@ -246,7 +246,7 @@ namespace Game.Tests
 			AssertNoFault();
 		}
 
-		// ---- Job 19: options ---------------------------------------------------------------------
+		// ---- Options ---------------------------------------------------------------------
 
 		[Fact]
 		public void Options_ChangeMusicQualityAndLanguage_SavedAndAppliedAgainAfterARestart()
@@ -314,7 +314,7 @@ namespace Game.Tests
 			Assert.True(options.IsDisplayed);
 		}
 
-		// ---- Job 24: quality ---------------------------------------------------------------------
+		// ---- Quality ---------------------------------------------------------------------
 
 		[Fact]
 		public void Quality_TheSavedConfigIsPickedAtBoot_WithItsResolutionCrowdAndReflections()

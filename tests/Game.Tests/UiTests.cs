@@ -26,8 +26,8 @@ using static Game.Tests.Panels;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The UI framework and the sounds: confirmation dialogs and loading screens (job 26), the UI
-	/// sound and music players and their mute options (the sound part of job 19).
+	/// The UI framework and the sounds: confirmation dialogs and loading screens, the UI
+	/// sound and music players and their mute options.
 	/// </summary>
 	public class UiTests
 	{
@@ -106,7 +106,7 @@ namespace Game.Tests
 			return commonUi;
 		}
 
-		// ---- Confirmation dialogs (job 26) ---------------------------------------------------
+		// ---- Confirmation dialogs ---------------------------------------------------
 
 		[Fact]
 		public void ConfirmationPopup_LoadedOnFirstUse_RunsOnlyTheCallbackOfTheTappedButton()
@@ -175,7 +175,7 @@ namespace Game.Tests
 			Assert.Equal(0, calls);
 		}
 
-		// ---- Loading screens (job 26) --------------------------------------------------------
+		// ---- Loading screens --------------------------------------------------------
 
 		[Fact]
 		public void SceneLoadingPanel_FollowsTheSceneLoadToItsEnd_ThenGoesAfterHiding()
@@ -243,7 +243,7 @@ namespace Game.Tests
 			Assert.True(spinner.enabled);
 		}
 
-		// ---- Sounds (job 19) -----------------------------------------------------------------
+		// ---- Sounds -----------------------------------------------------------------
 
 		[Fact]
 		public void UiSoundsAndMusic_Play_AndFollowTheSavedMuteOptions()
