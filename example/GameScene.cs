@@ -5,6 +5,7 @@ using HockeyJam.Gameplay.GameManagement.GameIntroduction;
 using HockeyJam.Gameplay.GameManagement.GameSpecialEvents;
 using HockeyJam.UI.Common.CharacterDataUI;
 using HockeyJam.UI.InGame.InGameCanvas;
+using LanvaNix;
 using LanvaNix.Gameplay;
 using LanvaNix.Gameplay.AI.Pathfinding;
 using LanvaNix.Gameplay.Cameras;
@@ -585,8 +586,8 @@ namespace Example
 		{
 			SummaryStatsPart summary = partObject.AddComponent<SummaryStatsPart>();
 			const int periodsCnt = 4;
-			SummaryStatsPart.TeamStats[] teamStats = new SummaryStatsPart.TeamStats[2];
-			for (int team = 0; team < 2; team++)
+			SummaryStatsPart.TeamStats[] teamStats = new SummaryStatsPart.TeamStats[LanvaNixConstants.TEAMS_CNT];
+			for (int team = 0; team < LanvaNixConstants.TEAMS_CNT; team++)
 			{
 				GameObject teamObject = Child(partObject, "Team" + team);
 				Text[] shoots = new Text[periodsCnt];

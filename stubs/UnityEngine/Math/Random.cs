@@ -15,8 +15,7 @@ namespace UnityEngine
 		/// <summary>A float in [min, max] (ends included; min and max may come in either order).</summary>
 		public static float Range(float minInclusive, float maxInclusive)
 		{
-			float t = value;
-			return minInclusive + (maxInclusive - minInclusive) * t;
+			return minInclusive + (maxInclusive - minInclusive) * value;
 		}
 
 		/// <summary>An int in [min, max), or min when they are equal (swapped when min is the larger).</summary>
