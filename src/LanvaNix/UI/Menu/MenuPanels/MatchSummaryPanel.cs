@@ -122,9 +122,9 @@ namespace LanvaNix.UI.Menu.MenuPanels
             // times.
             for (int i = 0; i < goalsCnt; i++)
             {
-                m_matchSummary.GetGoalData(i, out characterId, out teamMatchId, out goalTime);
+                m_matchSummary.GetGoalData(i, out teamMatchId, out characterId, out goalTime);
                 
-                MatchSummaryGoalPart part = GetOrAddPart(characterId, teamMatchId);
+                MatchSummaryGoalPart part = GetOrAddPart(teamMatchId, characterId);
                 part.AddGoalTime(goalTime);
             }
 
