@@ -299,12 +299,10 @@ namespace LanvaNix.GameManagement.GameModes.MatchSimulation {
 		private void InitTeamSelection(TeamInfo team) {
 			// The selection is filled from the roster whether or not saved data is used, and the
 			// averages read the selection.
-			{
-				var roster = team.m_runtimeTeamConfig.OrderedCharactersIdx;
-				int rosterSize = roster.Count;
-				for (int i = 0; i < rosterSize; i++) {
-					team.m_currentOrderedSelection.Add(roster[i]);
-				}
+			var roster = team.m_runtimeTeamConfig.OrderedCharactersIdx;
+			int rosterSize = roster.Count;
+			for (int i = 0; i < rosterSize; i++) {
+				team.m_currentOrderedSelection.Add(roster[i]);
 			}
 			team.RefreshTeamCharacteristicsAverage(m_staminaComputer,
 				m_characterCharacteristicsSettings, m_characterTypesSettings, m_playingCharacters);
