@@ -32,7 +32,6 @@ namespace UnityCustom
 
     public override void LoadResourceAsyncByIdx(int resourceIdx)
     {
-      // This async entry point calls the async base load.
       base.LoadResourceAsyncByIdxBase<AudioClip>(resourceIdx);
     }
 
@@ -62,7 +61,6 @@ namespace UnityCustom
 
     public override void LoadResourceAsyncByIdx(int resourceIdx)
     {
-      // This async entry point calls the async component load.
       LoadComponentResourceAsyncByIdx<T>(resourceIdx);
     }
 
