@@ -273,7 +273,7 @@ namespace UnityCustom.Localization
 			}
 
 			// With alwaysDisplaySeconds set, "0 s" is written even when the duration is exact.
-			// Example: 120 gives "2 min 0 s".
+			// Example: 120 gives "2 min 00 s".
 			if(alwaysDisplaySeconds && (hoursPart > 0 || minutesPart > 0) || secondsPart > 0)
 			{
 				stringBuilder.Append(" ");
