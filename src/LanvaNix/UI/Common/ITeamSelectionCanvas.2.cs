@@ -379,7 +379,7 @@ namespace LanvaNix.UI.Common
 			{
 				if (m_displayedCharacterDataParts[i] == null)
 				{
-					if (m_lastGameMatchConfiguration.GetSelectedTeamConfigFromTeamMatchId (i / (m_displayedCharacterDataParts.Length / 2)).IsAiTeam)
+					if (m_lastGameMatchConfiguration.GetSelectedTeamConfigFromTeamMatchId (i / GetPlayingCharactersCnt ()).IsAiTeam)
 					{
 						continue;
 					}

@@ -494,7 +494,7 @@ namespace LanvaNix.UI.Common
                 if (m_displayedCharacterDataParts[i] == null)
                 {
                     // An empty slot holds a teammate that is not available to play.
-                    if (m_lastGameMatchConfiguration.GetSelectedTeamConfigFromTeamMatchId(i / (m_displayedCharacterDataParts.Length / 2)).IsAiTeam)
+                    if (m_lastGameMatchConfiguration.GetSelectedTeamConfigFromTeamMatchId(i / GetPlayingCharactersCnt()).IsAiTeam)
                         continue;
 
                     return false;
