@@ -52,7 +52,6 @@ namespace LanvaNix.Gameplay
                 m_markingDatas[opponentIdx].ComputeProximityOrder(m_speedInfluenceCoef);
                 //select the closest candidate as best candidate
                 m_markingDatas[opponentIdx].CurrentBestCandidateOrderedIdx = 0;
-                int opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
 
                 for (int previousOpponentIdx = 0; previousOpponentIdx < opponentIdx; previousOpponentIdx++)
                 {
@@ -61,7 +60,7 @@ namespace LanvaNix.Gameplay
                         continue;
                     }
 
-                    opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
+                    int opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
                     int previousOpponentBestCandidateIdx = m_markingDatas[previousOpponentIdx].GetBestCandidateIdx();
 
                     if (previousOpponentBestCandidateIdx == opponentBestCandidateIdx)
@@ -102,8 +101,6 @@ namespace LanvaNix.Gameplay
             if (m_processedOpponentIdx == 0)
                 return;
 
-            int opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
-
             for (int previousOpponentIdx = 0; previousOpponentIdx <= m_processedOpponentIdx; previousOpponentIdx++)
             {
                 if (previousOpponentIdx == opponentIdx || opponents[previousOpponentIdx].IsGoalKeeper)
@@ -111,7 +108,7 @@ namespace LanvaNix.Gameplay
                     continue;
                 }
 
-                opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
+                int opponentBestCandidateIdx = m_markingDatas[opponentIdx].GetBestCandidateIdx();
                 int previousOpponentBestCandidateIdx = m_markingDatas[previousOpponentIdx].GetBestCandidateIdx();
 
                 if (previousOpponentBestCandidateIdx == opponentBestCandidateIdx)
