@@ -398,6 +398,8 @@ namespace Game.Tests
 			GameSavesManager saves = Singleton<IGameSavesManager>.Instance as GameSavesManager;
 			GameManager gameManager = LaunchQuickMatch(global, Wolves, Bears);
 			GameEndCanvas gameEnd = PlayMatchToItsEnd(gameManager, 1);
+			// The end screen shows the defeat's reward, the one the match pays.
+			Assert.Equal("20", TextOf(gameEnd, "Reward/WeakMoney"));
 
 			// A lost match offers a replay when the player leaves the end screen.
 			Tap(gameEnd, "EndGameButton");

@@ -108,8 +108,7 @@ namespace LanvaNix.UI.InGame.InGameCanvas.GameEnd
                 SetMatchStatusColor(localPlayerTeam, gameManager.GameMatchConfig);
 
                 GameModesManager gameModesManager = Singleton<GlobalManager>.Instance.GameModesManager;
-                // The reward is read with GameResultType.VICTORY whatever the actual result.
-                m_rewardPart.UpdateMoney(gameModesManager.GetLastMatchRewardsData(GameResultType.VICTORY, playerTeamId), false);
+                m_rewardPart.UpdateMoney(gameModesManager.GetLastMatchRewardsData(gameMatchConfiguration.GetMatchResult(playerTeamId), playerTeamId), false);
 
 
                 int localPlayerTeamMatchId = gameMatchConfiguration.GetTeamMatchIdFromTeamId(playerTeamId);
