@@ -359,9 +359,9 @@ namespace LanvaNix.GameConfiguration
         }
 
         /// <summary>
-        /// Buffers are reused when sizes match; the runtime data cache is only rebuilt when the
-        /// roster size changes. The selection order is left empty, so a composition must be set
-        /// before selection-based calls.
+        /// Buffers are reused when sizes match; the runtime data cache is refilled from the given
+        /// team's roster on every call. The selection order is left empty, so a composition must
+        /// be set before selection-based calls.
         /// </summary>
         public void Init(TeamConfig teamConfig, int playingCharacters)
         {
@@ -383,13 +383,13 @@ namespace LanvaNix.GameConfiguration
             if (m_teamMatesData == null || m_teamMatesData.Length != teamRosterCnt)
             {
                 m_teamMatesData = new CharacterRuntimeData[teamRosterCnt];
+            }
 
-                TeamsDatabaseManager teamsDatabaseManager = Singleton<GlobalManager>.Instance.TeamDatabaseManager;
-                for(int i = teamRosterCnt - 1; i > -1; --i)
-                {
-                    CharacterRuntimeData runtimeData = teamsDatabaseManager.GetCharacterRuntimeData(m_teamConfig.TeamRoster[i]);
-                    m_teamMatesData[i] = runtimeData;
-                }
+            TeamsDatabaseManager teamsDatabaseManager = Singleton<GlobalManager>.Instance.TeamDatabaseManager;
+            for(int i = teamRosterCnt - 1; i > -1; --i)
+            {
+                CharacterRuntimeData runtimeData = teamsDatabaseManager.GetCharacterRuntimeData(m_teamConfig.TeamRoster[i]);
+                m_teamMatesData[i] = runtimeData;
             }
 
             if(m_orderedCharactersIdx == null)
