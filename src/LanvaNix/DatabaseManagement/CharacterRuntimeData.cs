@@ -72,10 +72,10 @@ namespace LanvaNix.DatabaseManagement
         public void OnStartPlaying(Character linkedCharacter)
         {
             // Only the first call in a match records the start values, so re-entering the pitch
-            // keeps the original baseline for licence use.
+            // keeps the original baseline for licence use; the link is set on every entry.
+            m_linkedCharacter = linkedCharacter;
             if(!m_hasPlayedCurrentMatch)
             {
-                m_linkedCharacter = linkedCharacter;
                 m_hasPlayedCurrentMatch = true;
                 m_matchStartStamina = m_currentStamina;
                 m_matchStartPlayingLicences = m_currentPlayingLicenses;

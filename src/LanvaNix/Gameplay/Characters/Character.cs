@@ -409,15 +409,15 @@ namespace LanvaNix.Gameplay.Characters
 
 		/// <summary>
 		/// Does nothing unless both the characteristics manager and runtime data exist. A playing
-		/// figure that has not yet played this match is marked as starting now. After that, the
-		/// characteristics are rebuilt and the team modifiers reapplied, in the same order as
-		/// InitCharacter.
+		/// figure is marked as starting now, which links it again when it comes back on in the
+		/// same match. After that, the characteristics are rebuilt and the team modifiers
+		/// reapplied, in the same order as InitCharacter.
 		/// </summary>
 		private void OnCharacterConfigChanged()
 		{
 			if (m_characteristicsManager != null && m_characterRuntimeData != null)
 			{
-				if (IsPlayingCharacter() && !m_characterRuntimeData.HasPlayedCurrentMatch)
+				if (IsPlayingCharacter())
 				{
 					m_characterRuntimeData.OnStartPlaying(this);
 				}
