@@ -3,7 +3,6 @@ using LanvaNix.Gameplay;
 using LanvaNix.Gameplay.Characters;
 using LanvaNix.Gameplay.Settings;
 using LanvaNix.GameConfiguration;
-using LanvaNix.GameManagement;
 using LanvaNix.GameManagement.GameModes;
 using LanvaNix.ResourcesManagement;
 using LanvaNix.Saves;
